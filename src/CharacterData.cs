@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CharacterData
+{
+    public string characterID;
+    public bool unlocked;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class WeaponLocalListSaveData
+{
+    public WeaponLocalList primaryWeaponList;
+    public WeaponLocalList secondaryWeaponList;
+}
