@@ -1,4 +1,3 @@
-using DalvenexSDK.Server.Dalvenex;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

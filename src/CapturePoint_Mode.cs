@@ -261,7 +261,7 @@ public class CapturePoint_Mode : BaseGameMode
                         bool playerInvolved = false;
                         if (content.Length > 2)
                         {
-                            playerInvolved = playerIsInvolved(content);
+                            playerInvolved = playerIsInvolved(content, 2);
                         }
 
                         if (playerInvolved)
@@ -296,7 +296,7 @@ public class CapturePoint_Mode : BaseGameMode
                         bool playerInvolved = false;
                         if (content.Length > 2)
                         {
-                            playerInvolved = playerIsInvolved(content);
+                            playerInvolved = playerIsInvolved(content, 2);
                         }
 
                         if (playerInvolved)

@@ -201,7 +201,8 @@ public class CharacterSelectionPage : Page
         }
         Singleton<CharacterViewManager>.GetInstance().GetCharacter(this.currentIndexer.characterID, this.LoadCharacter);
         
-        currentCharacterSet = Singleton<CharacterManager>.GetInstance().GetCharacterSet(characterID);
+        currentCharacterSet = Singleton<CharacterManager>.GetInstance().GetCharacterSet(this.currentIndexer.characterID);
+        this.characterCost.text = currentCharacterSet.cost.ToString();
 
         this.UpdateButton(currentCharacterSet);
         this.tagImage.sprite = this.characterSetListComponent.ratingsSprite[(int)currentCharacterSet.characterTag];

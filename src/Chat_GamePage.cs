@@ -1,4 +1,3 @@
-using DalvenexSDK.Server.Dalvenex;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -82,7 +81,7 @@ public class Chat_GamePage : Page
 
     private void GetMode()
     {
-        if (NetworkSingleton<MatchNetworkManager>.GetInstance().gameMode == DalvenexSDK.Server.Dalvenex.Container.GameMode.FreeForAll)
+        if (NetworkSingleton<MatchNetworkManager>.GetInstance().gameMode == RougeGameManager.GameMode.FreeForAll)
         {
             tabs[1].mainIcon.transform.parent.gameObject.SetActive(false);
         }

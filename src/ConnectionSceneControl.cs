@@ -24,6 +24,8 @@ public class ConnectionSceneControl : MonoBehaviour
     private List<EMOpenCloseMotion> allMotions;
 
     private int loginType = 0;
+    private NetworkConnector.void_int_Event onInvalidVersion;
+    private NetworkConnector.void_String_Event onLoginFail;
 
     public enum Panels
     {
@@ -65,7 +67,7 @@ public class ConnectionSceneControl : MonoBehaviour
 
         NetworkConnector.GetInstance().onConnectionStateChange += onConnectionStateChange;
         NetworkConnector.GetInstance().OnLostConnection += onLostConnection;
-        NetworkConnector.GetInstance().OnInvalidVersion += delegate (int i)
+        NetworkConnector.GetInstance().OnInvalidVersion += onInvalidVersion = delegate (int i)
         {
             if (i == 0)
             {
@@ -78,7 +80,7 @@ public class ConnectionSceneControl : MonoBehaviour
 
         };
 
-        NetworkConnector.GetInstance().onLoginFail += delegate (string message)
+        NetworkConnector.GetInstance().onLoginFail += onLoginFail = delegate (string message)
         {
             CloseMessageBox();
             CloseInfoMessageBox();
@@ -90,6 +92,8 @@ public class ConnectionSceneControl : MonoBehaviour
     {
         NetworkConnector.GetInstance().onConnectionStateChange -= onConnectionStateChange;
         NetworkConnector.GetInstance().OnLostConnection -= onLostConnection;
+        NetworkConnector.GetInstance().OnInvalidVersion -= onInvalidVersion;
+        NetworkConnector.GetInstance().onLoginFail -= onLoginFail;
     }
     #endregion
 
@@ -129,7 +133,7 @@ public class ConnectionSceneControl : MonoBehaviour
 
     public void RegisterNewUser()
     {
-        loginType = 1;
+        loginType = 2;
 
         bool nameTooShort = registerUsernameField.text.Length < 4;
         bool passTooShort = registerPasswordField.text.Length < 6;
@@ -182,6 +186,10 @@ public class ConnectionSceneControl : MonoBehaviour
             if (loginType == 0)
             {
                 Connect();
+            }
+            else if (loginType == 2)
+            {
+                RegisterNewUser();
             }
             else
             {

@@ -302,14 +302,14 @@ public class ControlRigController : Singleton<ControlRigController>
         slidePosition.Y = slideComponentGO.GetComponent<RectTransform>().anchoredPosition.y;
         rigElementDataList.Add(slidePosition);
 
-        PlayerPrefs.SetString("RigElementData", JsonUtility.ToJson(rigElementDataList));
+        PlayerPrefs.SetString("RigElementData", JsonUtility.ToJson(new RigElementSaveData { rigElementData = rigElementDataList }));
     }
 
     public void SetRigPosition()
     {
         if (PlayerPrefs.HasKey("RigElementData"))
         {
-            rigElementDataList = JsonUtility.FromJson<List<RigElementData>>(PlayerPrefs.GetString("RigElementData"));
+            rigElementDataList = JsonUtility.FromJson<RigElementSaveData>(PlayerPrefs.GetString("RigElementData")).rigElementData;
             int rigHand = PlayerPrefs.GetInt("RigElementHandType");
             setControlPosition(rigElementDataList, rigHand);
         }

@@ -82,6 +82,7 @@ public class GameButtonCustomizer : Singleton<GameButtonCustomizer>, ICustomizab
 		rigElementDataList = MainUtilities.DeepCopy(defaultUIPosition);
 
 		SetHandPosition(handType);
+		handSelector.LocalSelect(handType);
 
 		for (int i = 0; i < rigElementDataList.Count; i++)
 		{

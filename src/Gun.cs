@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Items;
 using Sirenix.OdinInspector;
 using CodeStage.AntiCheat.ObscuredTypes;
-using SoundEffect;
 
 public class Gun : MonoBehaviour {
     [FoldoutGroup("Weapon Data")]

@@ -339,6 +339,8 @@ public class IAPPage : Page
             Singleton<PageManager>.GetInstance().OpenMessageBox("Cannot get free gold on a guest account", false, true);
             return;
         }
+
+        Singleton<UserManager>.GetInstance().ShowRewardedAd(this.AdSuccess, () => Singleton<PageManager>.GetInstance().OpenMessageBox("Ad not available", false, true));
     }
 
     private void AdSuccess()

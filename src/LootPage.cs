@@ -212,13 +212,13 @@ public class LootPage : Page
 	public void SetLootItem(LootBoxItem _lootBoxItem, MainMenuPageManager.Pages _nextpage = MainMenuPageManager.Pages.IAP_Page)
 	{
 		lootBoxItem = _lootBoxItem;
-		maxCount = lootBoxItem.Result.Count;
+		maxCount = Mathf.Min(lootBoxItem.Result.Count, lootCardComponents.Count);
 
 		lootCardComponents.ForEach(w => { w.DisableCard(); });
 
 		MainUtilities.Shuffle(lootBoxItem.Result);
 
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < maxCount; i++)
 		{
 			lootCardComponents[i].InitializeCard(this, _lootBoxItem.Result[i]);
 		}

@@ -91,7 +91,7 @@ public class MainPage : Page
 	/// <param name="index">Index.</param>
 	public void OpenWeaponPage(int index)
 	{
-		Singleton<PageManager>.GetInstance().Open_Page(MainMenuPageManager.PrimaryWeaponPage, index);
+		Singleton<PageManager>.GetInstance().OpenPage(MainMenuPageManager.PrimaryWeaponPage, index);
 	}
 
 	#region Updates

@@ -159,7 +159,7 @@ public class MatchInitializer : NetworkSingleton<MatchInitializer>
         int maxUser = 10;
         try
         {
-            maxUser = gameMode == RougeGameManager.GameMode.FreeForALL ? GameSettingsManager.GetInstance().gameModeSettings.freeForAllMatchSettings.MaxPlayer : GameSettingsManager.GetInstance().gameModeSettings.teamDeathMatchSettings.MaxPlayer;
+            maxUser = gameMode == RougeGameManager.GameMode.FreeForAll ? GameSettingsManager.GetInstance().gameModeSettings.freeForAllMatchSettings.MaxPlayer : GameSettingsManager.GetInstance().gameModeSettings.teamDeathMatchSettings.MaxPlayer;
         }catch {
             Debug.Log("No Settings manager, probably in testMode");
         }

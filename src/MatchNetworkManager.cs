@@ -1,4 +1,3 @@
-using common.playfab;
 using ExitGames.Client.Photon;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -1050,9 +1049,9 @@ public class MatchNetworkManager : NetworkSingleton<MatchNetworkManager> {
         if (PhotonNetwork.isMasterClient && matchState == MatchState.SettingUpMatch) {
             if(isKeyInHash(propertiesThatChanged, new string[] { "GameStart" })) {
                 object gameSetup;
-                if (PhotonNetwork.room.CustomProperties.TryGetValue("SetupMatch", out gameSetup)) {
-                    byte _gameSetUp = (byte)gameSetup;
-                    if (_gameSetUp == 1) {
+                if (PhotonNetwork.room.CustomProperties.TryGetValue("GameSetup", out gameSetup)) {
+                    bool _gameSetUp = (bool)gameSetup;
+                    if (_gameSetUp) {
                         matchSetupCompleted = true;
                         gameModeModules[gameMode].InitilizeSetup();
                         Debug.Log("Match Setup Complete");

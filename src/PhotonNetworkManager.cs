@@ -6,7 +6,6 @@ using UnityEngine;
 using Photon;
 using ExitGames;
 using ExitGames.Client;
-using ExitGames.UtilityScripts;
 using ExitGames.Client.Photon;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
@@ -349,8 +348,8 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
             {
                 //Disabling Industrial(9) and Urban Battle(10) until further notice
                 {(int)RougeGameManager.GameScenes.DesertMap , 30},
-                {(int)RougeGameManager.GameScenes.Moon, 30},
-                {(int)RougeGameManager.GameScenes.CityBattle, 30}
+                {(int)RougeGameManager.GameScenes.SnowMap, 30},
+                {(int)RougeGameManager.GameScenes.Slum, 30}
             };
 
             var randomer = WeightedRandomizer.From(probablityMap);

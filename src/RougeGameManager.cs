@@ -5,7 +5,6 @@ using UnityEngine;
 using Photon;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UI.Team;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine.Advertisements;
@@ -22,7 +21,9 @@ public class RougeGameManager : Singleton<RougeGameManager>
         //autosave and doesnt care if it fails, ex. user adding friend, setting settings
         Urgent,
         //an important save that happens after somekind of change, ex. user leveling up their weapon, leveling up a character, finishing a level
-        Normal
+        Normal,
+        //saved at once instead of after the short delay
+        Immediate
     }
 
     public enum GameMode
@@ -189,13 +190,13 @@ public class RougeGameManager : Singleton<RougeGameManager>
             }
             else
             {
-                NetworkConnector.GetInstance().PlayAsGuest();
+                InitializeGuestConnection();
             }
         }
         else
         {
             isGuest = true;
-            UserManager.GetInstance().SetAsGuest(false);
+            UserManager.GetInstance().SetAsGuest(true);
             PhotonNetworkManager.GetInstance().ConnectToPhoton();
         }
     }

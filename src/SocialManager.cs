@@ -4,12 +4,10 @@ using Photon;
 using PlayFab.Json;
 using System;
 using System.Collections.Generic;
-using UI.Menu;
 using UnityEngine;
 using UnityEngine.UI;
 using RogueAgents.Social;
 
-using UI.Team;
 
 /// <summary>
 /// Keeps four user maps keyed by username: friends, pending, requests and search results. They are

@@ -236,7 +236,7 @@ public class SoundManager : Singleton<SoundManager>
         {
             return;
         }
-        _source.mute = !soundOn;
+        _source.mute = !musicOn;
         dynamicMusicSource.Add(_source.GetInstanceID(), _source);
     }
 

@@ -376,6 +376,8 @@ public class SpawnManager : Singleton<SpawnManager>
 
     public class SpawnInfo
     {
+        public Vector3 position;
+        public Vector3 forward;
         public SpawnInfo()
         {
 

@@ -76,6 +76,9 @@ public class WeaponObject : SerializedMonoBehaviour
         gun = GetComponent<Gun>();
         weaponID = _weaponID;
 
+        GunData gData = WeaponManager.GetInstance().GetWeapon(weaponID).gunData.DeepCopy();
+        gun.InitializeWeapon(playerInventory, this, _mController.transform, gData,_isMine);
+
         if (_isMine) {
             Weapon _weaponData = WeaponManager.GetInstance().GetWeapon(weaponID);
             for(int i = 0; i < _weaponData.weaponPartsComponents.Count; i++){
@@ -84,9 +87,6 @@ public class WeaponObject : SerializedMonoBehaviour
                 AddPart(_partData.partType,_partData.Name,weaponID);
             }
         }
-
-        GunData gData = WeaponManager.GetInstance().GetWeapon(weaponID).gunData.DeepCopy();
-        gun.InitializeWeapon(playerInventory, this, _mController.transform, gData,_isMine);
         gun.gunData.reloadTime = In_Game_WeaponManager.GetInstance().getReloadTime(fireType);
         holster();
     }

@@ -256,7 +256,7 @@ public class WeaponPartOptionComponent : MonoBehaviour, IListComponent
         }
         else
         {
-            Singleton<PageManager>.GetInstance().OpenPurchaseBox("Not enough cash\n Go to store", 0, GoToStore_Gold, null, true, "CA");
+            Singleton<PageManager>.GetInstance().OpenPurchaseBox("Not enough Gold\n Go to store", 0, GoToStore_Gold, null, true, "GO");
         }
     }
 
@@ -333,7 +333,7 @@ public class WeaponPartOptionComponent : MonoBehaviour, IListComponent
                 break;
             case PurchaseObject.ErrorType.InsufficientFunds:
                 Singleton<PageManager>.GetInstance().CloseMessageBox();
-                Singleton<PageManager>.GetInstance().OpenPurchaseBox("Not enough Gold\n Go to store", 0, GoToStore_Cash, null, true, "CA");
+                Singleton<PageManager>.GetInstance().OpenPurchaseBox("Not enough Gold\n Go to store", 0, GoToStore_Gold, null, true, "GO");
                 break;
             case PurchaseObject.ErrorType.WrongParameter:
                 Singleton<PageManager>.GetInstance().OpenMessageBox("Input value is wrong, contact developer", false, true);

@@ -34,6 +34,14 @@ namespace RogueAgents.Social
 		public List<StatisticModel> statistics;
 		public string friendStateTag = string.Empty;
 
+		public class StateTag
+		{
+			public const string Friend = FriendState.FRIENDS;
+			public const string Pending = FriendState.PENDING;
+			public const string Requested = FriendState.REQUESTED;
+			public const string NotFriends = FriendState.NOTFRIENDS;
+		}
+
 
 		[ShowInInspector]
 		public bool IsOnline

@@ -6,7 +6,6 @@ using PlayFab.ClientModels;
 using RogueAgents.States;
 using Unbounded.Connector;
 using UnityEngine;
-using Utility;
 
 /// <summary>
 /// Controls PlayFab connection

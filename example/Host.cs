@@ -1,0 +1,288 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+// The host's part of the game: what Unity does before the scripts run. It registers the scenes and the
+// prefabs, points the stand-ins' files at the save folder, loads the first scene and turns each line a player
+// types into a click, a key, some typing or some waiting.
+public static class Host
+{
+    public const float SettleTime = 0.25f;
+
+    public static string SaveFolder { get; private set; }
+
+    public static void Start(string saveFolder, string startScene = null)
+    {
+        StandIn.Engine.Reset();
+        SaveFolder = Path.GetFullPath(saveFolder);
+        Directory.CreateDirectory(SaveFolder);
+        StandIn.Storage.PlayerPrefsFile = Path.Combine(SaveFolder, "PlayerPrefs.json");
+        StandIn.PlayFabServer.StoreFile = Path.Combine(SaveFolder, "PlayFab.json");
+        Scenes.Register();
+        int index = 0;
+        if (!string.IsNullOrEmpty(startScene))
+        {
+            index = (int)Enum.Parse(typeof(RougeGameManager.GameScenes), startScene, true);
+        }
+        UnityEngine.SceneManagement.SceneManager.LoadScene(index);
+        StandIn.Engine.Step();
+    }
+
+    // Runs one line of player input and gives back what it shows (for "show"), or an empty string.
+    public static string Execute(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#"))
+        {
+            return "";
+        }
+        string[] parts = line.Split(new[] { ' ' }, 2);
+        string rest = parts.Length > 1 ? parts[1].Trim() : "";
+        string result = "";
+        switch (parts[0])
+        {
+            case "click":
+                Click(rest);
+                break;
+            case "type":
+                TypeText(rest);
+                break;
+            case "input":
+                SetInput(rest);
+                break;
+            case "wait":
+                StandIn.Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                return "";
+            case "show":
+                result = Show(rest);
+                Console.Write(result);
+                return result;
+            case "quit":
+                return "";
+            default:
+                Console.WriteLine("unknown command: " + parts[0]);
+                return "";
+        }
+        StandIn.Engine.Run(SettleTime);
+        return result;
+    }
+
+    public static void Click(string target)
+    {
+        string[] words = target.Split(new[] { ' ' }, 2);
+        int dot = words[0].LastIndexOf('.');
+        Type type = FindType(words[0].Substring(0, dot));
+        string methodName = words[0].Substring(dot + 1);
+        string[] args = words.Length > 1 ? words[1].Split(' ') : new string[0];
+        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+            .Where(m => m.Name == methodName && m.GetParameters().Length == args.Length)
+            .FirstOrDefault();
+        if (method == null)
+        {
+            throw new ArgumentException("no method " + words[0] + " with " + args.Length + " arguments");
+        }
+        object instance = null;
+        if (!method.IsStatic)
+        {
+            instance = Find(type);
+            if (instance == null)
+            {
+                throw new InvalidOperationException("nothing of type " + type.Name + " is on the screen");
+            }
+        }
+        ParameterInfo[] parameters = method.GetParameters();
+        object[] values = new object[args.Length];
+        for (int i = 0; i < args.Length; i++)
+        {
+            values[i] = Convert(args[i], parameters[i].ParameterType);
+        }
+        object returned = method.Invoke(instance, values);
+        if (returned is IEnumerator routine && instance is MonoBehaviour behaviour)
+        {
+            behaviour.StartCoroutine(routine);
+        }
+    }
+
+    public static void TypeText(string target)
+    {
+        string[] words = target.Split(new[] { ' ' }, 2);
+        int dot = words[0].LastIndexOf('.');
+        Type type = FindType(words[0].Substring(0, dot));
+        object owner = Find(type);
+        FieldInfo field = FieldOf(type, words[0].Substring(dot + 1));
+        object input = field.GetValue(owner);
+        string text = words.Length > 1 ? words[1] : "";
+        PropertyInfo textProperty = input.GetType().GetProperty("text");
+        if (textProperty != null)
+        {
+            textProperty.SetValue(input, text);
+        }
+        else
+        {
+            input.GetType().GetField("text").SetValue(input, text);
+        }
+    }
+
+    public static void SetInput(string target)
+    {
+        string[] words = target.Split(' ');
+        string value = words.Length > 1 ? words[1] : "1";
+        if (value == "down" || value == "true")
+        {
+            StandIn.Input.SetButton(words[0], true);
+        }
+        else if (value == "up" || value == "false")
+        {
+            StandIn.Input.SetButton(words[0], false);
+        }
+        else
+        {
+            StandIn.Input.SetAxis(words[0], float.Parse(value, CultureInfo.InvariantCulture));
+        }
+    }
+
+    // Prints the texts and the shown panels of the first active component of that type: the screen.
+    public static string Show(string typeName)
+    {
+        Type type = FindType(typeName);
+        Component component = Find(type) as Component;
+        StringBuilder text = new StringBuilder();
+        if (component == null)
+        {
+            text.AppendLine(typeName + ": not on the screen");
+            return text.ToString();
+        }
+        text.AppendLine("[" + typeName + "]");
+        foreach (FieldInfo field in Fields(type))
+        {
+            object value = field.GetValue(component);
+            if (value is IList list && !(value is string))
+            {
+                for (int i = 0; i < list.Count; i++)
+                {
+                    Describe(text, field.Name + "[" + i + "]", list[i]);
+                }
+            }
+            else
+            {
+                Describe(text, field.Name, value);
+            }
+        }
+        foreach (Component child in component.GetComponentsInChildren<Component>())
+        {
+            string shown = TextOf(child);
+            if (shown != null && child.gameObject.activeInHierarchy)
+            {
+                text.AppendLine("  " + child.name + ": " + shown);
+            }
+        }
+        return text.ToString();
+    }
+
+    static void Describe(StringBuilder text, string name, object value)
+    {
+        if (value is UnityEngine.Object unityObject && !unityObject)
+        {
+            return;
+        }
+        string shown = TextOf(value);
+        if (shown != null)
+        {
+            text.AppendLine(name + " = " + shown);
+        }
+        else if (value is GameObject gameObject)
+        {
+            text.AppendLine(name + ": " + (gameObject.activeInHierarchy ? "shown" : "hidden"));
+        }
+        else if (value is Component component && !(value is Transform))
+        {
+            text.AppendLine(name + ": " + (component.gameObject.activeInHierarchy ? "shown" : "hidden"));
+        }
+        else if (value != null && (value.GetType().IsPrimitive || value is string || value.GetType().IsEnum))
+        {
+            text.AppendLine(name + " = " + System.Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+    }
+
+    static string TextOf(object value)
+    {
+        switch (value)
+        {
+            case UnityEngine.UI.Text uiText:
+                return uiText.text;
+            case TMPro.TMP_Text tmpText:
+                return tmpText.text;
+            case UnityEngine.UI.InputField input:
+                return input.text;
+            default:
+                return null;
+        }
+    }
+
+    public static object Find(Type type)
+    {
+        foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
+        {
+            if (found is Behaviour behaviour && behaviour.isActiveAndEnabled)
+            {
+                return found;
+            }
+            if (!(found is Behaviour) && found is Component component && component.gameObject.activeInHierarchy)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    public static Type FindType(string name)
+    {
+        foreach (Assembly assembly in new[] { typeof(RougeGameManager).Assembly, typeof(GameObject).Assembly })
+        {
+            Type type = assembly.GetTypes().FirstOrDefault(t => t.FullName == name || t.Name == name);
+            if (type != null)
+            {
+                return type;
+            }
+        }
+        throw new ArgumentException("no type " + name);
+    }
+
+    static FieldInfo FieldOf(Type type, string name)
+    {
+        return Fields(type).First(f => f.Name == name);
+    }
+
+    static IEnumerable<FieldInfo> Fields(Type type)
+    {
+        for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+        {
+            foreach (FieldInfo field in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            {
+                if (field.IsPublic || field.IsDefined(typeof(SerializeField), true))
+                {
+                    yield return field;
+                }
+            }
+        }
+    }
+
+    static object Convert(string text, Type type)
+    {
+        if (type == typeof(string))
+        {
+            return text;
+        }
+        if (type.IsEnum)
+        {
+            return Enum.Parse(type, text, true);
+        }
+        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+}

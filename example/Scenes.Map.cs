@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// The map scenes (DesertMap, SnowMap, Slum) share one layout: the match's managers, its pages and HUD, the
+// spawn points and the capture points.
+public static partial class Scenes
+{
+    static void BuildMap(SceneKit kit)
+    {
+        BuildMatch(kit);
+        BuildCombat(kit);
+    }
+
+    static partial void BuildMatch(SceneKit kit);
+    static partial void BuildCombat(SceneKit kit);
+}

@@ -1,0 +1,64 @@
+// Stand-in host control (namespace StandIn) for Unity Ads: whether it was initialised, the ads shown, and the
+// result the next ad reports.
+using System.Collections.Generic;
+using UnityEngine.Advertisements;
+
+namespace StandIn
+{
+    public static partial class Ads
+    {
+        private static bool initialized;
+        private static string gameId;
+        private static ShowResult? nextResult;
+        private static readonly List<string> shown = new List<string>();
+
+        static Ads()
+        {
+            Engine.OnReset += () =>
+            {
+                initialized = false;
+                gameId = null;
+                nextResult = null;
+                shown.Clear();
+            };
+        }
+
+        public static bool Initialized
+        {
+            get { return initialized; }
+        }
+
+        // The game id given to Advertisement.Initialize.
+        public static string GameId
+        {
+            get { return gameId; }
+        }
+
+        // The placement of every Advertisement.Show, oldest first.
+        public static IReadOnlyList<string> Shown
+        {
+            get { return shown; }
+        }
+
+        // The result the next shown ad reports (once; afterwards ads finish again).
+        public static void SetNextResult(ShowResult result)
+        {
+            nextResult = result;
+        }
+
+        internal static void Initialize(string id)
+        {
+            initialized = true;
+            gameId = id;
+        }
+
+        internal static ShowResult TakeResult(string placementId)
+        {
+            shown.Add(placementId);
+            if (!initialized) return ShowResult.Failed;
+            ShowResult result = nextResult ?? ShowResult.Finished;
+            nextResult = null;
+            return result;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.Advertisements (Unity Ads, legacy API): Advertisement — ready once initialised; Show
+// reports the result (Finished unless StandIn.Ads says otherwise; Failed when not initialised) on a later frame.
+namespace UnityEngine.Advertisements
+{
+    public static partial class Advertisement
+    {
+        public static void Initialize(string gameId)
+        {
+            StandIn.Ads.Initialize(gameId);
+        }
+
+        public static bool IsReady(string placementId)
+        {
+            return StandIn.Ads.Initialized;
+        }
+
+        public static void Show(string placementId, ShowOptions showOptions)
+        {
+            ShowResult result = StandIn.Ads.TakeResult(placementId);
+            if (showOptions != null && showOptions.resultCallback != null)
+            {
+                StandIn.Engine.Post(() => showOptions.resultCallback(result));
+            }
+        }
+    }
+}

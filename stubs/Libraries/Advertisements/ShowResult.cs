@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Advertisements (Unity Ads, legacy API): ShowResult — how an ad ended.
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult
+    {
+        Failed = 0,
+        Skipped = 1,
+        Finished = 2
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for EZCameraShake (EZ Camera Shake): CameraShakeInstance — one shake: it fades in, then fades out.
+namespace EZCameraShake
+{
+    public partial class CameraShakeInstance
+    {
+        private readonly float magnitude;
+        private readonly float fadeInTime;
+        private readonly float fadeOutTime;
+        private float elapsed;
+
+        internal CameraShakeInstance(float magnitude, float fadeInTime, float fadeOutTime)
+        {
+            this.magnitude = magnitude;
+            this.fadeInTime = fadeInTime;
+            this.fadeOutTime = fadeOutTime;
+        }
+
+        // The shake's size now: the magnitude times the fade (0..1).
+        internal float CurrentMagnitude
+        {
+            get
+            {
+                float fade;
+                if (elapsed < fadeInTime) fade = elapsed / fadeInTime;
+                else if (elapsed - fadeInTime < fadeOutTime) fade = 1f - (elapsed - fadeInTime) / fadeOutTime;
+                else fade = 0f;
+                return magnitude * fade;
+            }
+        }
+
+        internal bool IsShaking
+        {
+            get { return elapsed < fadeInTime + fadeOutTime; }
+        }
+
+        internal void Advance(float deltaTime)
+        {
+            elapsed += deltaTime;
+        }
+    }
+}

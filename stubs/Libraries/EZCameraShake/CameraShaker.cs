@@ -1,0 +1,54 @@
+// Stand-in for EZCameraShake (EZ Camera Shake): CameraShaker — shakes its transform: while shakes run, the local
+// position and rotation are moved off their rest values at random (scaled by magnitude and fade), and put back
+// when the last shake ends.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace EZCameraShake
+{
+    public partial class CameraShaker : MonoBehaviour
+    {
+        // How much of a shake goes into the position (metres) and the rotation (degrees).
+        private static readonly Vector3 PosInfluence = new Vector3(0.15f, 0.15f, 0.15f);
+        private static readonly Vector3 RotInfluence = new Vector3(1f, 1f, 1f);
+
+        private List<CameraShakeInstance> shakes = new List<CameraShakeInstance>();
+        private Vector3 restPosition;
+        private Vector3 restEulerAngles;
+
+        // Starts a shake. The roughness (how fast a shake moves) plays no part: a new offset is drawn each frame.
+        public CameraShakeInstance ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
+        {
+            if (shakes.Count == 0)
+            {
+                restPosition = transform.localPosition;
+                restEulerAngles = transform.localEulerAngles;
+            }
+            CameraShakeInstance shake = new CameraShakeInstance(magnitude, fadeInTime, fadeOutTime);
+            shakes.Add(shake);
+            return shake;
+        }
+
+        private void Update()
+        {
+            if (shakes.Count == 0) return;
+            Vector3 posOffset = Vector3.zero;
+            Vector3 rotOffset = Vector3.zero;
+            foreach (CameraShakeInstance shake in shakes)
+            {
+                shake.Advance(Time.deltaTime);
+                Vector3 amount = Random.insideUnitSphere * shake.CurrentMagnitude;
+                posOffset += Vector3.Scale(amount, PosInfluence);
+                rotOffset += Vector3.Scale(amount, RotInfluence);
+            }
+            shakes.RemoveAll(s => !s.IsShaking);
+            if (shakes.Count == 0)
+            {
+                posOffset = Vector3.zero;
+                rotOffset = Vector3.zero;
+            }
+            transform.localPosition = restPosition + posOffset;
+            transform.localEulerAngles = restEulerAngles + rotOffset;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the HUD indicator asset (bl_HudManager/bl_HudInfo): bl_HudInfo — one on-screen marker: its target,
+// icon, colour, size, and the arrow shown when the target is off screen.
+using System;
+using UnityEngine;
+
+[Serializable]
+public partial class bl_HudInfo
+{
+    [Serializable]
+    public partial class m_Arrow
+    {
+        public Texture2D ArrowIcon;
+    }
+
+    public Transform m_Target;
+    public Texture2D m_Icon;
+    public Color m_Color = Color.white;
+    public float m_MaxSize = 50f;
+    public bool ShowDistance = true;
+    public float HideOnCloseDistance;
+    public m_Arrow Arrow = new m_Arrow();
+}

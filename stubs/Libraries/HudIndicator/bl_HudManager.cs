@@ -1,0 +1,27 @@
+// Stand-in for the HUD indicator asset (bl_HudManager/bl_HudInfo): bl_HudManager — the scene's marker list and
+// whether the markers are shown (the stand-in draws nothing).
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class bl_HudManager : MonoBehaviour
+{
+    private static bl_HudManager current;
+
+    public bool showHUD = true;
+    public List<bl_HudInfo> Huds = new List<bl_HudInfo>();
+
+    // The bl_HudManager of the loaded scene.
+    public static bl_HudManager instance
+    {
+        get
+        {
+            if (current == null) current = FindObjectOfType<bl_HudManager>();
+            return current;
+        }
+    }
+
+    public void CreateHud(bl_HudInfo info)
+    {
+        Huds.Add(info);
+    }
+}

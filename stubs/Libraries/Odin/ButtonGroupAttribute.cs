@@ -1,0 +1,16 @@
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ButtonGroupAttribute — puts editor buttons in a row (editor only).
+using System;
+
+namespace Sirenix.OdinInspector
+{
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
+    public partial class ButtonGroupAttribute : Attribute
+    {
+        public string GroupId;
+
+        public ButtonGroupAttribute(string group = "_DefaultGroup")
+        {
+            GroupId = group;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ButtonSizes — the sizes of inspector buttons.
+namespace Sirenix.OdinInspector
+{
+    public enum ButtonSizes
+    {
+        Small = 0,
+        Medium = 22,
+        Large = 31,
+        Gigantic = 62
+    }
+}

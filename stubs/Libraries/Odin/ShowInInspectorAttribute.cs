@@ -1,0 +1,10 @@
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ShowInInspectorAttribute — shows a non-serialised member in the inspector (editor only).
+using System;
+
+namespace Sirenix.OdinInspector
+{
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
+    public partial class ShowInInspectorAttribute : Attribute
+    {
+    }
+}

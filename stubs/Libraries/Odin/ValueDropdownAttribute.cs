@@ -1,0 +1,16 @@
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ValueDropdownAttribute — picks an inspector value from a member's list (editor only).
+using System;
+
+namespace Sirenix.OdinInspector
+{
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
+    public partial class ValueDropdownAttribute : Attribute
+    {
+        public string ValuesGetter;
+
+        public ValueDropdownAttribute(string valuesGetter)
+        {
+            ValuesGetter = valuesGetter;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.Purchasing (Unity IAP): IStoreExtension and IAppleExtensions — the Apple store's extension (restoring purchases).
+using System;
+
+namespace UnityEngine.Purchasing
+{
+    public partial interface IStoreExtension
+    {
+    }
+
+    public partial interface IAppleExtensions : IStoreExtension
+    {
+        void RestoreTransactions(Action<bool> callback);
+    }
+}

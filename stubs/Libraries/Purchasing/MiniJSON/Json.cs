@@ -1,0 +1,63 @@
+// Stand-in for UnityEngine.Purchasing.MiniJSON (Unity IAP's JSON reader): Json.Deserialize gives
+// Dictionary<string, object>, List<object>, string, long, double, bool or null; null for text that is not JSON.
+// It hands on to Newtonsoft.Json.
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine.Purchasing.MiniJSON
+{
+    public static partial class Json
+    {
+        public static object Deserialize(string json)
+        {
+            if (json == null) return null;
+            try
+            {
+                using (JsonTextReader reader = new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None })
+                {
+                    return Convert(JToken.ReadFrom(reader));
+                }
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
+
+        private static object Convert(JToken token)
+        {
+            switch (token.Type)
+            {
+                case JTokenType.Object:
+                    Dictionary<string, object> dictionary = new Dictionary<string, object>();
+                    foreach (JProperty property in ((JObject)token).Properties())
+                    {
+                        dictionary[property.Name] = Convert(property.Value);
+                    }
+                    return dictionary;
+                case JTokenType.Array:
+                    List<object> list = new List<object>();
+                    foreach (JToken item in (JArray)token)
+                    {
+                        list.Add(Convert(item));
+                    }
+                    return list;
+                case JTokenType.Integer:
+                    return token.Value<long>();
+                case JTokenType.Float:
+                    return token.Value<double>();
+                case JTokenType.Boolean:
+                    return token.Value<bool>();
+                case JTokenType.String:
+                    return token.Value<string>();
+                case JTokenType.Null:
+                case JTokenType.Undefined:
+                    return null;
+                default:
+                    return token.ToString();
+            }
+        }
+    }
+}

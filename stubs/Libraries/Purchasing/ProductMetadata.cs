@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.Purchasing (Unity IAP): ProductMetadata — what the store tells about a product (its price as shown).
+namespace UnityEngine.Purchasing
+{
+    public partial class ProductMetadata
+    {
+        public string localizedPriceString { get; private set; }
+
+        public ProductMetadata(string localizedPriceString)
+        {
+            this.localizedPriceString = localizedPriceString ?? "";
+        }
+    }
+}

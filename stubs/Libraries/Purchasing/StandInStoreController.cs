@@ -1,0 +1,36 @@
+// Stand-in for UnityEngine.Purchasing (Unity IAP): the store behind IStoreController. Every purchase answers unpaid: the one place
+// that decides the store's answer is Answer below, and it only ever reports a failure.
+namespace UnityEngine.Purchasing
+{
+    internal sealed partial class StandInStoreController : IStoreController
+    {
+        private readonly IStoreListener listener;
+        private readonly ProductCollection productCollection;
+
+        internal StandInStoreController(IStoreListener listener, ProductCollection productCollection)
+        {
+            this.listener = listener;
+            this.productCollection = productCollection;
+        }
+
+        public ProductCollection products
+        {
+            get { return productCollection; }
+        }
+
+        public void InitiatePurchase(Product product)
+        {
+            StandIn.Store.Attempted(product == null ? null : product.definition.id);
+            Answer(product);
+        }
+
+        // The store's answer, on a later frame: not paid.
+        private void Answer(Product product)
+        {
+            PurchaseFailureReason reason = product != null && productCollection.WithID(product.definition.id) != null
+                ? PurchaseFailureReason.PaymentDeclined
+                : PurchaseFailureReason.ProductUnavailable;
+            StandIn.Engine.Post(() => listener.OnPurchaseFailed(product, reason));
+        }
+    }
+}

@@ -1,0 +1,62 @@
+// Stand-in host control (namespace StandIn) for Unity IAP: the prices the store shows and what was asked of it.
+// Nothing here can make a purchase succeed.
+using System.Collections.Generic;
+
+namespace StandIn
+{
+    public static partial class Store
+    {
+        private static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
+        private static readonly List<string> productIds = new List<string>();
+        private static readonly List<string> attempts = new List<string>();
+
+        static Store()
+        {
+            Engine.OnReset += () =>
+            {
+                prices.Clear();
+                productIds.Clear();
+                attempts.Clear();
+            };
+        }
+
+        // The localized price string the store gives a product (set before the game initialises the store;
+        // a product without one shows an empty price).
+        public static void SetPrice(string productId, string localizedPrice)
+        {
+            prices[productId] = localizedPrice;
+        }
+
+        // The product ids the store was last initialised with.
+        public static IReadOnlyList<string> Products
+        {
+            get { return productIds; }
+        }
+
+        // The product id of every InitiatePurchase, oldest first (null for a null product).
+        public static IReadOnlyList<string> Attempts
+        {
+            get { return attempts; }
+        }
+
+        internal static string PriceOf(string productId)
+        {
+            string price;
+            return prices.TryGetValue(productId, out price) ? price : "";
+        }
+
+        internal static void Opened(List<UnityEngine.Purchasing.Product> products)
+        {
+            productIds.Clear();
+            foreach (UnityEngine.Purchasing.Product product in products)
+            {
+                productIds.Add(product.definition.id);
+            }
+        }
+
+        internal static void Attempted(string productId)
+        {
+            attempts.Add(productId);
+        }
+    }
+}

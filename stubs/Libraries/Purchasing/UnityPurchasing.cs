@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.Purchasing (Unity IAP): UnityPurchasing.Initialize — opens the stand-in store with the products added to the builder;
+// the listener hears OnInitialized (or OnInitializeFailed with no products) on a later frame.
+using System.Collections.Generic;
+
+namespace UnityEngine.Purchasing
+{
+    public static partial class UnityPurchasing
+    {
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            List<Product> products = new List<Product>();
+            foreach (ProductDefinition definition in builder.products)
+            {
+                products.Add(new Product(definition, new ProductMetadata(StandIn.Store.PriceOf(definition.id)), null));
+            }
+            StandIn.Store.Opened(products);
+            StandInStoreController controller = new StandInStoreController(listener, new ProductCollection(products.ToArray()));
+            StandIn.Engine.Post(() =>
+            {
+                if (products.Count == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
+                else listener.OnInitialized(controller, new StandInExtensionProvider());
+            });
+        }
+    }
+}

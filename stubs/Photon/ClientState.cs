@@ -1,0 +1,25 @@
+// Stand-in for Photon PUN classic: ClientState, the detailed connection state (PhotonNetwork.connectionStateDetailed).
+public enum ClientState
+{
+    Uninitialized,
+    PeerCreated,
+    Queued,
+    Authenticated,
+    JoinedLobby,
+    DisconnectingFromMasterserver,
+    ConnectingToGameserver,
+    ConnectedToGameserver,
+    Joining,
+    Joined,
+    Leaving,
+    DisconnectingFromGameserver,
+    ConnectingToMasterserver,
+    QueuedComingFromGameserver,
+    Disconnecting,
+    Disconnected,
+    ConnectedToMaster,
+    ConnectingToNameServer,
+    ConnectedToNameServer,
+    DisconnectingFromNameServer,
+    Authenticating
+}

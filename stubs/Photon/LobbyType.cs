@@ -1,0 +1,7 @@
+// Stand-in for Photon PUN classic: LobbyType of a TypedLobby.
+public enum LobbyType : byte
+{
+    Default = 0,
+    SqlLobby = 2,
+    AsyncRandomLobby = 3
+}

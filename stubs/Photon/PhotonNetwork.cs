@@ -1,0 +1,303 @@
+// Stand-in for Photon PUN classic: PhotonNetwork, the static API of PUN. Its calls are answered by the in-process
+// stand-in of the Photon cloud (StandIn.PhotonCloud), which sends the PUN callbacks on a later frame.
+using System;
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using StandIn;
+using UnityEngine;
+
+public static partial class PhotonNetwork
+{
+    public const int MAX_VIEW_IDS = 1000;
+
+    public static ServerSettings PhotonServerSettings
+    {
+        get { return PhotonCloud.serverSettings; }
+    }
+
+    public static AuthenticationValues AuthValues
+    {
+        get { return PhotonCloud.authValues; }
+        set { PhotonCloud.authValues = value; }
+    }
+
+    public static bool autoJoinLobby
+    {
+        get { return PhotonCloud.autoJoinLobby; }
+        set { PhotonCloud.autoJoinLobby = value; }
+    }
+
+    public static bool offlineMode
+    {
+        get { return PhotonCloud.offlineMode; }
+        set { PhotonCloud.SetOfflineMode(value); }
+    }
+
+    public static bool isMessageQueueRunning
+    {
+        get { return PhotonCloud.messageQueueRunning; }
+        set { PhotonCloud.SetMessageQueueRunning(value); }
+    }
+
+    public static bool UseRpcMonoBehaviourCache
+    {
+        get { return PhotonCloud.useRpcMonoBehaviourCache; }
+        set { PhotonCloud.useRpcMonoBehaviourCache = value; }
+    }
+
+    public static int sendRate
+    {
+        get { return PhotonCloud.sendRate; }
+        set
+        {
+            PhotonCloud.sendRate = value;
+            if (value < PhotonCloud.sendRateOnSerialize)
+            {
+                PhotonCloud.sendRateOnSerialize = value;
+            }
+        }
+    }
+
+    public static int sendRateOnSerialize
+    {
+        get { return PhotonCloud.sendRateOnSerialize; }
+        set { PhotonCloud.sendRateOnSerialize = value; }
+    }
+
+    // The GameObjects that get the PUN callbacks; null: every active GameObject with a SendMonoMessageTargetType.
+    public static HashSet<GameObject> SendMonoMessageTargets
+    {
+        get { return PhotonCloud.sendMonoMessageTargets; }
+        set { PhotonCloud.sendMonoMessageTargets = value; }
+    }
+
+    public static Type SendMonoMessageTargetType
+    {
+        get { return PhotonCloud.sendMonoMessageTargetType; }
+        set { PhotonCloud.sendMonoMessageTargetType = value; }
+    }
+
+    public static void CacheSendMonoMessageTargets(Type type)
+    {
+        if (type == null)
+        {
+            type = SendMonoMessageTargetType;
+        }
+        SendMonoMessageTargets = PhotonCloud.FindGameObjectsWithComponent(type);
+    }
+
+    public static bool connected
+    {
+        get
+        {
+            if (offlineMode)
+            {
+                return true;
+            }
+            ClientState state = PhotonCloud.state;
+            return state == ClientState.ConnectedToMaster || state == ClientState.JoinedLobby || state == ClientState.Joining
+                || state == ClientState.Joined || state == ClientState.Leaving;
+        }
+    }
+
+    public static bool connectedAndReady
+    {
+        get
+        {
+            if (offlineMode)
+            {
+                return true;
+            }
+            ClientState state = PhotonCloud.state;
+            return state == ClientState.ConnectedToMaster || state == ClientState.JoinedLobby || state == ClientState.Joined;
+        }
+    }
+
+    public static bool insideLobby
+    {
+        get { return !offlineMode && PhotonCloud.insideLobby; }
+    }
+
+    public static ClientState connectionStateDetailed
+    {
+        get
+        {
+            if (offlineMode)
+            {
+                return PhotonCloud.currentRoom != null ? ClientState.Joined : ClientState.ConnectedToMaster;
+            }
+            return PhotonCloud.state;
+        }
+    }
+
+    public static CloudRegionCode CloudRegion
+    {
+        get { return connected && !offlineMode ? PhotonCloud.cloudRegion : CloudRegionCode.none; }
+    }
+
+    public static bool ConnectUsingSettings(string gameVersion)
+    {
+        return PhotonCloud.Connect(gameVersion, PhotonServerSettings.PreferredRegion);
+    }
+
+    public static bool ConnectToBestCloudServer(string gameVersion)
+    {
+        return PhotonCloud.Connect(gameVersion, PhotonServerSettings.PreferredRegion);
+    }
+
+    public static bool ConnectToRegion(CloudRegionCode region, string gameVersion)
+    {
+        return PhotonCloud.Connect(gameVersion, region);
+    }
+
+    public static void Disconnect()
+    {
+        PhotonCloud.Disconnect();
+    }
+
+    public static PhotonPlayer player
+    {
+        get { return PhotonCloud.localPlayer; }
+    }
+
+    public static string playerName
+    {
+        get { return player.NickName; }
+        set { player.NickName = value; }
+    }
+
+    public static PhotonPlayer[] playerList
+    {
+        get
+        {
+            Room current = PhotonCloud.currentRoom;
+            if (current == null)
+            {
+                return new PhotonPlayer[] { player };
+            }
+            PhotonPlayer[] list = new PhotonPlayer[current.players.Count];
+            current.players.Values.CopyTo(list, 0);
+            return list;
+        }
+    }
+
+    public static PhotonPlayer[] otherPlayers
+    {
+        get
+        {
+            List<PhotonPlayer> others = new List<PhotonPlayer>();
+            if (PhotonCloud.currentRoom != null)
+            {
+                foreach (PhotonPlayer p in PhotonCloud.currentRoom.players.Values)
+                {
+                    if (!p.IsLocal)
+                    {
+                        others.Add(p);
+                    }
+                }
+            }
+            return others.ToArray();
+        }
+    }
+
+    public static PhotonPlayer masterClient
+    {
+        get
+        {
+            if (offlineMode)
+            {
+                return player;
+            }
+            Room current = PhotonCloud.currentRoom;
+            if (current == null)
+            {
+                return null;
+            }
+            PhotonPlayer master;
+            current.players.TryGetValue(current.masterClientId, out master);
+            return master;
+        }
+    }
+
+    public static bool isMasterClient
+    {
+        get { return offlineMode || masterClient == player; }
+    }
+
+    public static bool SetMasterClient(PhotonPlayer masterClientPlayer)
+    {
+        return PhotonCloud.SetMasterClient(masterClientPlayer);
+    }
+
+    public static Room room
+    {
+        get { return PhotonCloud.currentRoom; }
+    }
+
+    public static RoomInfo[] GetRoomList()
+    {
+        return PhotonCloud.GetRoomList();
+    }
+
+    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+    {
+        return PhotonCloud.CreateRoom(roomName, roomOptions);
+    }
+
+    public static bool JoinRoom(string roomName)
+    {
+        return PhotonCloud.JoinRoom(roomName);
+    }
+
+    public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+    {
+        return PhotonCloud.JoinOrCreateRoom(roomName, roomOptions);
+    }
+
+    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
+    {
+        return PhotonCloud.JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers, matchingType);
+    }
+
+    public static bool LeaveRoom(bool becomeInactive = true)
+    {
+        return PhotonCloud.LeaveRoom();
+    }
+
+    // Server time in seconds (millisecond steps); the stand-in's server clock is the engine's Time.time.
+    public static double time
+    {
+        get { return Math.Floor(Time.time * 1000.0) / 1000.0; }
+    }
+
+    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
+    {
+        return Instantiate(prefabName, position, rotation, group, null);
+    }
+
+    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
+    {
+        if (!connected || room == null)
+        {
+            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionStateDetailed: " + connectionStateDetailed);
+            return null;
+        }
+        return PhotonCloud.InstantiateOwned(player, prefabName, position, rotation, group, data);
+    }
+
+    public static void Destroy(GameObject targetGo)
+    {
+        PhotonCloud.NetworkDestroy(targetGo);
+    }
+
+    public static List<FriendInfo> Friends
+    {
+        get { return PhotonCloud.friends; }
+        internal set { PhotonCloud.friends = value; }
+    }
+
+    public static bool FindFriends(string[] friendsToFind)
+    {
+        return PhotonCloud.FindFriends(friendsToFind);
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for Photon PUN classic: RoomOptions for CreateRoom / JoinOrCreateRoom.
+using ExitGames.Client.Photon;
+
+public partial class RoomOptions
+{
+    public byte MaxPlayers;
+    public bool IsVisible = true;
+    public bool IsOpen = true;
+    public bool CleanupCacheOnLeave = true;
+    public Hashtable CustomRoomProperties;
+    public string[] CustomRoomPropertiesForLobby = new string[0];
+}

@@ -1,0 +1,16 @@
+// Stand-in for the PlayFab client SDK (PlayFab.ClientModels): AddOrUpdateContactEmailRequest and AddOrUpdateContactEmailResult.
+using System;
+
+namespace PlayFab.ClientModels
+{
+    [Serializable]
+    public partial class AddOrUpdateContactEmailRequest : PlayFabRequestCommon
+    {
+        public string EmailAddress;
+    }
+
+    [Serializable]
+    public partial class AddOrUpdateContactEmailResult : PlayFabResultCommon
+    {
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the PlayFab client SDK (PlayFab.ClientModels): GetAccountInfoRequest and GetAccountInfoResult (own account, or another's by username).
+using System;
+
+namespace PlayFab.ClientModels
+{
+    [Serializable]
+    public partial class GetAccountInfoRequest : PlayFabRequestCommon
+    {
+        public string Username;
+    }
+
+    [Serializable]
+    public partial class GetAccountInfoResult : PlayFabResultCommon
+    {
+        public UserAccountInfo AccountInfo;
+    }
+}

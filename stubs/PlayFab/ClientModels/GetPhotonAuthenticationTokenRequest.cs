@@ -1,0 +1,17 @@
+// Stand-in for the PlayFab client SDK (PlayFab.ClientModels): GetPhotonAuthenticationTokenRequest and GetPhotonAuthenticationTokenResult.
+using System;
+
+namespace PlayFab.ClientModels
+{
+    [Serializable]
+    public partial class GetPhotonAuthenticationTokenRequest : PlayFabRequestCommon
+    {
+        public string PhotonApplicationId;
+    }
+
+    [Serializable]
+    public partial class GetPhotonAuthenticationTokenResult : PlayFabResultCommon
+    {
+        public string PhotonCustomAuthenticationToken;
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for the PlayFab client SDK (PlayFab.ClientModels): GetUserInventoryRequest, GetUserInventoryResult and ItemInstance.
+using System;
+using System.Collections.Generic;
+
+namespace PlayFab.ClientModels
+{
+    [Serializable]
+    public partial class GetUserInventoryRequest : PlayFabRequestCommon
+    {
+    }
+
+    [Serializable]
+    public partial class GetUserInventoryResult : PlayFabResultCommon
+    {
+        public List<ItemInstance> Inventory;
+        public Dictionary<string, int> VirtualCurrency;
+    }
+
+    [Serializable]
+    public partial class ItemInstance
+    {
+        public string ItemId;
+        public string ItemInstanceId;
+        public string ItemClass;
+        public Dictionary<string, string> CustomData;
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the PlayFab client SDK (PlayFab.ClientModels): LoginWithPlayFabRequest (log in with username and password).
+using System;
+
+namespace PlayFab.ClientModels
+{
+    [Serializable]
+    public partial class LoginWithPlayFabRequest : PlayFabRequestCommon
+    {
+        public string Username;
+        public string Password;
+        public GetPlayerCombinedInfoRequestParams InfoRequestParameters;
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the PlayFab client SDK (PlayFab.ClientModels): UnlinkCustomIDRequest and UnlinkCustomIDResult.
+using System;
+
+namespace PlayFab.ClientModels
+{
+    [Serializable]
+    public partial class UnlinkCustomIDRequest : PlayFabRequestCommon
+    {
+        public string CustomId;
+    }
+
+    [Serializable]
+    public partial class UnlinkCustomIDResult : PlayFabResultCommon
+    {
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in host control (namespace StandIn) for UnityEngine's AudioSource: the sounds played since the last reset.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace StandIn
+{
+    public static partial class Audio
+    {
+        public sealed class PlayedSound
+        {
+            public AudioSource source;
+            public AudioClip clip;
+            public bool oneShot;
+            public float time;
+            public float volume;
+            public bool mute;
+        }
+
+        private static readonly List<PlayedSound> played = new List<PlayedSound>();
+
+        static Audio()
+        {
+            Engine.OnReset += played.Clear;
+        }
+
+        // Every AudioSource.Play/PlayOneShot, oldest first.
+        public static IReadOnlyList<PlayedSound> Played
+        {
+            get { return played; }
+        }
+
+        internal static void Record(AudioSource source, AudioClip clip, bool oneShot)
+        {
+            played.Add(new PlayedSound { source = source, clip = clip, oneShot = oneShot, time = Time.time, volume = source.volume, mute = source.mute });
+        }
+    }
+}

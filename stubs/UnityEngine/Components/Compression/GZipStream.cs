@@ -1,0 +1,24 @@
+// Stand-in for Unity.IO.Compression (a port of System.IO.Compression for Unity): GZipStream, handing on to
+// System.IO.Compression.GZipStream (the same gzip format).
+using System.IO;
+
+namespace Unity.IO.Compression
+{
+    public partial class GZipStream : System.IO.Compression.GZipStream
+    {
+        public GZipStream(Stream stream, CompressionMode mode)
+            : base(stream, ToSystem(mode))
+        {
+        }
+
+        public GZipStream(Stream stream, CompressionMode mode, bool leaveOpen)
+            : base(stream, ToSystem(mode), leaveOpen)
+        {
+        }
+
+        private static System.IO.Compression.CompressionMode ToSystem(CompressionMode mode)
+        {
+            return mode == CompressionMode.Compress ? System.IO.Compression.CompressionMode.Compress : System.IO.Compression.CompressionMode.Decompress;
+        }
+    }
+}

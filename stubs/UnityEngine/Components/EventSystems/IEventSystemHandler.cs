@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine.EventSystems (Unity engine): IEventSystemHandler, IDragHandler, IEndDragHandler — the
+// interfaces of components that take pointer drags (the host calls them to drag).
+namespace UnityEngine.EventSystems
+{
+    public partial interface IEventSystemHandler
+    {
+    }
+
+    public partial interface IDragHandler : IEventSystemHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
+
+    public partial interface IEndDragHandler : IEventSystemHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
+}

@@ -1,0 +1,63 @@
+// Stand-in for UnityEngine (Unity engine): Renderer — the base of the renderers; holds the materials it would draw with.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Renderer : Component
+    {
+        private bool isEnabled = true;
+        private Material[] shared = new Material[0];
+        // The materials this renderer made for itself by reading `material`/`materials` (Unity's instancing).
+        private List<Material> ownInstances = new List<Material>();
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set { isEnabled = value; }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return shared.Length > 0 ? shared[0] : null; }
+            set
+            {
+                if (shared.Length == 0) shared = new Material[1];
+                shared[0] = value;
+            }
+        }
+
+        // Reading gives this renderer's own copy ("<name> (Instance)"), made on first read as Unity does.
+        public Material material
+        {
+            get
+            {
+                if (shared.Length == 0 || shared[0] == null) return null;
+                shared[0] = OwnInstance(shared[0]);
+                return shared[0];
+            }
+            set { sharedMaterial = value; }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                for (int i = 0; i < shared.Length; i++)
+                {
+                    if (shared[i] != null) shared[i] = OwnInstance(shared[i]);
+                }
+                return (Material[])shared.Clone();
+            }
+            set { shared = value == null ? new Material[0] : (Material[])value.Clone(); }
+        }
+
+        private Material OwnInstance(Material source)
+        {
+            if (ownInstances.Contains(source)) return source;
+            Material copy = new Material(source);
+            copy.name = source.name + " (Instance)";
+            ownInstances.Add(copy);
+            return copy;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine (Unity engine): SkinnedMeshRenderer — a skinned mesh with its bones, root bone and
+// skinning settings.
+namespace UnityEngine
+{
+    public partial class SkinnedMeshRenderer : Renderer
+    {
+        private Transform[] boneList = new Transform[0];
+
+        public Mesh sharedMesh;
+        public Transform rootBone;
+        public bool updateWhenOffscreen;
+        public SkinQuality quality = SkinQuality.Auto;
+
+        public Transform[] bones
+        {
+            get { return (Transform[])boneList.Clone(); }
+            set { boneList = value == null ? new Transform[0] : (Transform[])value.Clone(); }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine (Unity engine): CanvasGroup — the opacity (0..1) of a group of UI elements.
+namespace UnityEngine
+{
+    public sealed partial class CanvasGroup : Behaviour
+    {
+        private float opacity = 1f;
+
+        public float alpha
+        {
+            get { return opacity; }
+            set { opacity = Mathf.Clamp01(value); }
+        }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for UnityEngine.UI (Unity UI): Dropdown — a list of options and the chosen index (kept within the
+// options); a change raises onValueChanged and shows the chosen option's text in captionText.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public partial class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            public string text;
+
+            public OptionData(string text)
+            {
+                this.text = text;
+            }
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int>
+        {
+        }
+
+        private List<OptionData> optionList = new List<OptionData>();
+        private int current;
+
+        public Text captionText;
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+
+        public List<OptionData> options
+        {
+            get { return optionList; }
+            set
+            {
+                optionList = value ?? new List<OptionData>();
+                RefreshShownValue();
+            }
+        }
+
+        public int value
+        {
+            get { return current; }
+            set
+            {
+                int clamped = Mathf.Clamp(value, 0, Mathf.Max(0, optionList.Count - 1));
+                if (clamped == current) return;
+                current = clamped;
+                RefreshShownValue();
+                onValueChanged.Invoke(current);
+            }
+        }
+
+        public void AddOptions(List<string> options)
+        {
+            foreach (string option in options)
+            {
+                optionList.Add(new OptionData(option));
+            }
+            RefreshShownValue();
+        }
+
+        public void ClearOptions()
+        {
+            optionList.Clear();
+            current = 0;
+            RefreshShownValue();
+        }
+
+        public void RefreshShownValue()
+        {
+            if (captionText == null) return;
+            captionText.text = current < optionList.Count ? optionList[current].text ?? "" : "";
+        }
+    }
+}

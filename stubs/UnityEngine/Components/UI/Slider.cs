@@ -1,0 +1,36 @@
+// Stand-in for UnityEngine.UI (Unity UI): Slider — a value kept within minValue..maxValue (0..1 unless set).
+namespace UnityEngine.UI
+{
+    public partial class Slider : Selectable
+    {
+        private float min;
+        private float max = 1f;
+        private float current;
+
+        public float minValue
+        {
+            get { return min; }
+            set
+            {
+                min = value;
+                current = Mathf.Clamp(current, min, max);
+            }
+        }
+
+        public float maxValue
+        {
+            get { return max; }
+            set
+            {
+                max = value;
+                current = Mathf.Clamp(current, min, max);
+            }
+        }
+
+        public float value
+        {
+            get { return current; }
+            set { current = Mathf.Clamp(value, min, max); }
+        }
+    }
+}

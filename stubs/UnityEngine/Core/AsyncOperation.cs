@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine (Unity engine): AsyncOperation — the progress of a scene load, finished by the frame loop.
+namespace UnityEngine
+{
+    public partial class AsyncOperation : YieldInstruction
+    {
+        private bool finished;
+
+        public bool allowSceneActivation = true;
+
+        public float progress { get; internal set; }
+
+        public bool isDone
+        {
+            get { return finished; }
+        }
+
+        internal void Finish()
+        {
+            progress = 1f;
+            finished = true;
+        }
+    }
+}

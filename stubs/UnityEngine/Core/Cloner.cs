@@ -1,0 +1,167 @@
+// Stand-in for UnityEngine (Unity engine): Object.Instantiate — clones a GameObject hierarchy and points references inside it at the clones.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    internal static class Cloner
+    {
+        private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        {
+            if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
+            Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            if (!(original is GameObject) && !(original is Component))
+            {
+                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                CopyFields(original, copy, typeof(Object), map);
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject clone = CloneTree(source, map);
+            // While it is built the clone is an asset: no messages reach it.
+            clone.isAsset = true;
+            foreach (KeyValuePair<object, object> pair in map.ToArray())
+            {
+                if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, typeof(Object), map);
+                if (pair.Key is Behaviour b) ((Behaviour)pair.Value).isEnabled = b.isEnabled;
+            }
+            clone.name = source.name + "(Clone)";
+            Transform t = clone.transform;
+            if (parent is not null)
+            {
+                t.Link(parent);
+                if (worldSpace && !position.HasValue)
+                {
+                    t.position = source.transform.position;
+                    t.rotation = source.transform.rotation;
+                }
+            }
+            else if (source.transform.parent is not null)
+            {
+                t.position = source.transform.position;
+                t.rotation = source.transform.rotation;
+                t.localScale = source.transform.lossyScale;
+            }
+            if (position.HasValue) t.position = position.Value;
+            if (rotation.HasValue) t.rotation = rotation.Value;
+            clone.isAsset = false;
+            Lifecycle.Refresh(clone);
+            return (Object)map[original];
+        }
+
+        private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
+        {
+            GameObject go = new GameObject(source.name, false);
+            if (source.transform is RectTransform) go.transform.ReplaceWith(new RectTransform());
+            go.transform.CopyFrom(source.transform);
+            go.tag = source.tag;
+            go.layer = source.layer;
+            go.active = source.active;
+            map[source] = go;
+            map[source.transform] = go.transform;
+            foreach (Component c in source.components)
+            {
+                if (c is Transform || c.isDestroyed) continue;
+                Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                go.AttachComponent(copy);
+                map[c] = copy;
+            }
+            foreach (Transform child in source.transform.children)
+            {
+                CloneTree(child.gameObject, map).transform.Link(go.transform);
+            }
+            Lifecycle.Register(go);
+            return go;
+        }
+
+        // Copies the fields declared below the engine's own base classes (the stop type and those of this stand-in).
+        private static void CopyFields(object source, object target, Type stop, Dictionary<object, object> map)
+        {
+            for (Type t = source.GetType(); t is not null && t != stop && !IsEngineBase(t); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(Flags))
+                {
+                    field.SetValue(target, CloneValue(field.GetValue(source), map));
+                }
+            }
+        }
+
+        private static bool IsEngineBase(Type t)
+        {
+            return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject);
+        }
+
+        // A listener on an object of the cloned hierarchy is moved to the clone (as Unity does for inspector listeners).
+        private static Delegate CloneDelegate(Delegate handler, Dictionary<object, object> map)
+        {
+            Delegate result = null;
+            foreach (Delegate single in handler.GetInvocationList())
+            {
+                Delegate copy = single.Target is not null && map.TryGetValue(single.Target, out object target)
+                    ? Delegate.CreateDelegate(single.GetType(), target, single.Method)
+                    : single;
+                result = Delegate.Combine(result, copy);
+            }
+            return result;
+        }
+
+        // References into the cloned hierarchy go to the clones; lists, arrays, dictionaries and the game's
+        // [Serializable] classes are copied (Unity's serializer gives each clone its own); other references are kept.
+        private static object CloneValue(object value, Dictionary<object, object> map)
+        {
+            if (value is null || value is string || value.GetType().IsValueType) return value;
+            if (map.TryGetValue(value, out object mapped)) return mapped;
+            if (value is Object) return value;
+            if (value is Delegate handler) return CloneDelegate(handler, map);
+            Type type = value.GetType();
+            if (value is Array array)
+            {
+                Array copy = (Array)array.Clone();
+                map[value] = copy;
+                if (array.Rank == 1)
+                {
+                    for (int i = 0; i < copy.Length; i++)
+                    {
+                        copy.SetValue(CloneValue(array.GetValue(i), map), i);
+                    }
+                }
+                return copy;
+            }
+            if (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(List<>) || type.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
+            {
+                object copy = Activator.CreateInstance(type);
+                map[value] = copy;
+                if (value is IDictionary dictionary)
+                {
+                    foreach (DictionaryEntry e in dictionary)
+                    {
+                        ((IDictionary)copy)[CloneValue(e.Key, map)] = CloneValue(e.Value, map);
+                    }
+                }
+                else
+                {
+                    foreach (object item in (IList)value)
+                    {
+                        ((IList)copy).Add(CloneValue(item, map));
+                    }
+                }
+                return copy;
+            }
+            if (type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System"))
+            {
+                object copy = RuntimeHelpers.GetUninitializedObject(type);
+                map[value] = copy;
+                CopyFields(value, copy, typeof(object), map);
+                return copy;
+            }
+            return value;
+        }
+    }
+}

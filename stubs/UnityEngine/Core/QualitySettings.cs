@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine (Unity engine): QualitySettings — the quality level, vSync and texture limit, kept as set.
+namespace UnityEngine
+{
+    public static partial class QualitySettings
+    {
+        private static int level = 2;
+
+        public static int vSyncCount = 1;
+        public static int masterTextureLimit;
+
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+        {
+            level = index;
+        }
+
+        internal static void Clear()
+        {
+            level = 2;
+            vSyncCount = 1;
+            masterTextureLimit = 0;
+        }
+    }
+}

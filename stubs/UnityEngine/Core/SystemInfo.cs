@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine (Unity engine): SystemInfo — the device identifier (set by the host through StandIn.Engine.DeviceUniqueIdentifier).
+namespace UnityEngine
+{
+    public static partial class SystemInfo
+    {
+        internal static string deviceId = "standin-device-0001";
+
+        public static string deviceUniqueIdentifier
+        {
+            get { return deviceId; }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+// Stand-in for UnityEngine (Unity engine): Time — driven by the frame loop of StandIn.Engine.
+namespace UnityEngine
+{
+    public static partial class Time
+    {
+        internal static double timeValue;
+        internal static double unscaledTimeValue;
+        internal static double fixedTimeValue;
+        internal static double levelLoadTime;
+        internal static float frameDelta = 1f / 30f;
+        internal static bool inFixedStep;
+
+        public static float timeScale = 1f;
+        public static float fixedDeltaTime = 0.02f;
+        public static int frameCount { get; internal set; }
+
+        public static float time
+        {
+            get { return inFixedStep ? (float)fixedTimeValue : (float)timeValue; }
+        }
+
+        public static float deltaTime
+        {
+            get { return inFixedStep ? fixedDeltaTime : frameDelta * timeScale; }
+        }
+
+        public static float unscaledTime
+        {
+            get { return (float)unscaledTimeValue; }
+        }
+
+        public static float unscaledDeltaTime
+        {
+            get { return frameDelta; }
+        }
+
+        public static float fixedTime
+        {
+            get { return (float)fixedTimeValue; }
+        }
+
+        public static float realtimeSinceStartup
+        {
+            get { return (float)unscaledTimeValue; }
+        }
+
+        public static float timeSinceLevelLoad
+        {
+            get { return (float)(timeValue - levelLoadTime); }
+        }
+
+        internal static void Clear()
+        {
+            timeValue = unscaledTimeValue = fixedTimeValue = levelLoadTime = 0d;
+            frameDelta = 0f;
+            inFixedStep = false;
+            timeScale = 1f;
+            fixedDeltaTime = 0.02f;
+            frameCount = 0;
+        }
+    }
+}

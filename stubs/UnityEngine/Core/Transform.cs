@@ -1,0 +1,361 @@
+// Stand-in for UnityEngine (Unity engine): Transform — the parent/child hierarchy with local and world position, rotation and scale.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+
+    public partial class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        private Transform parentTransform;
+        private Vector3 m_LocalPosition = Vector3.zero;
+        private Quaternion m_LocalRotation = Quaternion.identity;
+        private Vector3 m_LocalScale = Vector3.one;
+
+        internal Transform()
+        {
+        }
+
+        #region Hierarchy
+
+        public Transform parent
+        {
+            get { return parentTransform; }
+            set { SetParent(value, true); }
+        }
+
+        public void SetParent(Transform p)
+        {
+            SetParent(p, true);
+        }
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (ReferenceEquals(p, parentTransform)) return;
+            for (Transform t = p; t is not null; t = t.parentTransform)
+            {
+                if (ReferenceEquals(t, this)) return;
+            }
+            Vector3 worldPosition = position;
+            Quaternion worldRotation = rotation;
+            Vector3 worldScale = lossyScale;
+            Link(p);
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                rotation = worldRotation;
+                Vector3 parentScale = p is null ? Vector3.one : p.lossyScale;
+                m_LocalScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+            }
+            if (gameObject is not null) Lifecycle.Refresh(gameObject);
+        }
+
+        // Moves this transform under another one, keeping the local values and sending no messages.
+        internal void Link(Transform p)
+        {
+            parentTransform?.children.Remove(this);
+            parentTransform = p;
+            p?.children.Add(this);
+        }
+
+        private static float Divide(float a, float b)
+        {
+            return b == 0f ? a : a / b;
+        }
+
+        // Puts a new transform (a RectTransform) in this one's place, keeping the hierarchy and the local values.
+        internal void ReplaceWith(Transform other)
+        {
+            other.m_LocalPosition = m_LocalPosition;
+            other.m_LocalRotation = m_LocalRotation;
+            other.m_LocalScale = m_LocalScale;
+            other.parentTransform = parentTransform;
+            if (parentTransform is not null) parentTransform.children[parentTransform.children.IndexOf(this)] = other;
+            foreach (Transform child in children)
+            {
+                child.parentTransform = other;
+            }
+            other.children.AddRange(children);
+            children.Clear();
+            GameObject go = gameObject;
+            go.components[go.components.IndexOf(this)] = other;
+            other.gameObject = go;
+            go.transform = other;
+            isDestroyed = true;
+        }
+
+        public Transform root
+        {
+            get { return parentTransform is null ? this : parentTransform.root; }
+        }
+
+        public int childCount
+        {
+            get { return children.Count; }
+        }
+
+        public Transform GetChild(int index)
+        {
+            return children[index];
+        }
+
+        public Transform Find(string n)
+        {
+            Transform current = this;
+            foreach (string part in n.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                current = current.children.Find(c => c.name == part);
+                if (current is null) return null;
+            }
+            return current;
+        }
+
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t is not null; t = t.parentTransform)
+            {
+                if (ReferenceEquals(t, p)) return true;
+            }
+            return false;
+        }
+
+        public int GetSiblingIndex()
+        {
+            return parentTransform is null ? 0 : parentTransform.children.IndexOf(this);
+        }
+
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTransform is null) return;
+            List<Transform> siblings = parentTransform.children;
+            siblings.Remove(this);
+            siblings.Insert(System.Math.Clamp(index, 0, siblings.Count), this);
+        }
+
+        public void SetAsFirstSibling()
+        {
+            SetSiblingIndex(0);
+        }
+
+        public void SetAsLastSibling()
+        {
+            SetSiblingIndex(int.MaxValue);
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform child in children.ToArray())
+            {
+                child.SetParent(null, true);
+            }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return children.ToArray().GetEnumerator();
+        }
+
+        #endregion
+
+        #region Position, rotation, scale
+
+        public Vector3 localPosition
+        {
+            get { return m_LocalPosition; }
+            set { m_LocalPosition = value; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return m_LocalRotation; }
+            set { m_LocalRotation = value; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return m_LocalScale; }
+            set { m_LocalScale = value; }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return m_LocalRotation.eulerAngles; }
+            set { m_LocalRotation = Quaternion.Euler(value); }
+        }
+
+        public Matrix4x4 localToWorldMatrix
+        {
+            get
+            {
+                Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
+                return parentTransform is null ? local : parentTransform.localToWorldMatrix * local;
+            }
+        }
+
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get { return localToWorldMatrix.inverse; }
+        }
+
+        public Vector3 position
+        {
+            get { return parentTransform is null ? m_LocalPosition : parentTransform.TransformPoint(m_LocalPosition); }
+            set { m_LocalPosition = parentTransform is null ? value : parentTransform.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return parentTransform is null ? m_LocalRotation : parentTransform.rotation * m_LocalRotation; }
+            set { m_LocalRotation = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return parentTransform is null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale); }
+        }
+
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value); }
+        }
+
+        public Vector3 right
+        {
+            get { return rotation * Vector3.right; }
+            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        }
+
+        public Vector3 up
+        {
+            get { return rotation * Vector3.up; }
+            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        }
+
+        #endregion
+
+        #region Conversions
+
+        public Vector3 TransformPoint(Vector3 point)
+        {
+            return localToWorldMatrix.MultiplyPoint3x4(point);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            return worldToLocalMatrix.MultiplyPoint3x4(point);
+        }
+
+        public Vector3 TransformDirection(Vector3 direction)
+        {
+            return rotation * direction;
+        }
+
+        public Vector3 InverseTransformDirection(Vector3 direction)
+        {
+            return Quaternion.Inverse(rotation) * direction;
+        }
+
+        public Vector3 InverseTransformVector(Vector3 vector)
+        {
+            return worldToLocalMatrix.MultiplyVector(vector);
+        }
+
+        #endregion
+
+        #region Moves
+
+        public void Translate(Vector3 translation)
+        {
+            Translate(translation, Space.Self);
+        }
+
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        }
+
+        public void Translate(float x, float y, float z)
+        {
+            Translate(new Vector3(x, y, z), Space.Self);
+        }
+
+        public void Translate(Vector3 translation, Transform relativeTo)
+        {
+            position += relativeTo is null ? translation : relativeTo.TransformDirection(translation);
+        }
+
+        public void Rotate(Vector3 eulers)
+        {
+            Rotate(eulers, Space.Self);
+        }
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion turn = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * turn;
+            else rotation = turn * rotation;
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
+        }
+
+        public void Rotate(Vector3 axis, float angle)
+        {
+            Rotate(axis, angle, Space.Self);
+        }
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            Quaternion turn = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * turn;
+            else rotation = turn * rotation;
+        }
+
+        public void LookAt(Transform target)
+        {
+            LookAt(target.position, Vector3.up);
+        }
+
+        public void LookAt(Transform target, Vector3 worldUp)
+        {
+            LookAt(target.position, worldUp);
+        }
+
+        public void LookAt(Vector3 worldPosition)
+        {
+            LookAt(worldPosition, Vector3.up);
+        }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 direction = worldPosition - position;
+            if (direction.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(direction, worldUp);
+        }
+
+        #endregion
+
+        // Copies the local values of another transform (used when cloning).
+        internal virtual void CopyFrom(Transform other)
+        {
+            m_LocalPosition = other.m_LocalPosition;
+            m_LocalRotation = other.m_LocalRotation;
+            m_LocalScale = other.m_LocalScale;
+        }
+    }
+}

@@ -1,0 +1,166 @@
+// Stand-in for UnityEngine (Unity engine): CharacterController, an upright capsule moved by Move/SimpleMove that
+// stops against the other solid colliders (walls on the sides, ground below, ceiling above).
+using System;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum CollisionFlags
+    {
+        None = 0,
+        Sides = 1,
+        CollidedSides = 1,
+        Above = 2,
+        CollidedAbove = 2,
+        Below = 4,
+        CollidedBelow = 4
+    }
+
+    public partial class CharacterController : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public float radius = 0.5f;
+        public float height = 2f;
+        public float slopeLimit = 45f;
+        public float stepOffset = 0.3f;
+        public float skinWidth = 0.08f;
+        public float minMoveDistance = 0.001f;
+        public bool detectCollisions = true;
+        public bool enableOverlapRecovery = true;
+
+        private bool m_IsGrounded;
+        private Vector3 m_Velocity;
+        private CollisionFlags m_CollisionFlags;
+        private float m_FallSpeed;
+
+        public bool isGrounded { get { return m_IsGrounded; } }
+        public Vector3 velocity { get { return m_Velocity; } }
+        public CollisionFlags collisionFlags { get { return m_CollisionFlags; } }
+
+        internal override bool IntersectRay(Vector3 origin, Vector3 direction, float inflate, out float distance, out Vector3 normal)
+        {
+            Vector3 p0, p1;
+            float r;
+            CapsuleInWorld(center, radius, height, 1, out p0, out p1, out r);
+            return IntersectCapsule(p0, p1, r + inflate, origin, direction, out distance, out normal);
+        }
+
+        internal override Bounds WorldBounds()
+        {
+            Vector3 p0, p1;
+            float r;
+            CapsuleInWorld(center, radius, height, 1, out p0, out p1, out r);
+            Bounds b = new Bounds(p0, Vector3.one * (2f * r));
+            b.Encapsulate(new Bounds(p1, Vector3.one * (2f * r)));
+            return b;
+        }
+
+        internal override Vector3 ClosestPointOnShape(Vector3 point)
+        {
+            Vector3 p0, p1;
+            float r;
+            CapsuleInWorld(center, radius, height, 1, out p0, out p1, out r);
+            Vector3 onAxis = ClosestPointOnSegment(p0, p1, point);
+            Vector3 offset = point - onAxis;
+            return offset.magnitude <= r ? point : onAxis + offset.normalized * r;
+        }
+
+        public CollisionFlags Move(Vector3 motion)
+        {
+            if (!IsLive)
+            {
+                return CollisionFlags.None;
+            }
+            Vector3 start = transform.position;
+            Vector3 position = start;
+            CollisionFlags flags = CollisionFlags.None;
+            Vector3 scale = transform.lossyScale;
+            float worldRadius = Math.Abs(radius) * Math.Max(Math.Abs(scale.x), Math.Abs(scale.z));
+            float halfHeight = Math.Max(Math.Abs(height) * Math.Abs(scale.y) * 0.5f, worldRadius);
+            Vector3 centerOffset = transform.TransformPoint(center) - start;
+
+            Vector3 horizontal = new Vector3(motion.x, 0f, motion.z);
+            float horizontalDistance = horizontal.magnitude;
+            if (horizontalDistance > minMoveDistance)
+            {
+                Vector3 dir = horizontal / horizontalDistance;
+                float allowed = horizontalDistance;
+                // Feel for walls at the middle and at the top and bottom of the body (above the step height).
+                float[] heights = { 0f, halfHeight - worldRadius, -(halfHeight - Math.Min(stepOffset, halfHeight)) + 0.01f };
+                foreach (float h in heights)
+                {
+                    RaycastHit hit;
+                    Vector3 from = position + centerOffset + Vector3.up * h;
+                    if (CastAgainstOthers(from, dir, horizontalDistance + worldRadius + skinWidth, out hit))
+                    {
+                        float free = Math.Max(0f, hit.distance - worldRadius - skinWidth);
+                        if (free < allowed)
+                        {
+                            allowed = free;
+                            flags |= CollisionFlags.Sides;
+                        }
+                    }
+                }
+                position += dir * allowed;
+            }
+
+            if (motion.y != 0f)
+            {
+                Vector3 dir = motion.y < 0f ? Vector3.down : Vector3.up;
+                float wanted = Math.Abs(motion.y);
+                RaycastHit hit;
+                if (CastAgainstOthers(position + centerOffset, dir, halfHeight + wanted + skinWidth, out hit))
+                {
+                    float free = Math.Max(0f, hit.distance - halfHeight);
+                    if (free <= wanted + skinWidth)
+                    {
+                        wanted = Math.Min(wanted, free);
+                        flags |= motion.y < 0f ? CollisionFlags.Below : CollisionFlags.Above;
+                    }
+                }
+                position += dir * wanted;
+            }
+
+            transform.position = position;
+            m_CollisionFlags = flags;
+            m_IsGrounded = (flags & CollisionFlags.Below) != 0;
+            float dt = Time.deltaTime;
+            m_Velocity = dt > 0f ? (position - start) / dt : Vector3.zero;
+            return flags;
+        }
+
+        // Moves at speed (units per second, Y ignored) for this frame, with gravity; true when grounded.
+        public bool SimpleMove(Vector3 speed)
+        {
+            float dt = Time.deltaTime;
+            if (m_IsGrounded)
+            {
+                m_FallSpeed = 0f;
+            }
+            m_FallSpeed += Physics.gravity.y * dt;
+            Move(new Vector3(speed.x * dt, m_FallSpeed * dt, speed.z * dt));
+            return m_IsGrounded;
+        }
+
+        private bool CastAgainstOthers(Vector3 origin, Vector3 direction, float maxDistance, out RaycastHit nearest)
+        {
+            nearest = new RaycastHit();
+            bool found = false;
+            foreach (Collider other in Physics.LiveColliders())
+            {
+                if (other.isTrigger || other.transform.IsChildOf(transform) || Physics.GetIgnoreCollision(this, other))
+                {
+                    continue;
+                }
+                float distance;
+                Vector3 normal;
+                if (other.IntersectRay(origin, direction, 0f, out distance, out normal) && distance <= maxDistance && (!found || distance < nearest.distance))
+                {
+                    nearest = new RaycastHit(other, origin + direction * distance, normal, distance);
+                    found = true;
+                }
+            }
+            return found;
+        }
+    }
+}
