@@ -8,8 +8,10 @@ public static partial class Scenes
     {
         BuildMatch(kit);
         BuildCombat(kit);
+        BuildControlRig(kit);
     }
 
     static partial void BuildMatch(SceneKit kit);
     static partial void BuildCombat(SceneKit kit);
+    static partial void BuildControlRig(SceneKit kit);
 }
