@@ -56,6 +56,9 @@ public static class Host
             case "input":
                 SetInput(rest);
                 break;
+            case "drag":
+                Drag(rest);
+                break;
             case "wait":
                 StandIn.Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
                 return "";
@@ -80,9 +83,23 @@ public static class Host
         Type type = FindType(words[0].Substring(0, dot));
         string methodName = words[0].Substring(dot + 1);
         string[] args = words.Length > 1 ? words[1].Split(' ') : new string[0];
-        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+        // Of the overloads with that many parameters, the first whose parameters all take the words; strings last.
+        MethodInfo method = null;
+        object[] values = null;
+        foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
             .Where(m => m.Name == methodName && m.GetParameters().Length == args.Length)
-            .FirstOrDefault();
+            .OrderBy(m => m.GetParameters().Count(p => p.ParameterType == typeof(string))))
+        {
+            try
+            {
+                values = candidate.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                method = candidate;
+                break;
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+            {
+            }
+        }
         if (method == null)
         {
             throw new ArgumentException("no method " + words[0] + " with " + args.Length + " arguments");
@@ -96,12 +113,6 @@ public static class Host
                 throw new InvalidOperationException("nothing of type " + type.Name + " is on the screen");
             }
         }
-        ParameterInfo[] parameters = method.GetParameters();
-        object[] values = new object[args.Length];
-        for (int i = 0; i < args.Length; i++)
-        {
-            values[i] = Convert(args[i], parameters[i].ParameterType);
-        }
         object returned = method.Invoke(instance, values);
         if (returned is IEnumerator routine && instance is MonoBehaviour behaviour)
         {
@@ -114,10 +125,17 @@ public static class Host
         string[] words = target.Split(new[] { ' ' }, 2);
         int dot = words[0].LastIndexOf('.');
         Type type = FindType(words[0].Substring(0, dot));
+        string text = words.Length > 1 ? words[1] : "";
+        // A static field is a host switch, e.g. StandIn.PlayFabServer.Offline.
+        FieldInfo hostSwitch = type.GetField(words[0].Substring(dot + 1), BindingFlags.Public | BindingFlags.Static);
+        if (hostSwitch != null)
+        {
+            hostSwitch.SetValue(null, Convert(text, hostSwitch.FieldType));
+            return;
+        }
         object owner = Find(type);
         FieldInfo field = FieldOf(type, words[0].Substring(dot + 1));
         object input = field.GetValue(owner);
-        string text = words.Length > 1 ? words[1] : "";
         PropertyInfo textProperty = input.GetType().GetProperty("text");
         if (textProperty != null)
         {
@@ -144,6 +162,23 @@ public static class Host
         else
         {
             StandIn.Input.SetAxis(words[0], float.Parse(value, CultureInfo.InvariantCulture));
+        }
+    }
+
+    // Drags the active object of that name by dx, dy: its drag handlers get the move, then the drop.
+    public static void Drag(string target)
+    {
+        string[] words = target.Split(' ');
+        GameObject dragged = UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == words[0] && t.gameObject.activeInHierarchy).gameObject;
+        UnityEngine.EventSystems.PointerEventData pointer = new UnityEngine.EventSystems.PointerEventData(null);
+        pointer.delta = new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+        foreach (UnityEngine.EventSystems.IDragHandler handler in dragged.GetComponents<UnityEngine.EventSystems.IDragHandler>())
+        {
+            handler.OnDrag(pointer);
+        }
+        foreach (UnityEngine.EventSystems.IEndDragHandler handler in dragged.GetComponents<UnityEngine.EventSystems.IEndDragHandler>())
+        {
+            handler.OnEndDrag(pointer);
         }
     }
 

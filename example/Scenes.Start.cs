@@ -21,6 +21,7 @@ public static partial class Scenes
         kit.Add<WeaponManager>(managers);
         kit.Add<CharacterManager>(managers);
         kit.Add<IAPManager>(managers);
+        SetStorePrices();
         kit.Add<PhotonType>(managers);
         BuildSound(kit, managers);
         BuildPersistentViews(kit, managers);
@@ -28,6 +29,7 @@ public static partial class Scenes
     }
 
     static partial void BuildSound(SceneKit kit, GameObject managers);
+    static partial void SetStorePrices();
     static partial void BuildPersistentViews(SceneKit kit, GameObject managers);
 
     // The tutorial's own scripts are not part of this code: the placeholder marks it done and moves on.

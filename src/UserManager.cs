@@ -741,7 +741,7 @@ public class UserManager : Singleton<UserManager>
                     Debug.Log(Cash + " = new cash = " + cratePurchaseOption.Balance.cash);
                 }
 
-                if (cratePurchaseOption.Balance.gold > 0) {
+                if (cratePurchaseOption.Balance.gold >= 0) {
                     Debug.Log(Gold + " = new gold = " + cratePurchaseOption.Balance.gold);
                     UpdateLocalCurrency("GO", cratePurchaseOption.Balance.gold);
                 }

@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Main-menu page "Weapon Selection Page" for one weapon slot: Open(0) is the primary weapon,
@@ -246,20 +244,4 @@ public class WeaponSelectionPage : Page, IListComponent
         close();
     }
     #endregion
-
-    /// <summary>
-    /// One stat's bar (filled by percent) and its value.
-    /// </summary>
-    [Serializable]
-    public class WeaponStatBar
-    {
-        public Image bar;
-        public TextMeshProUGUI valueText;
-
-        public void Set(float percent)
-        {
-            bar.fillAmount = percent / 100f;
-            valueText.text = Mathf.RoundToInt(percent).ToString();
-        }
-    }
 }

@@ -1,21 +1,14 @@
-// Stand-in for Photon PUN classic: AuthenticationValues (PhotonNetwork.AuthValues); the UserId becomes the local
-// player's UserId, which FindFriends of other players matches. The stand-in cloud accepts every authentication.
+// Stand-in for Photon PUN classic: AuthenticationValues (every authentication is accepted).
 using System;
 
 public partial class AuthenticationValues
 {
     public CustomAuthenticationType AuthType = CustomAuthenticationType.None;
     public string AuthGetParameters;
-    public string Token;
     public string UserId;
 
     public AuthenticationValues()
     {
-    }
-
-    public AuthenticationValues(string userId)
-    {
-        UserId = userId;
     }
 
     public void AddAuthParameter(string key, string value)

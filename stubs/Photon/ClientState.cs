@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: ClientState, the detailed connection state (PhotonNetwork.connectionStateDetailed).
+// Stand-in for Photon PUN classic: ClientState.
 public enum ClientState
 {
     Uninitialized,

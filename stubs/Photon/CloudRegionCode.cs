@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: CloudRegionCode, the Photon Cloud regions.
+// Stand-in for Photon PUN classic: CloudRegionCode.
 public enum CloudRegionCode
 {
     eu = 0,

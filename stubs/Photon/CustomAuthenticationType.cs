@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: CustomAuthenticationType of AuthenticationValues.
+// Stand-in for Photon PUN classic: CustomAuthenticationType.
 public enum CustomAuthenticationType : byte
 {
     Custom = 0,

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: FriendInfo, one entry of PhotonNetwork.Friends after FindFriends.
+// Stand-in for Photon PUN classic: FriendInfo.
 public partial class FriendInfo
 {
     public string UserId { get; internal set; }

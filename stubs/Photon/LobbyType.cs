@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: LobbyType of a TypedLobby.
+// Stand-in for Photon PUN classic: LobbyType.
 public enum LobbyType : byte
 {
     Default = 0,

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: MatchmakingMode for PhotonNetwork.JoinRandomRoom.
+// Stand-in for Photon PUN classic: MatchmakingMode.
 public enum MatchmakingMode : byte
 {
     FillRoom = 0,

@@ -1,5 +1,4 @@
-// Stand-in for the PUN 2 namespaces Photon.Pun and Photon.Realtime: src names them in `using` lines only
-// (WeaponViewPart.cs, User.cs); these internal markers make the namespaces exist and add nothing callable.
+// Stand-in for the PUN 2 namespaces Photon.Pun and Photon.Realtime (src names them in `using` lines only).
 namespace Photon.Pun
 {
     internal static class NamespaceMarker

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: PhotonMessageInfo, passed to RPCs (as a trailing parameter) and OnPhotonInstantiate.
+// Stand-in for Photon PUN classic: PhotonMessageInfo.
 public struct PhotonMessageInfo
 {
     private readonly double timeStamp;

@@ -1,5 +1,4 @@
-// Stand-in for Photon PUN classic: PhotonNetwork, the static API of PUN. Its calls are answered by the in-process
-// stand-in of the Photon cloud (StandIn.PhotonCloud), which sends the PUN callbacks on a later frame.
+// Stand-in for Photon PUN classic: PhotonNetwork, answered by StandIn.PhotonCloud on a later frame.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -17,13 +16,11 @@ public static partial class PhotonNetwork
 
     public static AuthenticationValues AuthValues
     {
-        get { return PhotonCloud.authValues; }
         set { PhotonCloud.authValues = value; }
     }
 
     public static bool autoJoinLobby
     {
-        get { return PhotonCloud.autoJoinLobby; }
         set { PhotonCloud.autoJoinLobby = value; }
     }
 
@@ -41,13 +38,11 @@ public static partial class PhotonNetwork
 
     public static bool UseRpcMonoBehaviourCache
     {
-        get { return PhotonCloud.useRpcMonoBehaviourCache; }
         set { PhotonCloud.useRpcMonoBehaviourCache = value; }
     }
 
     public static int sendRate
     {
-        get { return PhotonCloud.sendRate; }
         set
         {
             PhotonCloud.sendRate = value;
@@ -64,17 +59,14 @@ public static partial class PhotonNetwork
         set { PhotonCloud.sendRateOnSerialize = value; }
     }
 
-    // The GameObjects that get the PUN callbacks; null: every active GameObject with a SendMonoMessageTargetType.
     public static HashSet<GameObject> SendMonoMessageTargets
     {
-        get { return PhotonCloud.sendMonoMessageTargets; }
         set { PhotonCloud.sendMonoMessageTargets = value; }
     }
 
     public static Type SendMonoMessageTargetType
     {
         get { return PhotonCloud.sendMonoMessageTargetType; }
-        set { PhotonCloud.sendMonoMessageTargetType = value; }
     }
 
     public static void CacheSendMonoMessageTargets(Type type)
@@ -111,11 +103,6 @@ public static partial class PhotonNetwork
             ClientState state = PhotonCloud.state;
             return state == ClientState.ConnectedToMaster || state == ClientState.JoinedLobby || state == ClientState.Joined;
         }
-    }
-
-    public static bool insideLobby
-    {
-        get { return !offlineMode && PhotonCloud.insideLobby; }
     }
 
     public static ClientState connectionStateDetailed
@@ -162,7 +149,6 @@ public static partial class PhotonNetwork
 
     public static string playerName
     {
-        get { return player.NickName; }
         set { player.NickName = value; }
     }
 
@@ -178,25 +164,6 @@ public static partial class PhotonNetwork
             PhotonPlayer[] list = new PhotonPlayer[current.players.Count];
             current.players.Values.CopyTo(list, 0);
             return list;
-        }
-    }
-
-    public static PhotonPlayer[] otherPlayers
-    {
-        get
-        {
-            List<PhotonPlayer> others = new List<PhotonPlayer>();
-            if (PhotonCloud.currentRoom != null)
-            {
-                foreach (PhotonPlayer p in PhotonCloud.currentRoom.players.Values)
-                {
-                    if (!p.IsLocal)
-                    {
-                        others.Add(p);
-                    }
-                }
-            }
-            return others.ToArray();
         }
     }
 
@@ -224,11 +191,6 @@ public static partial class PhotonNetwork
         get { return offlineMode || masterClient == player; }
     }
 
-    public static bool SetMasterClient(PhotonPlayer masterClientPlayer)
-    {
-        return PhotonCloud.SetMasterClient(masterClientPlayer);
-    }
-
     public static Room room
     {
         get { return PhotonCloud.currentRoom; }
@@ -237,11 +199,6 @@ public static partial class PhotonNetwork
     public static RoomInfo[] GetRoomList()
     {
         return PhotonCloud.GetRoomList();
-    }
-
-    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
-    {
-        return PhotonCloud.CreateRoom(roomName, roomOptions);
     }
 
     public static bool JoinRoom(string roomName)
@@ -264,7 +221,7 @@ public static partial class PhotonNetwork
         return PhotonCloud.LeaveRoom();
     }
 
-    // Server time in seconds (millisecond steps); the stand-in's server clock is the engine's Time.time.
+    // The server clock is Time.time, in millisecond steps.
     public static double time
     {
         get { return Math.Floor(Time.time * 1000.0) / 1000.0; }
@@ -293,7 +250,6 @@ public static partial class PhotonNetwork
     public static List<FriendInfo> Friends
     {
         get { return PhotonCloud.friends; }
-        internal set { PhotonCloud.friends = value; }
     }
 
     public static bool FindFriends(string[] friendsToFind)

@@ -1,5 +1,4 @@
-// Stand-in for Photon PUN classic: PhotonPlayer, the local player (PhotonNetwork.player) and the other players
-// of a room, with their actor number, nick name, user id and custom properties.
+// Stand-in for Photon PUN classic: PhotonPlayer.
 using ExitGames.Client.Photon;
 using StandIn;
 
@@ -9,7 +8,6 @@ public partial class PhotonPlayer
     private string nickName = string.Empty;
     public readonly bool IsLocal;
 
-    // The room of the cloud this player is in (the local player's only while it is inside).
     internal Room room;
 
     internal PhotonPlayer(bool isLocal, int actorID, string nickName)
@@ -42,11 +40,6 @@ public partial class PhotonPlayer
     public string UserId { get; internal set; }
 
     public Hashtable CustomProperties { get; internal set; }
-
-    public bool IsMasterClient
-    {
-        get { return PhotonNetwork.masterClient == this; }
-    }
 
     public static PhotonPlayer Find(int ID)
     {

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: PhotonTargets, the receivers of PhotonView.RPC.
+// Stand-in for Photon PUN classic: PhotonTargets.
 public enum PhotonTargets
 {
     All,

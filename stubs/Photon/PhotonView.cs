@@ -1,7 +1,5 @@
-// Stand-in for Photon PUN classic: PhotonView, the network identity of a GameObject (view id, owner) and the
-// sender of RPCs to the [PunRPC] methods of its GameObject's scripts.
+// Stand-in for Photon PUN classic: PhotonView, a GameObject's network id and sender of its RPCs.
 using StandIn;
-using UnityEngine;
 
 public partial class PhotonView : Photon.MonoBehaviour
 {
@@ -58,7 +56,6 @@ public partial class PhotonView : Photon.MonoBehaviour
 
     public object[] instantiationData
     {
-        get { return instantiationDataField; }
         set { instantiationDataField = value; }
     }
 
@@ -89,21 +86,6 @@ public partial class PhotonView : Photon.MonoBehaviour
     public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
     {
         PhotonCloud.Rpc(this, methodName, null, targetPlayer, parameters);
-    }
-
-    public static PhotonView Get(Component component)
-    {
-        return component.GetComponent<PhotonView>();
-    }
-
-    public static PhotonView Get(GameObject gameObj)
-    {
-        return gameObj.GetComponent<PhotonView>();
-    }
-
-    public static PhotonView Find(int viewID)
-    {
-        return PhotonCloud.FindView(viewID);
     }
 
     public override string ToString()

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: the [PunRPC] attribute marking methods that PhotonView.RPC may call.
+// Stand-in for Photon PUN classic: the [PunRPC] attribute.
 using System;
 
 [AttributeUsage(AttributeTargets.Method)]

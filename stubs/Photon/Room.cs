@@ -1,5 +1,4 @@
-// Stand-in for Photon PUN classic: Room, a room of the stand-in cloud (PhotonNetwork.room while inside), with its
-// players, master client and custom properties.
+// Stand-in for Photon PUN classic: Room, a room of the stand-in cloud.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using StandIn;
@@ -48,7 +47,6 @@ public partial class Room : RoomInfo
     public new int MaxPlayers
     {
         get { return maxPlayersField; }
-        set { maxPlayersField = (byte)value; }
     }
 
     public string[] PropertiesListedInLobby { get; private set; }
@@ -72,7 +70,6 @@ public partial class Room : RoomInfo
         playerCountField = players.Count;
     }
 
-    // What the lobby lists of this room.
     internal RoomInfo LobbyInfo()
     {
         Hashtable listed = new Hashtable();

@@ -1,5 +1,4 @@
-// Stand-in for Photon PUN classic: RoomInfo, a room as the lobby lists it (PhotonNetwork.GetRoomList()):
-// only the custom properties the room lists for the lobby.
+// Stand-in for Photon PUN classic: RoomInfo, a room as the lobby lists it.
 using ExitGames.Client.Photon;
 
 public partial class RoomInfo
@@ -49,11 +48,6 @@ public partial class RoomInfo
     public bool IsOpen
     {
         get { return openField; }
-    }
-
-    public bool IsVisible
-    {
-        get { return visibleField; }
     }
 
     public override string ToString()

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: RoomOptions for CreateRoom / JoinOrCreateRoom.
+// Stand-in for Photon PUN classic: RoomOptions.
 using ExitGames.Client.Photon;
 
 public partial class RoomOptions

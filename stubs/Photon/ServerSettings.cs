@@ -1,5 +1,4 @@
-// Stand-in for Photon PUN classic: ServerSettings (PhotonNetwork.PhotonServerSettings), the project's Photon setup.
-// The stand-in project has an AppID set, as a configured game would.
+// Stand-in for Photon PUN classic: ServerSettings (an AppID is set).
 public partial class ServerSettings
 {
     public string AppID = "standin-photon-app-id";

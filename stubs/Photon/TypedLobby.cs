@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic: TypedLobby (the stand-in cloud keeps every room in the one default lobby).
+// Stand-in for Photon PUN classic: TypedLobby (every room is in the one default lobby).
 public partial class TypedLobby
 {
     public string Name;
@@ -8,11 +8,5 @@ public partial class TypedLobby
     {
         Name = string.Empty;
         Type = LobbyType.Default;
-    }
-
-    public TypedLobby(string name, LobbyType type)
-    {
-        Name = name;
-        Type = type;
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in host control (namespace StandIn) for Unity Ads: whether it was initialised, the ads shown, and the
-// result the next ad reports.
+// Stand-in host control (namespace StandIn) for Unity Ads.
 using System.Collections.Generic;
 using UnityEngine.Advertisements;
 
@@ -28,19 +27,17 @@ namespace StandIn
             get { return initialized; }
         }
 
-        // The game id given to Advertisement.Initialize.
         public static string GameId
         {
             get { return gameId; }
         }
 
-        // The placement of every Advertisement.Show, oldest first.
         public static IReadOnlyList<string> Shown
         {
             get { return shown; }
         }
 
-        // The result the next shown ad reports (once; afterwards ads finish again).
+        // Once; afterwards ads finish again.
         public static void SetNextResult(ShowResult result)
         {
             nextResult = result;

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Advertisements (Unity Ads, legacy API): Advertisement — ready once initialised; Show
-// reports the result (Finished unless StandIn.Ads says otherwise; Failed when not initialised) on a later frame.
+// Stand-in for UnityEngine.Advertisements (Unity Ads, legacy API): Advertisement.
 namespace UnityEngine.Advertisements
 {
     public static partial class Advertisement

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Advertisements (Unity Ads, legacy API): ShowOptions — the callback told how the ad ended.
+// Stand-in for UnityEngine.Advertisements (Unity Ads, legacy API): ShowOptions.
 using System;
 
 namespace UnityEngine.Advertisements

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Advertisements (Unity Ads, legacy API): ShowResult — how an ad ended.
+// Stand-in for UnityEngine.Advertisements (Unity Ads, legacy API): ShowResult.
 namespace UnityEngine.Advertisements
 {
     public enum ShowResult

@@ -1,5 +1,4 @@
-// Stand-in for CodeStage.AntiCheat.ObscuredTypes (Anti-Cheat Toolkit): ObscuredBool — a bool kept as is (no
-// encryption here), converting to and from bool; serialised (JsonUtility, BinaryFormatter) through `hiddenValue`.
+// Stand-in for CodeStage.AntiCheat.ObscuredTypes (Anti-Cheat Toolkit): ObscuredBool, not encrypted.
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
-// Stand-in for CodeStage.AntiCheat.ObscuredTypes (Anti-Cheat Toolkit): ObscuredFloat — a float kept as is (no
-// encryption here), converting to and from float; serialised (JsonUtility, BinaryFormatter) through `hiddenValue`.
+// Stand-in for CodeStage.AntiCheat.ObscuredTypes (Anti-Cheat Toolkit): ObscuredFloat, not encrypted.
 using System;
 using UnityEngine;
 
@@ -24,16 +23,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator float(ObscuredFloat value)
         {
             return value.hiddenValue;
-        }
-
-        public static bool operator ==(ObscuredFloat a, ObscuredFloat b)
-        {
-            return a.hiddenValue == b.hiddenValue;
-        }
-
-        public static bool operator !=(ObscuredFloat a, ObscuredFloat b)
-        {
-            return a.hiddenValue != b.hiddenValue;
         }
 
         public bool Equals(ObscuredFloat other)

@@ -1,5 +1,4 @@
-// Stand-in for CodeStage.AntiCheat.ObscuredTypes (Anti-Cheat Toolkit): ObscuredInt — an int kept as is (no
-// encryption here), converting to and from int; serialised (JsonUtility, BinaryFormatter) through `hiddenValue`.
+// Stand-in for CodeStage.AntiCheat.ObscuredTypes (Anti-Cheat Toolkit): ObscuredInt, not encrypted.
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
-// Stand-in for ControlFreak2 (Control Freak 2 touch input): CF2Input — reads the axes, buttons and keys the host sets
-// through StandIn.Input.
+// Stand-in for ControlFreak2 (Control Freak 2 touch input): CF2Input, read from StandIn.Input.
 using UnityEngine;
 
 namespace ControlFreak2
@@ -11,25 +10,16 @@ namespace ControlFreak2
             return StandIn.Input.Axis(axisName);
         }
 
-        // True while the button is held.
         public static bool GetButton(string buttonName)
         {
             return StandIn.Input.Button(buttonName);
         }
 
-        // True during the first frame after the button went down.
         public static bool GetButtonDown(string buttonName)
         {
             return StandIn.Input.ButtonDown(buttonName);
         }
 
-        // True during the first frame after the button was released.
-        public static bool GetButtonUp(string buttonName)
-        {
-            return StandIn.Input.ButtonUp(buttonName);
-        }
-
-        // True during the first frame after the key went down.
         public static bool GetKeyDown(KeyCode key)
         {
             return StandIn.Input.KeyDown(key);

@@ -1,5 +1,4 @@
-// Stand-in host control (namespace StandIn) for ControlFreak2's CF2Input: the axes, buttons and keys a player
-// would move and press. Values stay as set until changed; everything is cleared by Engine.Reset.
+// Stand-in host control (namespace StandIn) for CF2Input: the axes, buttons and keys a player would use.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,11 +8,9 @@ namespace StandIn
     {
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static readonly List<string> heldButtons = new List<string>();
-        // The frame in which each button last went down / up (the first frame after SetButton).
         private static readonly Dictionary<string, int> buttonDownFrames = new Dictionary<string, int>();
         private static readonly Dictionary<string, int> buttonUpFrames = new Dictionary<string, int>();
         private static readonly List<KeyCode> held = new List<KeyCode>();
-        // The frame in which each key last went down (the first frame after SetKey(key, true)).
         private static readonly Dictionary<KeyCode, int> downFrames = new Dictionary<KeyCode, int>();
 
         static Input()
@@ -29,14 +26,12 @@ namespace StandIn
             };
         }
 
-        // Sets an axis, e.g. SetAxis("Mouse X", 2f); it keeps that value until set again.
         public static void SetAxis(string axisName, float value)
         {
             axes[axisName] = value;
         }
 
-        // Presses (true) or releases (false) a button, e.g. SetButton("Fire1", true). GetButton is true from now
-        // on; GetButtonDown (or GetButtonUp after a release) is true during the next frame.
+        // GetButtonDown is true during the next frame.
         public static void SetButton(string buttonName, bool down)
         {
             if (down == heldButtons.Contains(buttonName)) return;
@@ -52,7 +47,7 @@ namespace StandIn
             }
         }
 
-        // Presses (true) or releases (false) a key. A press shows in GetKeyDown during the next frame.
+        // A press shows in GetKeyDown during the next frame.
         public static void SetKey(KeyCode key, bool down)
         {
             if (!down)
@@ -80,12 +75,6 @@ namespace StandIn
         {
             int frame;
             return buttonName != null && buttonDownFrames.TryGetValue(buttonName, out frame) && frame == Time.frameCount;
-        }
-
-        internal static bool ButtonUp(string buttonName)
-        {
-            int frame;
-            return buttonName != null && buttonUpFrames.TryGetValue(buttonName, out frame) && frame == Time.frameCount;
         }
 
         internal static bool KeyDown(KeyCode key)

@@ -1,5 +1,4 @@
-// Stand-in for the UI motion asset (EMOpenCloseMotion): a panel's open/close motion. The stand-in has no
-// animation: Open shows the GameObject at once, Close hides it, and motionState says which was last asked for.
+// Stand-in for the UI motion asset EMOpenCloseMotion — no animation: Open shows, Close hides at once.
 using UnityEngine;
 
 public partial class EMOpenCloseMotion : MonoBehaviour
@@ -12,7 +11,6 @@ public partial class EMOpenCloseMotion : MonoBehaviour
 
     public MotionState motionState = MotionState.Open;
 
-    // force replays the opening even when already open; without an animation both come to the same.
     public void Open(bool force = false)
     {
         motionState = MotionState.Open;
@@ -25,7 +23,7 @@ public partial class EMOpenCloseMotion : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    // Puts the motion in its closed state without playing it (the object is left as it is).
+    // The object is left as it is.
     public void SetStateToClose()
     {
         motionState = MotionState.Closed;

@@ -1,4 +1,4 @@
-// Stand-in for EZCameraShake (EZ Camera Shake): CameraShakeInstance — one shake: it fades in, then fades out.
+// Stand-in for EZCameraShake (EZ Camera Shake): CameraShakeInstance, fading in then out.
 namespace EZCameraShake
 {
     public partial class CameraShakeInstance
@@ -15,7 +15,6 @@ namespace EZCameraShake
             this.fadeOutTime = fadeOutTime;
         }
 
-        // The shake's size now: the magnitude times the fade (0..1).
         internal float CurrentMagnitude
         {
             get

@@ -1,6 +1,4 @@
-// Stand-in for EZCameraShake (EZ Camera Shake): CameraShaker — shakes its transform: while shakes run, the local
-// position and rotation are moved off their rest values at random (scaled by magnitude and fade), and put back
-// when the last shake ends.
+// Stand-in for EZCameraShake (EZ Camera Shake): CameraShaker — random offsets while shakes run.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,7 +6,6 @@ namespace EZCameraShake
 {
     public partial class CameraShaker : MonoBehaviour
     {
-        // How much of a shake goes into the position (metres) and the rotation (degrees).
         private static readonly Vector3 PosInfluence = new Vector3(0.15f, 0.15f, 0.15f);
         private static readonly Vector3 RotInfluence = new Vector3(1f, 1f, 1f);
 
@@ -16,7 +13,7 @@ namespace EZCameraShake
         private Vector3 restPosition;
         private Vector3 restEulerAngles;
 
-        // Starts a shake. The roughness (how fast a shake moves) plays no part: a new offset is drawn each frame.
+        // Roughness plays no part: a new offset is drawn each frame.
         public CameraShakeInstance ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
         {
             if (shakes.Count == 0)

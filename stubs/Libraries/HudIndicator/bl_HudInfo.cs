@@ -1,5 +1,4 @@
-// Stand-in for the HUD indicator asset (bl_HudManager/bl_HudInfo): bl_HudInfo — one on-screen marker: its target,
-// icon, colour, size, and the arrow shown when the target is off screen.
+// Stand-in for the HUD indicator asset: bl_HudInfo, one on-screen marker.
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
-// Stand-in for the HUD indicator asset (bl_HudManager/bl_HudInfo): bl_HudManager — the scene's marker list and
-// whether the markers are shown (the stand-in draws nothing).
+// Stand-in for the HUD indicator asset: bl_HudManager (draws nothing).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +9,6 @@ public partial class bl_HudManager : MonoBehaviour
     public bool showHUD = true;
     public List<bl_HudInfo> Huds = new List<bl_HudInfo>();
 
-    // The bl_HudManager of the loaded scene.
     public static bl_HudManager instance
     {
         get

@@ -1,4 +1,4 @@
-// Stand-in for Sirenix.OdinInspector (Odin Inspector): ButtonAttribute — shows a method as an editor button (editor only; no effect at run time).
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ButtonAttribute (editor only).
 using System;
 
 namespace Sirenix.OdinInspector

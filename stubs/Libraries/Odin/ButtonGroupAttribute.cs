@@ -1,4 +1,4 @@
-// Stand-in for Sirenix.OdinInspector (Odin Inspector): ButtonGroupAttribute — puts editor buttons in a row (editor only).
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ButtonGroupAttribute (editor only).
 using System;
 
 namespace Sirenix.OdinInspector

@@ -1,4 +1,4 @@
-// Stand-in for Sirenix.OdinInspector (Odin Inspector): ButtonSizes — the sizes of inspector buttons.
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ButtonSizes.
 namespace Sirenix.OdinInspector
 {
     public enum ButtonSizes

@@ -1,4 +1,4 @@
-// Stand-in for Sirenix.OdinInspector (Odin Inspector): FoldoutGroupAttribute — groups inspector fields in a foldout (editor only).
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): FoldoutGroupAttribute (editor only).
 using System;
 
 namespace Sirenix.OdinInspector

@@ -1,5 +1,4 @@
-// Stand-in for Sirenix.OdinInspector (Odin Inspector): SerializedMonoBehaviour — a MonoBehaviour whose dictionaries and other fields
-// Unity cannot serialise are kept by Odin (here the engine stand-in copies them on Instantiate anyway).
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): SerializedMonoBehaviour.
 using UnityEngine;
 
 namespace Sirenix.OdinInspector

@@ -1,4 +1,4 @@
-// Stand-in for Sirenix.OdinInspector (Odin Inspector): ShowIfAttribute — shows an inspector field only when a member has a value (editor only).
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ShowIfAttribute (editor only).
 using System;
 
 namespace Sirenix.OdinInspector

@@ -1,4 +1,4 @@
-// Stand-in for Sirenix.OdinInspector (Odin Inspector): ShowInInspectorAttribute — shows a non-serialised member in the inspector (editor only).
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ShowInInspectorAttribute (editor only).
 using System;
 
 namespace Sirenix.OdinInspector

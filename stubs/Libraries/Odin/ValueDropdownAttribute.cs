@@ -1,4 +1,4 @@
-// Stand-in for Sirenix.OdinInspector (Odin Inspector): ValueDropdownAttribute — picks an inspector value from a member's list (editor only).
+// Stand-in for Sirenix.OdinInspector (Odin Inspector): ValueDropdownAttribute (editor only).
 using System;
 
 namespace Sirenix.OdinInspector

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): ConfigurationBuilder — collects the products to sell before UnityPurchasing.Initialize.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): ConfigurationBuilder.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): IStoreExtension and IAppleExtensions — the Apple store's extension (restoring purchases).
+// Stand-in for UnityEngine.Purchasing (Unity IAP): IStoreExtension and IAppleExtensions.
 using System;
 
 namespace UnityEngine.Purchasing

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): IExtensionProvider — gives the store-specific extensions.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): IExtensionProvider.
 namespace UnityEngine.Purchasing
 {
     public partial interface IExtensionProvider

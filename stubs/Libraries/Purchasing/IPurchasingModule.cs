@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): IPurchasingModule — a store module given to ConfigurationBuilder.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): IPurchasingModule.
 namespace UnityEngine.Purchasing
 {
     public partial interface IPurchasingModule

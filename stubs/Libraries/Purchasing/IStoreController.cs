@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): IStoreController — the initialised store: its products and purchases.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): IStoreController.
 namespace UnityEngine.Purchasing
 {
     public partial interface IStoreController

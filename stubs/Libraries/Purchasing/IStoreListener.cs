@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): IStoreListener — what the game implements to hear from the store.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): IStoreListener.
 namespace UnityEngine.Purchasing
 {
     public partial interface IStoreListener

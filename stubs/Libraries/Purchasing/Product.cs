@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): Product — a product of the store, with the receipt of its purchase (none when unpaid).
+// Stand-in for UnityEngine.Purchasing (Unity IAP): Product.
 namespace UnityEngine.Purchasing
 {
     public partial class Product

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): ProductCollection — the store's products, found by id.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): ProductCollection.
 namespace UnityEngine.Purchasing
 {
     public partial class ProductCollection

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): ProductDefinition — a product's id, its id in the store, and its type.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): ProductDefinition.
 namespace UnityEngine.Purchasing
 {
     public partial class ProductDefinition

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): ProductMetadata — what the store tells about a product (its price as shown).
+// Stand-in for UnityEngine.Purchasing (Unity IAP): ProductMetadata.
 namespace UnityEngine.Purchasing
 {
     public partial class ProductMetadata

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): PurchaseProcessingResult — what the game answers to ProcessPurchase.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): PurchaseProcessingResult.
 namespace UnityEngine.Purchasing
 {
     public enum PurchaseProcessingResult

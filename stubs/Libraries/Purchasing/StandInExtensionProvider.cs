@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): the store extensions behind IExtensionProvider. The Apple extension restores
-// nothing (no purchase was ever paid) and reports success on a later frame.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): the store extensions; restoring finds nothing.
 using System;
 
 namespace UnityEngine.Purchasing

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): the store behind IStoreController. Every purchase answers unpaid: the one place
-// that decides the store's answer is Answer below, and it only ever reports a failure.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): the store behind IStoreController; no purchase is ever paid.
 namespace UnityEngine.Purchasing
 {
     internal sealed partial class StandInStoreController : IStoreController

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): StandardPurchasingModule — the module of Unity's own stores.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): StandardPurchasingModule.
 namespace UnityEngine.Purchasing
 {
     public partial class StandardPurchasingModule : IPurchasingModule

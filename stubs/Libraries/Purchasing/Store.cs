@@ -1,5 +1,4 @@
-// Stand-in host control (namespace StandIn) for Unity IAP: the prices the store shows and what was asked of it.
-// Nothing here can make a purchase succeed.
+// Stand-in host control (namespace StandIn) for Unity IAP: prices shown and what was asked.
 using System.Collections.Generic;
 
 namespace StandIn
@@ -20,20 +19,17 @@ namespace StandIn
             };
         }
 
-        // The localized price string the store gives a product (set before the game initialises the store;
-        // a product without one shows an empty price).
+        // Set before the game initialises the store.
         public static void SetPrice(string productId, string localizedPrice)
         {
             prices[productId] = localizedPrice;
         }
 
-        // The product ids the store was last initialised with.
         public static IReadOnlyList<string> Products
         {
             get { return productIds; }
         }
 
-        // The product id of every InitiatePurchase, oldest first (null for a null product).
         public static IReadOnlyList<string> Attempts
         {
             get { return attempts; }

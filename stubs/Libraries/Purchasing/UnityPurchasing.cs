@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): UnityPurchasing.Initialize — opens the stand-in store with the products added to the builder;
-// the listener hears OnInitialized (or OnInitializeFailed with no products) on a later frame.
+// Stand-in for UnityEngine.Purchasing (Unity IAP): UnityPurchasing.Initialize, answered on a later frame.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing

@@ -1,6 +1,4 @@
-// Stand-in for SensorToolkit (the range sensor asset): RangeSensor — on Pulse, finds the GameObjects whose enabled
-// colliders (on active objects) lie within SensorRange of the sensor, on the layers of DetectsOnLayers; GetDetected
-// gives what the last pulse found. The sensor's own GameObject is not detected.
+// Stand-in for SensorToolkit (the range sensor asset): RangeSensor — Pulse finds colliders in range, not its own.
 using System.Collections.Generic;
 using UnityEngine;
 

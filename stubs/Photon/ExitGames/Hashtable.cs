@@ -1,4 +1,4 @@
-// Stand-in for ExitGames.Client.Photon (Photon client library): Hashtable, the key/value table of custom properties.
+// Stand-in for ExitGames.Client.Photon (Photon client library): Hashtable.
 using System.Collections.Generic;
 using System.Text;
 
@@ -7,10 +7,6 @@ namespace ExitGames.Client.Photon
     public partial class Hashtable : Dictionary<object, object>
     {
         public Hashtable()
-        {
-        }
-
-        public Hashtable(int capacity) : base(capacity)
         {
         }
 

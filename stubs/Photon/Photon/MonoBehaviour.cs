@@ -1,11 +1,7 @@
-// Stand-in for Photon PUN classic: Photon.MonoBehaviour, a UnityEngine.MonoBehaviour with `photonView`.
+// Stand-in for Photon PUN classic: Photon.MonoBehaviour.
 namespace Photon
 {
     public partial class MonoBehaviour : UnityEngine.MonoBehaviour
     {
-        public PhotonView photonView
-        {
-            get { return PhotonView.Get(this); }
-        }
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for Photon PUN classic: Photon.PunBehaviour, the PUN callbacks as virtual methods to override.
-// The stand-in cloud sends them by name to the objects PUN would message (see StandIn.PhotonCloud).
+// Stand-in for Photon PUN classic: Photon.PunBehaviour, the PUN callbacks to override.
 using ExitGames.Client.Photon;
 
 namespace Photon

@@ -1,6 +1,4 @@
-// Stand-in for the Photon cloud (Photon PUN classic's servers): the in-process cloud answering the one local
-// client, plus the host's controls (namespace StandIn): other players, their rooms, properties, objects and RPCs,
-// friends' presence, a switch making the cloud unreachable, and the RPCs this client sent to others.
+// Stand-in for the Photon cloud: the in-process servers, plus the host's controls (namespace StandIn).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +8,6 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace StandIn
 {
-    // One RPC this client sent to other players (recorded in PhotonCloud.SentRpcs).
     public partial class SentRpc
     {
         public int ViewId;
@@ -27,7 +24,6 @@ namespace StandIn
 
     public static partial class PhotonCloud
     {
-        // The client's state (read by PhotonNetwork).
         internal static ServerSettings serverSettings;
         internal static AuthenticationValues authValues;
         internal static bool autoJoinLobby;
@@ -45,7 +41,6 @@ namespace StandIn
         internal static Room currentRoom;
         internal static List<FriendInfo> friends;
 
-        // The cloud's state.
         private static List<Room> rooms;
         private static HashSet<string> onlineUsers;
         private static bool fetchingFriends;
@@ -63,10 +58,8 @@ namespace StandIn
             Engine.OnReset += Reset;
         }
 
-        // RPCs this client sent to other players, oldest first.
         public static List<SentRpc> SentRpcs { get; private set; }
 
-        // Clears every room, player, view and setting: a fresh client and an empty cloud.
         public static void Reset()
         {
             connectionEpoch++;
@@ -98,10 +91,7 @@ namespace StandIn
             SentRpcs = new List<SentRpc>();
         }
 
-        #region Host controls
-
-        // True: the cloud cannot be reached. Connecting fails (OnFailedToConnectToPhoton, OnDisconnectedFromPhoton)
-        // and a connection that is up drops (OnConnectionFail, OnDisconnectedFromPhoton).
+        // True: connecting fails and a connection that is up drops.
         public static bool Offline
         {
             get { return unreachable; }
@@ -129,7 +119,7 @@ namespace StandIn
             }
         }
 
-        // Another player joins a room: the current room when none is named (raising OnPhotonPlayerConnected there).
+        // Another player joins a room (the current one when none is named).
         public static PhotonPlayer AddRemotePlayer(string nickName, string userId = null, Hashtable props = null, Room room = null)
         {
             Room target = room ?? currentRoom;
@@ -155,8 +145,7 @@ namespace StandIn
             return newPlayer;
         }
 
-        // Another player leaves its room: its objects go, the master client moves on if it was the master
-        // (OnMasterClientSwitched, then OnPhotonPlayerDisconnected in the local client's room).
+        // Another player leaves its room: its objects go, the master client moves on.
         public static void RemoveRemotePlayer(PhotonPlayer player)
         {
             Room room = player.room;
@@ -193,19 +182,17 @@ namespace StandIn
             }
         }
 
-        // Sets another player's custom properties as that player would (merging; null removes a key).
         public static void SetPlayerProperties(PhotonPlayer player, Hashtable props)
         {
             SetPlayerCustomProperties(player, props, null);
         }
 
-        // Sets a room's custom properties as its master would; room null: the current room.
+        // room null: the current room.
         public static void SetRoomProperties(Room room, Hashtable props)
         {
             SetRoomCustomProperties(room ?? currentRoom, props, null);
         }
 
-        // Makes another player the master client of its room (OnMasterClientSwitched in the local client's room).
         public static void MakeRemoteMaster(PhotonPlayer player)
         {
             Room room = player.room;
@@ -220,14 +207,13 @@ namespace StandIn
             }
         }
 
-        // Another player's PhotonNetwork.Instantiate arriving here: a copy owned by that player (isMine false).
+        // Another player's PhotonNetwork.Instantiate arriving here.
         public static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null)
         {
             return InstantiateOwned(owner, prefabName, position, rotation, 0, data);
         }
 
-        // Another player's RPC arriving here: runs the [PunRPC] method on the view's GameObject with that sender
-        // (at once, or when the message queue runs again).
+        // Another player's RPC arriving here.
         public static void SendRpcFrom(PhotonPlayer sender, PhotonView view, string methodName, params object[] args)
         {
             if (!messageQueueRunning)
@@ -251,8 +237,7 @@ namespace StandIn
             SendRpcFrom(sender, view, methodName, args);
         }
 
-        // A room made by other players, so that JoinRoom / JoinRandomRoom / the lobby find it. The first name is its
-        // master. Matchmaking filters on the properties the options list for the lobby.
+        // A room made by other players; the first name is its master.
         public static Room CreateRemoteRoom(string name, RoomOptions options, params string[] playerNickNames)
         {
             Room room = new Room(name, options);
@@ -268,7 +253,6 @@ namespace StandIn
             return room;
         }
 
-        // The same, open and visible, with every given property listed for the lobby.
         public static Room CreateRemoteRoom(string name, Hashtable props, int maxPlayers, params string[] playerNickNames)
         {
             RoomOptions options = new RoomOptions();
@@ -289,7 +273,7 @@ namespace StandIn
             return CreateRemoteRoom(name, options, playerNickNames);
         }
 
-        // A user connected to the cloud outside any room (what FindFriends reports). Players in rooms are online anyway.
+        // A user online outside any room (for FindFriends).
         public static void SetOnline(string userId, bool online)
         {
             if (online)
@@ -302,11 +286,6 @@ namespace StandIn
             }
         }
 
-        #endregion
-
-        #region Delivery of callbacks
-
-        // Answers of the cloud arrive on a later frame, and only while the message queue runs.
         internal static void Deliver(Action action)
         {
             int epoch = connectionEpoch;
@@ -344,8 +323,6 @@ namespace StandIn
             }
         }
 
-        // PUN's SendMonoMessage: the message goes to the cached targets, or else to every active GameObject with a
-        // component of SendMonoMessageTargetType; each of its MonoBehaviours with a method of that name gets it.
         internal static void SendMonoMessage(string methodName)
         {
             SendMonoMessage(methodName, null);
@@ -376,10 +353,6 @@ namespace StandIn
             }
             return found;
         }
-
-        #endregion
-
-        #region Connection
 
         internal static bool Connect(string gameVersion, CloudRegionCode region)
         {
@@ -412,7 +385,6 @@ namespace StandIn
             return true;
         }
 
-        // On the master server: into the lobby (autoJoinLobby) or OnConnectedToMaster.
         private static void ArriveOnMaster()
         {
             if (autoJoinLobby)
@@ -459,7 +431,6 @@ namespace StandIn
             });
         }
 
-        // The connection is gone: out of the room (its objects destroyed) and back to a fresh peer.
         private static void DropConnection()
         {
             if (currentRoom != null)
@@ -493,10 +464,6 @@ namespace StandIn
                 Deliver(() => SendMonoMessage("OnConnectedToMaster"));
             }
         }
-
-        #endregion
-
-        #region Rooms
 
         private static bool CanUseMaster(string operation)
         {
@@ -536,29 +503,6 @@ namespace StandIn
                 currentRoom.RemovePlayer(localPlayer);
                 currentRoom = null;
             }
-        }
-
-        internal static bool CreateRoom(string roomName, RoomOptions options)
-        {
-            if (offlineMode)
-            {
-                return EnterOfflineRoom(roomName, options, "CreateRoom");
-            }
-            if (!CanUseMaster("CreateRoom"))
-            {
-                return false;
-            }
-            string name = string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName;
-            StartJoining(() =>
-            {
-                if (FindRoom(name) != null)
-                {
-                    FailJoining("OnPhotonCreateRoomFailed", 32766, "A game with the specified id already exist.");
-                    return;
-                }
-                EnterCloudRoom(NewCloudRoom(name, options), true);
-            });
-            return true;
         }
 
         internal static bool JoinRoom(string roomName)
@@ -746,7 +690,6 @@ namespace StandIn
             return true;
         }
 
-        // The local client leaves its room: PUN destroys what was network-instantiated; the room closes when empty.
         private static void LeaveCloudRoom()
         {
             Room room = currentRoom;
@@ -808,21 +751,6 @@ namespace StandIn
             return listed.ToArray();
         }
 
-        internal static bool SetMasterClient(PhotonPlayer player)
-        {
-            if (currentRoom == null || !PhotonNetwork.isMasterClient || player == null || player.room != currentRoom)
-            {
-                return false;
-            }
-            Room room = currentRoom;
-            Deliver(() =>
-            {
-                room.masterClientId = player.ID;
-                SendMonoMessage("OnMasterClientSwitched", player);
-            });
-            return true;
-        }
-
         internal static PhotonPlayer FindPlayer(int id)
         {
             if (currentRoom == null)
@@ -833,10 +761,6 @@ namespace StandIn
             currentRoom.players.TryGetValue(id, out found);
             return found;
         }
-
-        #endregion
-
-        #region Properties
 
         internal static void SetPlayerCustomProperties(PhotonPlayer player, Hashtable propertiesToSet, Hashtable expectedValues)
         {
@@ -888,7 +812,6 @@ namespace StandIn
             return stripped;
         }
 
-        // Merges into target; a null value removes its key.
         internal static void Merge(Hashtable target, Hashtable addHash)
         {
             foreach (KeyValuePair<object, object> entry in addHash)
@@ -904,7 +827,6 @@ namespace StandIn
             }
         }
 
-        // Check-and-swap: the update applies only while the expected values are there.
         private static bool HasValues(Hashtable current, Hashtable expectedValues)
         {
             if (expectedValues == null)
@@ -920,10 +842,6 @@ namespace StandIn
             }
             return true;
         }
-
-        #endregion
-
-        #region Friends
 
         internal static bool FindFriends(string[] friendsToFind)
         {
@@ -970,10 +888,6 @@ namespace StandIn
             }
             return string.Empty;
         }
-
-        #endregion
-
-        #region Views, instantiation and RPCs
 
         internal static void RegisterView(PhotonView view)
         {
@@ -1038,8 +952,7 @@ namespace StandIn
             throw new InvalidOperationException("AllocateViewID() failed. User " + ownerId + " is out of view ids.");
         }
 
-        // PUN's instantiation: the prefab from Resources, its PhotonViews numbered for the owner before the clone
-        // wakes, then OnPhotonInstantiate(PhotonMessageInfo) to the clone's scripts.
+        // The clone's PhotonViews are numbered before it wakes.
         internal static GameObject InstantiateOwned(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
         {
             GameObject prefab = Resources.Load(prefabName) as GameObject;
@@ -1140,7 +1053,6 @@ namespace StandIn
             UnityEngine.Object.Destroy(go);
         }
 
-        // The objects a player who left had instantiated.
         private static void DestroyPlayerObjects(int actorId)
         {
             List<GameObject> owned = new List<GameObject>();
@@ -1244,8 +1156,7 @@ namespace StandIn
             SentRpcs.Add(sent);
         }
 
-        // Calls every [PunRPC] method of that name on the view's GameObject whose parameters take the arguments
-        // (a trailing PhotonMessageInfo is filled with the sender; a returned IEnumerator runs as a coroutine).
+        // A trailing PhotonMessageInfo gets the sender; a returned IEnumerator runs as a coroutine.
         internal static void ExecuteRpc(PhotonView view, string methodName, object[] args, PhotonPlayer sender)
         {
             if (args == null)
@@ -1363,7 +1274,5 @@ namespace StandIn
             }
             return converted;
         }
-
-        #endregion
     }
 }

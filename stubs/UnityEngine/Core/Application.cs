@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Application — platform, frame rate, persistent data path, OpenURL, Quit.
+// Stand-in for UnityEngine (Unity engine): Application.
 using System;
 using System.IO;
 
@@ -31,7 +31,6 @@ namespace UnityEngine
 
         public static int targetFrameRate = -1;
         public static bool runInBackground;
-        public static string version = "1.0";
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static RuntimePlatform platform
@@ -42,16 +41,6 @@ namespace UnityEngine
         public static bool isEditor
         {
             get { return false; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
         }
 
         public static string persistentDataPath
@@ -77,13 +66,6 @@ namespace UnityEngine
             targetFrameRate = -1;
             runInBackground = false;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        }
-
-        public static void Quit()
-        {
-            if (quitRequested) return;
-            quitRequested = true;
-            Lifecycle.SendToAll("OnApplicationQuit", null);
         }
     }
 }

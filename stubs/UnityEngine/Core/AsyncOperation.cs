@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): AsyncOperation — the progress of a scene load, finished by the frame loop.
+// Stand-in for UnityEngine (Unity engine): AsyncOperation of a scene load.
 namespace UnityEngine
 {
     public partial class AsyncOperation : YieldInstruction

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Behaviour — a component that can be enabled and disabled.
+// Stand-in for UnityEngine (Unity engine): Behaviour.
 namespace UnityEngine
 {
     public partial class Behaviour : Component

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Object.Instantiate — clones a GameObject hierarchy and points references inside it at the clones.
+// Stand-in for UnityEngine (Unity engine): Object.Instantiate — clones a hierarchy, references inside it go to the clones.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,7 +81,7 @@ namespace UnityEngine
             return go;
         }
 
-        // Copies the fields declared below the engine's own base classes (the stop type and those of this stand-in).
+        // Fields declared below the engine's own base classes.
         private static void CopyFields(object source, object target, Type stop, Dictionary<object, object> map)
         {
             for (Type t = source.GetType(); t is not null && t != stop && !IsEngineBase(t); t = t.BaseType)
@@ -98,7 +98,7 @@ namespace UnityEngine
             return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject);
         }
 
-        // A listener on an object of the cloned hierarchy is moved to the clone (as Unity does for inspector listeners).
+        // A listener on an object of the cloned hierarchy is moved to the clone.
         private static Delegate CloneDelegate(Delegate handler, Dictionary<object, object> map)
         {
             Delegate result = null;
@@ -112,8 +112,7 @@ namespace UnityEngine
             return result;
         }
 
-        // References into the cloned hierarchy go to the clones; lists, arrays, dictionaries and the game's
-        // [Serializable] classes are copied (Unity's serializer gives each clone its own); other references are kept.
+        // Lists, arrays, dictionaries and [Serializable] classes are copied; other references kept.
         private static object CloneValue(object value, Dictionary<object, object> map)
         {
             if (value is null || value is string || value.GetType().IsValueType) return value;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Coroutine — a running coroutine, driven by the engine stand-in's frame loop.
+// Stand-in for UnityEngine (Unity engine): Coroutine.
 using System.Collections;
 
 namespace UnityEngine
@@ -9,7 +9,6 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal string methodName;
         internal bool done;
-        // What the coroutine waits for, and the frame/time before which it does not resume.
         internal object waitingFor;
         internal int resumeFrame;
         internal double resumeTime;

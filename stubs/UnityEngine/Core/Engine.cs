@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop: StandIn.Engine, the host's controls (run frames, scenes, prefabs, resources, reset).
+// Stand-in for the Unity engine's player loop: StandIn.Engine, the host's controls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,10 +11,8 @@ namespace StandIn
         private static readonly List<Action> posted = new List<Action>();
         private static bool inFrame;
 
-        // Length of one frame in seconds (Time.deltaTime at a time scale of 1).
         public static float FrameTime { get; set; } = 1f / 30f;
 
-        // Raised by Reset, after the engine's own state is cleared; other stand-ins clear theirs.
         public static event Action OnReset;
 
         public static string LoadedSceneName
@@ -27,33 +25,29 @@ namespace StandIn
             get { return SceneManager.activeIndex; }
         }
 
-        // Application.persistentDataPath (by default a folder under the temporary folder).
         public static string PersistentDataPath
         {
             get { return Application.persistentDataPath; }
             set { Application.persistentPath = value; }
         }
 
-        // The last URL given to Application.OpenURL.
         public static string LastOpenedUrl
         {
             get { return Application.lastOpenedUrl; }
         }
 
-        // SystemInfo.deviceUniqueIdentifier (kept across Reset).
+        // Kept across Reset.
         public static string DeviceUniqueIdentifier
         {
             get { return SystemInfo.deviceId; }
             set { SystemInfo.deviceId = value; }
         }
 
-        // True once Application.Quit was called.
         public static bool QuitRequested
         {
             get { return Application.quitRequested; }
         }
 
-        // Queues an action for the start of the next frame (before Starts and Updates).
         public static void Post(Action action)
         {
             lock (posted)
@@ -62,8 +56,6 @@ namespace StandIn
             }
         }
 
-        // Runs one frame: scene loads, posted actions, Start, Invokes and coroutines, FixedUpdate, Update,
-        // LateUpdate, destroys, end-of-frame coroutines; then time moves on by FrameTime.
         public static void Step()
         {
             if (inFrame) throw new InvalidOperationException("Engine.Step called from inside a frame.");
@@ -108,7 +100,6 @@ namespace StandIn
             }
         }
 
-        // FixedUpdate as many times as fixed steps fit in the time reached.
         private static void RunFixedSteps()
         {
             while (Time.fixedTimeValue <= Time.timeValue)
@@ -140,7 +131,6 @@ namespace StandIn
             RunFrames((int)Math.Ceiling(seconds / FrameTime - 1e-6));
         }
 
-        // Steps until the condition holds or maxSeconds of game time have passed; gives the condition.
         public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f)
         {
             double end = Time.unscaledTimeValue + maxSeconds;
@@ -152,15 +142,13 @@ namespace StandIn
             return true;
         }
 
-        // Sends OnApplicationFocus and OnApplicationPause, as a phone does when the app goes to the background and back.
         public static void Pause(bool paused)
         {
             Lifecycle.SendToAll("OnApplicationFocus", !paused);
             Lifecycle.SendToAll("OnApplicationPause", paused);
         }
 
-        // Destroys every object (prefabs too) and clears time (FrameTime back to 1/30 s), scenes, resources, posted
-        // actions, coroutines and Invokes; then raises OnReset. PersistentDataPath and DeviceUniqueIdentifier stay.
+        // PersistentDataPath and DeviceUniqueIdentifier stay.
         public static void Reset()
         {
             Lifecycle.Clear();
@@ -185,7 +173,6 @@ namespace StandIn
             SceneManager.registered[buildIndex] = (name, build);
         }
 
-        // A GameObject that is an asset: no lifecycle messages for it, its children or components until instantiated.
         public static GameObject CreatePrefab(string name)
         {
             GameObject prefab = new GameObject(name, false);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): GameObject — components, active state, tag, layer, Find, SendMessage.
+// Stand-in for UnityEngine (Unity engine): GameObject.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,15 +30,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
-        // Clones are registered by their maker once they are built.
         internal GameObject(string name, bool register)
         {
             this.name = name;
@@ -85,8 +76,6 @@ namespace UnityEngine
         {
             return this.tag == tag;
         }
-
-        #region Components
 
         internal void AttachComponent(Component component)
         {
@@ -147,11 +136,6 @@ namespace UnityEngine
             return GetComponents(typeof(T)).Cast<T>().ToArray();
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
@@ -165,11 +149,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -200,68 +179,6 @@ namespace UnityEngine
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            return GetComponentInParent(type, false);
-        }
-
-        public Component GetComponentInParent(Type type, bool includeInactive)
-        {
-            return GetComponentsInParent(type, includeInactive).FirstOrDefault();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return (T)(object)GetComponentInParent(typeof(T), false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            List<Component> found = new List<Component>();
-            for (Transform t = transform; t is not null; t = t.parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy || t.gameObject.IsAssetPart && t.gameObject.activeSelf)
-                {
-                    found.AddRange(t.gameObject.GetComponents(type));
-                }
-            }
-            return found.ToArray();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        #endregion
-
-        #region Messages
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
@@ -276,71 +193,9 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
-            {
-                received |= Messages.Send(mb, methodName, parameter);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        #endregion
-
-        #region Find
-
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/'))
-            {
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (GameObject go in Lifecycle.SceneObjects())
-                {
-                    if (go.transform.parent is not null || go.name != rootName || !go.activeInHierarchy) continue;
-                    Transform found = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
-                    if (found is not null && found.gameObject.activeInHierarchy) return found.gameObject;
-                }
-                return null;
-            }
-            return Lifecycle.SceneObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Lifecycle.SceneObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
-
-        #endregion
     }
 }

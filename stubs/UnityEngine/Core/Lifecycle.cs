@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): the registry of objects and the lifecycle messages (Awake, OnEnable, Start, updates, OnDisable, OnDestroy).
+// Stand-in for UnityEngine (Unity engine): the object registry and the lifecycle messages.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SceneManagement;
@@ -21,7 +21,6 @@ namespace UnityEngine
             objects.Add(go);
         }
 
-        // Every live GameObject in the loaded scenes (prefab assets excluded).
         internal static GameObject[] SceneObjects()
         {
             return objects.Where(go => !go.isDestroyed && !go.IsAssetPart).ToArray();
@@ -32,9 +31,6 @@ namespace UnityEngine
             return objects.Where(go => !go.isDestroyed && go.transform.parent is null).ToArray();
         }
 
-        #region Activation
-
-        // Brings the behaviours of an object and its children in line with their active/enabled state.
         internal static void Refresh(GameObject go)
         {
             if (go.isDestroyed) return;
@@ -74,10 +70,6 @@ namespace UnityEngine
             Messages.Send(mb, live ? "OnEnable" : "OnDisable", null);
         }
 
-        #endregion
-
-        #region Frame phases
-
         internal static void RunStarts()
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
@@ -105,10 +97,6 @@ namespace UnityEngine
                 if (mb.live && !mb.isDestroyed) Messages.Send(mb, message, arg);
             }
         }
-
-        #endregion
-
-        #region Destroy
 
         internal static void QueueDestroy(Object target, float delay)
         {
@@ -195,9 +183,6 @@ namespace UnityEngine
             }
         }
 
-        #endregion
-
-        // Destroys everything (Reset of the engine stand-in).
         internal static void Clear()
         {
             foreach (GameObject go in Roots())

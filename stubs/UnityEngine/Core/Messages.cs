@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): the message dispatch — methods found by name by reflection (private ones and ones on base classes too).
+// Stand-in for UnityEngine (Unity engine): the message dispatch (methods found by name, private and inherited too).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,7 +11,6 @@ namespace UnityEngine
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Dictionary<(Type, string), MethodInfo[]> cache = new Dictionary<(Type, string), MethodInfo[]>();
 
-        // The methods of that name, the most derived first.
         internal static MethodInfo[] Find(Type type, string name)
         {
             if (cache.TryGetValue((type, name), out MethodInfo[] methods)) return methods;
@@ -33,7 +32,7 @@ namespace UnityEngine
             return Find(target.GetType(), name).Length > 0;
         }
 
-        // Sends a message; a coroutine it returns is started on the behaviour. False when there is no receiver.
+        // A coroutine it returns is started on the behaviour.
         internal static bool Send(object target, string name, object arg)
         {
             MethodInfo method = Pick(Find(target.GetType(), name), arg);
@@ -43,7 +42,6 @@ namespace UnityEngine
             return true;
         }
 
-        // Calls a method by name and gives its result (Invoke, StartCoroutine by name).
         internal static object Call(object target, string name, object arg)
         {
             MethodInfo method = Pick(Find(target.GetType(), name), arg);
@@ -55,7 +53,7 @@ namespace UnityEngine
             return Invoke(target, method, arg);
         }
 
-        // With a value, a method taking it is preferred; without, a parameterless one. Unity does the same.
+        // With a value, a method taking it is preferred; without, a parameterless one.
         private static MethodInfo Pick(MethodInfo[] methods, object arg)
         {
             MethodInfo parameterless = Array.Find(methods, m => m.GetParameters().Length == 0);

@@ -1,48 +1,22 @@
-// Stand-in for UnityEngine (Unity engine): MonoBehaviour — scripts: Invoke, coroutines, print.
+// Stand-in for UnityEngine (Unity engine): MonoBehaviour.
 using System.Collections;
 
 namespace UnityEngine
 {
     public partial class MonoBehaviour : Behaviour
     {
-        // Lifecycle state kept by the engine stand-in.
         internal bool awoken;
         internal bool live;
         internal bool started;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
 
         public void Invoke(string methodName, float time)
         {
             Scheduler.AddInvoke(this, methodName, time, -1f);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Scheduler.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Scheduler.CancelInvokes(this, null);
-        }
-
         public void CancelInvoke(string methodName)
         {
             Scheduler.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Scheduler.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Scheduler.IsInvoking(this, methodName);
         }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -64,16 +38,6 @@ namespace UnityEngine
                 return null;
             }
             return Scheduler.Start(this, routine, methodName);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Scheduler.Stop(this, c => c == routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Scheduler.Stop(this, c => c.routine == routine);
         }
 
         public void StopCoroutine(string methodName)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Object — name, instance id, the implicit bool, Instantiate, Destroy, DontDestroyOnLoad, FindObjectOfType.
+// Stand-in for UnityEngine (Unity engine): Object.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,61 +64,15 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        #region Instantiate
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Cloner.Instantiate(original, null, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Cloner.Instantiate(original, null, true, position, rotation);
         }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, true, position, rotation);
-        }
-
-        #endregion
-
-        #region Destroy
 
         public static void Destroy(Object obj)
         {
@@ -130,25 +84,11 @@ namespace UnityEngine
             if (IsAlive(obj)) Lifecycle.QueueDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsAlive(obj)) Lifecycle.DestroyNow(obj);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go is not null) go.transform.root.gameObject.keptOnLoad = true;
         }
-
-        #endregion
-
-        #region Find
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -179,7 +119,5 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-
-        #endregion
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): QualitySettings — the quality level, vSync and texture limit, kept as set.
+// Stand-in for UnityEngine (Unity engine): QualitySettings.
 namespace UnityEngine
 {
     public static partial class QualitySettings

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Resources — serves the assets the host registers with StandIn.Engine.RegisterResource.
+// Stand-in for UnityEngine (Unity engine): Resources — the assets registered by StandIn.Engine.RegisterResource.
 using System;
 using System.Collections.Generic;
 
@@ -11,11 +11,6 @@ namespace UnityEngine
         public static Object Load(string path)
         {
             return Load(path, typeof(Object));
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return (T)Load(path, typeof(T));
         }
 
         public static Object Load(string path, Type systemTypeInstance)
@@ -33,7 +28,6 @@ namespace UnityEngine
 
         public static void UnloadAsset(Object assetToUnload)
         {
-            // The registered assets stay with the host, which made them; a later Load gives them again.
         }
     }
 }

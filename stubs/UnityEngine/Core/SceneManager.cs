@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SceneManagement (Unity engine): SceneManager, Scene, LoadSceneMode — scenes are built by the host's registered builders.
+// Stand-in for UnityEngine.SceneManagement (Unity engine): SceneManager, Scene, LoadSceneMode.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -33,11 +33,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static int sceneCount
-        {
-            get { return loaded.Count; }
-        }
-
         public static Scene GetActiveScene()
         {
             return SceneOf(activeIndex);
@@ -56,21 +51,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            LoadSceneAsync(sceneBuildIndex, mode);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            LoadSceneAsync(sceneName, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -101,7 +81,6 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
-        // Called by the frame loop: loads the scenes asked for (those whose activation is allowed).
         internal static void RunPendingLoads()
         {
             foreach (PendingLoad load in pending.ToArray())

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): the coroutine and Invoke scheduler run by the frame loop of StandIn.Engine.
+// Stand-in for UnityEngine (Unity engine): the coroutine and Invoke scheduler.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,8 +32,6 @@ namespace UnityEngine
             invokes.Clear();
         }
 
-        #region Coroutines
-
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             if (routine == null) return null;
@@ -48,7 +46,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        // Runs the coroutine up to its next yield and notes what it waits for.
         private static void Advance(Coroutine c)
         {
             while (!c.done)
@@ -146,10 +143,6 @@ namespace UnityEngine
             }
         }
 
-        #endregion
-
-        #region Invoke
-
         internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
         {
             invokes.Add(new PendingInvoke { owner = owner, methodName = methodName, due = Time.timeValue + time, repeatRate = repeatRate, frame = Time.frameCount });
@@ -158,11 +151,6 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour owner, string methodName)
         {
             invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (methodName == null || i.methodName == methodName));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return invokes.Exists(i => ReferenceEquals(i.owner, owner) && (methodName == null || i.methodName == methodName));
         }
 
         internal static void RunInvokes()
@@ -183,9 +171,6 @@ namespace UnityEngine
             }
         }
 
-        #endregion
-
-        // A destroyed behaviour's coroutines and Invokes end.
         internal static void Forget(MonoBehaviour owner)
         {
             Stop(owner, c => true);

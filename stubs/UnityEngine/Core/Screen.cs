@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Screen and Resolution — a fixed 1920x1080 display.
+// Stand-in for UnityEngine (Unity engine): Screen and Resolution (a fixed 1920x1080 display).
 namespace UnityEngine
 {
     public partial struct Resolution

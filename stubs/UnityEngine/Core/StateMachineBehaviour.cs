@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): StateMachineBehaviour — the base of scripts the Animator calls on state changes.
+// Stand-in for UnityEngine (Unity engine): StateMachineBehaviour.
 namespace UnityEngine
 {
     public abstract partial class StateMachineBehaviour : ScriptableObject

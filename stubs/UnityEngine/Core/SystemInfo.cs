@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): SystemInfo — the device identifier (set by the host through StandIn.Engine.DeviceUniqueIdentifier).
+// Stand-in for UnityEngine (Unity engine): SystemInfo.
 namespace UnityEngine
 {
     public static partial class SystemInfo

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Time — driven by the frame loop of StandIn.Engine.
+// Stand-in for UnityEngine (Unity engine): Time, driven by StandIn.Engine.
 namespace UnityEngine
 {
     public static partial class Time
@@ -22,31 +22,6 @@ namespace UnityEngine
         public static float deltaTime
         {
             get { return inFixedStep ? fixedDeltaTime : frameDelta * timeScale; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)unscaledTimeValue; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return frameDelta; }
-        }
-
-        public static float fixedTime
-        {
-            get { return (float)fixedTimeValue; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)unscaledTimeValue; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(timeValue - levelLoadTime); }
         }
 
         internal static void Clear()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): YieldInstruction and the built-in waits (WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate).
+// Stand-in for UnityEngine (Unity engine): YieldInstruction and the built-in waits.
 namespace UnityEngine
 {
     public partial class YieldInstruction

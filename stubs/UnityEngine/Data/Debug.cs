@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Debug, logging to standard output (silenced by
-// Debug.unityLogger.logEnabled = false); drawing calls draw nothing.
+// Stand-in for UnityEngine (Unity engine): Debug, logging to standard output.
 using System;
 
 namespace UnityEngine
@@ -58,21 +57,9 @@ namespace UnityEngine
 
         public static ILogger unityLogger { get { return logger; } }
 
-        public static bool isDebugBuild { get { return true; } }
-
         public static void Log(object message)
         {
             logger.Log(LogType.Log, message);
-        }
-
-        public static void Log(object message, Object context)
-        {
-            logger.Log(LogType.Log, message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            logger.Log(LogType.Log, string.Format(format, args));
         }
 
         public static void LogWarning(object message)
@@ -80,29 +67,9 @@ namespace UnityEngine
             logger.Log(LogType.Warning, message);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            logger.Log(LogType.Warning, message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            logger.Log(LogType.Warning, string.Format(format, args));
-        }
-
         public static void LogError(object message)
         {
             logger.Log(LogType.Error, message);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            logger.Log(LogType.Error, message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            logger.Log(LogType.Error, string.Format(format, args));
         }
 
         public static void LogException(Exception exception)
@@ -110,56 +77,7 @@ namespace UnityEngine
             logger.Log(LogType.Exception, exception);
         }
 
-        public static void LogException(Exception exception, Object context)
-        {
-            logger.Log(LogType.Exception, exception);
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                logger.Log(LogType.Assert, "");
-            }
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                logger.Log(LogType.Assert, message);
-            }
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest)
         {
         }
     }

@@ -1,9 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): JsonUtility, JSON with Unity's serialization rules: the public and
-// [SerializeField] instance fields (not static, const, readonly or [NonSerialized]) of [Serializable] classes and
-// structs (the root object's type need not be [Serializable]); no properties, no dictionaries or other generic
-// collections but List<T>; arrays and lists of serializable elements; enums as numbers; a null string is written
-// as "", a null class field as a default instance, a null list as []; engine objects as {"instanceID":n};
-// a bare list, array or primitive as root gives "{}".
+// Stand-in for UnityEngine (Unity engine): JsonUtility, with Unity's serialization rules.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -22,8 +17,6 @@ namespace UnityEngine
         private const int MaxDepth = 10;
 
         private static readonly ConcurrentDictionary<Type, FieldInfo[]> fieldCache = new ConcurrentDictionary<Type, FieldInfo[]>();
-
-        #region API
 
         public static string ToJson(object obj)
         {
@@ -88,29 +81,6 @@ namespace UnityEngine
             return result;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null)
-            {
-                throw new ArgumentNullException("objectToOverwrite");
-            }
-            if (string.IsNullOrEmpty(json))
-            {
-                return;
-            }
-            JObject root = ParseObject(json);
-            Type type = objectToOverwrite.GetType();
-            if (IsLeaf(type) || IsArrayOrList(type))
-            {
-                return;
-            }
-            Populate(root, objectToOverwrite, type, 0);
-        }
-
-        #endregion
-
-        #region which fields and types
-
         private static bool IsLeaf(Type t)
         {
             return t.IsPrimitive || t.IsEnum || t == typeof(string);
@@ -148,7 +118,6 @@ namespace UnityEngine
             return IsSerializableCompound(t);
         }
 
-        // A class or struct of the game (or an engine struct) marked [Serializable].
         private static bool IsSerializableCompound(Type t)
         {
             if (t.IsAbstract || t.IsInterface || t.IsPointer || t.IsByRef || t.ContainsGenericParameters)
@@ -227,10 +196,6 @@ namespace UnityEngine
             }
             return RuntimeHelpers.GetUninitializedObject(type);
         }
-
-        #endregion
-
-        #region writing
 
         private static void WriteFields(JsonWriter writer, object obj, Type type, int depth)
         {
@@ -319,10 +284,6 @@ namespace UnityEngine
             }
         }
 
-        #endregion
-
-        #region reading
-
         private static JObject ParseObject(string json)
         {
             JToken token;
@@ -347,7 +308,6 @@ namespace UnityEngine
             return root;
         }
 
-        // Sets the fields named in the JSON object; returns the (possibly boxed) target.
         private static object Populate(JObject json, object target, Type type, int depth)
         {
             if (depth > MaxDepth)
@@ -479,7 +439,5 @@ namespace UnityEngine
             }
             return CreateInstance(element);
         }
-
-        #endregion
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): PlayerPrefs, int/float/string preferences kept in memory and, when the
-// host names a file (StandIn.Storage.PlayerPrefsFile), loaded from it and written to it on every change and Save.
+// Stand-in for UnityEngine (Unity engine): PlayerPrefs, in memory or in StandIn.Storage.PlayerPrefsFile.
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -43,16 +42,6 @@ namespace UnityEngine
             }
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            lock (gate)
-            {
-                RemoveKey(key);
-                store.floats[key] = value;
-                WriteFile();
-            }
-        }
-
         public static void SetString(string key, string value)
         {
             lock (gate)
@@ -74,20 +63,6 @@ namespace UnityEngine
             {
                 int value;
                 return key != null && store.ints.TryGetValue(key, out value) ? value : defaultValue;
-            }
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            lock (gate)
-            {
-                float value;
-                return key != null && store.floats.TryGetValue(key, out value) ? value : defaultValue;
             }
         }
 
@@ -150,7 +125,6 @@ namespace UnityEngine
             store.strings.Remove(key);
         }
 
-        // Called by StandIn.Storage when the host names the file (null = memory only).
         internal static void UseFile(string path)
         {
             lock (gate)

@@ -1,10 +1,9 @@
-// Stand-in control (host side, not part of Unity): StandIn.Storage, where the PlayerPrefs stand-in keeps its file.
+// Stand-in control (host side): StandIn.Storage, where PlayerPrefs keeps its file.
 namespace StandIn
 {
     public static class Storage
     {
-        // null = PlayerPrefs in memory only. Setting a path loads PlayerPrefs from that file when it exists;
-        // from then on every Set/Delete/Save writes it. Engine.Reset puts it back to null.
+        // null: memory only. Setting a path loads the file; every Set/Delete/Save writes it.
         public static string PlayerPrefsFile
         {
             get { return UnityEngine.PlayerPrefs.CurrentFile; }

@@ -10,15 +10,5 @@ namespace UnityEngine
         {
             return IntersectLocalBox(center, size, origin, direction, inflate, out distance, out normal);
         }
-
-        internal override Bounds WorldBounds()
-        {
-            return LocalBoxWorldBounds(center, size);
-        }
-
-        internal override Vector3 ClosestPointOnShape(Vector3 point)
-        {
-            return LocalBoxClosestPoint(center, size, point);
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): CapsuleCollider, a capsule (center, radius, height, direction axis).
+// Stand-in for UnityEngine (Unity engine): CapsuleCollider.
 namespace UnityEngine
 {
     public partial class CapsuleCollider : Collider
@@ -14,26 +14,6 @@ namespace UnityEngine
             float r;
             CapsuleInWorld(center, radius, height, direction, out p0, out p1, out r);
             return IntersectCapsule(p0, p1, r + inflate, origin, dir, out distance, out normal);
-        }
-
-        internal override Bounds WorldBounds()
-        {
-            Vector3 p0, p1;
-            float r;
-            CapsuleInWorld(center, radius, height, direction, out p0, out p1, out r);
-            Bounds b = new Bounds(p0, Vector3.one * (2f * r));
-            b.Encapsulate(new Bounds(p1, Vector3.one * (2f * r)));
-            return b;
-        }
-
-        internal override Vector3 ClosestPointOnShape(Vector3 point)
-        {
-            Vector3 p0, p1;
-            float r;
-            CapsuleInWorld(center, radius, height, direction, out p0, out p1, out r);
-            Vector3 onAxis = ClosestPointOnSegment(p0, p1, point);
-            Vector3 offset = point - onAxis;
-            return offset.magnitude <= r ? point : onAxis + offset.normalized * r;
         }
     }
 }

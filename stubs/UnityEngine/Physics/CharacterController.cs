@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): CharacterController, an upright capsule moved by Move/SimpleMove that
-// stops against the other solid colliders (walls on the sides, ground below, ceiling above).
+// Stand-in for UnityEngine (Unity engine): CharacterController, an upright capsule stopped by solid colliders.
 using System;
 
 namespace UnityEngine
@@ -21,21 +20,13 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
         public float height = 2f;
-        public float slopeLimit = 45f;
         public float stepOffset = 0.3f;
         public float skinWidth = 0.08f;
         public float minMoveDistance = 0.001f;
-        public bool detectCollisions = true;
-        public bool enableOverlapRecovery = true;
 
         private bool m_IsGrounded;
         private Vector3 m_Velocity;
         private CollisionFlags m_CollisionFlags;
-        private float m_FallSpeed;
-
-        public bool isGrounded { get { return m_IsGrounded; } }
-        public Vector3 velocity { get { return m_Velocity; } }
-        public CollisionFlags collisionFlags { get { return m_CollisionFlags; } }
 
         internal override bool IntersectRay(Vector3 origin, Vector3 direction, float inflate, out float distance, out Vector3 normal)
         {
@@ -43,26 +34,6 @@ namespace UnityEngine
             float r;
             CapsuleInWorld(center, radius, height, 1, out p0, out p1, out r);
             return IntersectCapsule(p0, p1, r + inflate, origin, direction, out distance, out normal);
-        }
-
-        internal override Bounds WorldBounds()
-        {
-            Vector3 p0, p1;
-            float r;
-            CapsuleInWorld(center, radius, height, 1, out p0, out p1, out r);
-            Bounds b = new Bounds(p0, Vector3.one * (2f * r));
-            b.Encapsulate(new Bounds(p1, Vector3.one * (2f * r)));
-            return b;
-        }
-
-        internal override Vector3 ClosestPointOnShape(Vector3 point)
-        {
-            Vector3 p0, p1;
-            float r;
-            CapsuleInWorld(center, radius, height, 1, out p0, out p1, out r);
-            Vector3 onAxis = ClosestPointOnSegment(p0, p1, point);
-            Vector3 offset = point - onAxis;
-            return offset.magnitude <= r ? point : onAxis + offset.normalized * r;
         }
 
         public CollisionFlags Move(Vector3 motion)
@@ -127,19 +98,6 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             m_Velocity = dt > 0f ? (position - start) / dt : Vector3.zero;
             return flags;
-        }
-
-        // Moves at speed (units per second, Y ignored) for this frame, with gravity; true when grounded.
-        public bool SimpleMove(Vector3 speed)
-        {
-            float dt = Time.deltaTime;
-            if (m_IsGrounded)
-            {
-                m_FallSpeed = 0f;
-            }
-            m_FallSpeed += Physics.gravity.y * dt;
-            Move(new Vector3(speed.x * dt, m_FallSpeed * dt, speed.z * dt));
-            return m_IsGrounded;
         }
 
         private bool CastAgainstOthers(Vector3 origin, Vector3 direction, float maxDistance, out RaycastHit nearest)

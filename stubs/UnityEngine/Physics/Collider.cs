@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Collider, the base of every collider component, with the
-// shape maths the Physics queries run on (a collider is a box, a sphere or a capsule in world space).
+// Stand-in for UnityEngine (Unity engine): Collider, with the shape maths of the Physics queries.
 using System;
 
 namespace UnityEngine
@@ -23,19 +22,7 @@ namespace UnityEngine
             set { m_IsTrigger = value; }
         }
 
-        public float contactOffset { get; set; } = 0.01f;
-
-        public PhysicMaterial sharedMaterial
-        {
-            get { return m_Material; }
-            set
-            {
-                m_Material = value;
-                m_MaterialIsInstance = false;
-            }
-        }
-
-        // The first read makes an instance of the shared material, named "<name> (Instance)", used from then on.
+        // The first read makes an instance of the shared material.
         public PhysicMaterial material
         {
             get
@@ -53,11 +40,6 @@ namespace UnityEngine
                     m_MaterialIsInstance = true;
                 }
                 return m_Material;
-            }
-            set
-            {
-                m_Material = value;
-                m_MaterialIsInstance = true;
             }
         }
 
@@ -79,31 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds
-        {
-            get { return WorldBounds(); }
-        }
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = new RaycastHit();
-            float distance;
-            Vector3 normal;
-            if (!m_Enabled || !IntersectRay(ray.origin, ray.direction, 0f, out distance, out normal) || distance > maxDistance)
-            {
-                return false;
-            }
-            hitInfo = new RaycastHit(this, ray.GetPoint(distance), normal, distance);
-            return true;
-        }
-
-        public Vector3 ClosestPoint(Vector3 position)
-        {
-            return ClosestPointOnShape(position);
-        }
-
-        #region shape (overridden by each kind)
-
         // The ray (direction normalized) against the shape grown by inflate; no hit when it starts inside.
         internal virtual bool IntersectRay(Vector3 origin, Vector3 direction, float inflate, out float distance, out Vector3 normal)
         {
@@ -112,120 +69,9 @@ namespace UnityEngine
             return false;
         }
 
-        internal virtual Bounds WorldBounds()
-        {
-            return new Bounds(transform.position, Vector3.zero);
-        }
-
-        internal virtual Vector3 ClosestPointOnShape(Vector3 point)
-        {
-            return transform.position;
-        }
-
         internal bool IsLive
         {
             get { return this && m_Enabled && gameObject && gameObject.activeInHierarchy; }
-        }
-
-        #endregion
-
-        #region shape maths shared by the kinds
-
-        // A box given in the local space of the transform (center, size), grown by inflate world units.
-        internal bool IntersectLocalBox(Vector3 center, Vector3 size, Vector3 origin, Vector3 direction, float inflate, out float distance, out Vector3 normal)
-        {
-            distance = 0f;
-            normal = Vector3.zero;
-            Matrix4x4 toLocal = transform.worldToLocalMatrix;
-            Vector3 scale = transform.lossyScale;
-            Vector3 half = size * 0.5f;
-            for (int i = 0; i < 3; i++)
-            {
-                half[i] = Math.Abs(half[i]);
-                if (inflate > 0f && Math.Abs(scale[i]) > 1e-6f)
-                {
-                    half[i] += inflate / Math.Abs(scale[i]);
-                }
-            }
-            Vector3 o = toLocal.MultiplyPoint3x4(origin) - center;
-            Vector3 d = toLocal.MultiplyVector(direction);
-            if (Math.Abs(o.x) <= half.x && Math.Abs(o.y) <= half.y && Math.Abs(o.z) <= half.z)
-            {
-                return false;
-            }
-            float tEnter = float.NegativeInfinity;
-            float tExit = float.PositiveInfinity;
-            int enterAxis = -1;
-            float enterSign = 0f;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(d[i]) < 1e-12f)
-                {
-                    if (o[i] < -half[i] || o[i] > half[i])
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (-half[i] - o[i]) / d[i];
-                float t2 = (half[i] - o[i]) / d[i];
-                float sign = -1f;
-                if (t1 > t2)
-                {
-                    float tmp = t1;
-                    t1 = t2;
-                    t2 = tmp;
-                    sign = 1f;
-                }
-                if (t1 > tEnter)
-                {
-                    tEnter = t1;
-                    enterAxis = i;
-                    enterSign = sign;
-                }
-                tExit = Math.Min(tExit, t2);
-                if (tEnter > tExit)
-                {
-                    return false;
-                }
-            }
-            if (enterAxis < 0 || tEnter < 0f)
-            {
-                return false;
-            }
-            distance = tEnter;
-            // The face normal goes to world space by the inverse transpose of the local-to-world matrix.
-            Vector3 n = Vector3.zero;
-            n[enterAxis] = enterSign;
-            normal = new Vector3(
-                toLocal.m00 * n.x + toLocal.m10 * n.y + toLocal.m20 * n.z,
-                toLocal.m01 * n.x + toLocal.m11 * n.y + toLocal.m21 * n.z,
-                toLocal.m02 * n.x + toLocal.m12 * n.y + toLocal.m22 * n.z).normalized;
-            return true;
-        }
-
-        internal Bounds LocalBoxWorldBounds(Vector3 center, Vector3 size)
-        {
-            Matrix4x4 toWorld = transform.localToWorldMatrix;
-            Vector3 half = size * 0.5f;
-            Bounds b = new Bounds(toWorld.MultiplyPoint3x4(center), Vector3.zero);
-            for (int i = 0; i < 8; i++)
-            {
-                Vector3 corner = new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
-                b.Encapsulate(toWorld.MultiplyPoint3x4(center + corner));
-            }
-            return b;
-        }
-
-        internal Vector3 LocalBoxClosestPoint(Vector3 center, Vector3 size, Vector3 point)
-        {
-            Vector3 local = transform.worldToLocalMatrix.MultiplyPoint3x4(point) - center;
-            Vector3 half = size * 0.5f;
-            for (int i = 0; i < 3; i++)
-            {
-                local[i] = Mathf.Clamp(local[i], -Math.Abs(half[i]), Math.Abs(half[i]));
-            }
-            return transform.localToWorldMatrix.MultiplyPoint3x4(local + center);
         }
 
         internal static bool IntersectSphere(Vector3 center, float radius, Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
@@ -326,6 +172,78 @@ namespace UnityEngine
             return true;
         }
 
+        internal bool IntersectLocalBox(Vector3 center, Vector3 size, Vector3 origin, Vector3 direction, float inflate, out float distance, out Vector3 normal)
+        {
+            distance = 0f;
+            normal = Vector3.zero;
+            Matrix4x4 toLocal = transform.worldToLocalMatrix;
+            Vector3 scale = transform.lossyScale;
+            Vector3 half = size * 0.5f;
+            for (int i = 0; i < 3; i++)
+            {
+                half[i] = Math.Abs(half[i]);
+                if (inflate > 0f && Math.Abs(scale[i]) > 1e-6f)
+                {
+                    half[i] += inflate / Math.Abs(scale[i]);
+                }
+            }
+            Vector3 o = toLocal.MultiplyPoint3x4(origin) - center;
+            Vector3 d = toLocal.MultiplyVector(direction);
+            if (Math.Abs(o.x) <= half.x && Math.Abs(o.y) <= half.y && Math.Abs(o.z) <= half.z)
+            {
+                return false;
+            }
+            float tEnter = float.NegativeInfinity;
+            float tExit = float.PositiveInfinity;
+            int enterAxis = -1;
+            float enterSign = 0f;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(d[i]) < 1e-12f)
+                {
+                    if (o[i] < -half[i] || o[i] > half[i])
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (-half[i] - o[i]) / d[i];
+                float t2 = (half[i] - o[i]) / d[i];
+                float sign = -1f;
+                if (t1 > t2)
+                {
+                    float tmp = t1;
+                    t1 = t2;
+                    t2 = tmp;
+                    sign = 1f;
+                }
+                if (t1 > tEnter)
+                {
+                    tEnter = t1;
+                    enterAxis = i;
+                    enterSign = sign;
+                }
+                tExit = Math.Min(tExit, t2);
+                if (tEnter > tExit)
+                {
+                    return false;
+                }
+            }
+            if (enterAxis < 0 || tEnter < 0f)
+            {
+                return false;
+            }
+            distance = tEnter;
+            // The face normal goes to world space by the inverse transpose of the local-to-world matrix.
+            Vector3 n = Vector3.zero;
+            n[enterAxis] = enterSign;
+            normal = new Vector3(
+                toLocal.m00 * n.x + toLocal.m10 * n.y + toLocal.m20 * n.z,
+                toLocal.m01 * n.x + toLocal.m11 * n.y + toLocal.m21 * n.z,
+                toLocal.m02 * n.x + toLocal.m12 * n.y + toLocal.m22 * n.z).normalized;
+            return true;
+        }
+
         // The world segment and radius of a capsule given in local space (direction 0 = X, 1 = Y, 2 = Z).
         internal void CapsuleInWorld(Vector3 center, float radius, float height, int direction, out Vector3 p0, out Vector3 p1, out float worldRadius)
         {
@@ -350,7 +268,5 @@ namespace UnityEngine
             p0 = c - axis * segment;
             p1 = c + axis * segment;
         }
-
-        #endregion
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Joint, the base of the joint components (anchors and the connected body).
+// Stand-in for UnityEngine (Unity engine): Joint.
 namespace UnityEngine
 {
     public partial class Joint : Component
@@ -7,15 +7,8 @@ namespace UnityEngine
 
         public Rigidbody connectedBody;
         public Vector3 anchor;
-        public Vector3 axis = Vector3.right;
         public bool autoConfigureConnectedAnchor = true;
-        public bool enableCollision;
-        public bool enablePreprocessing = true;
-        public float breakForce = Mathf.Infinity;
-        public float breakTorque = Mathf.Infinity;
 
-        // While auto-configured, the connected anchor is where the anchor lies in the connected body's space
-        // (in world space when there is no connected body).
         public Vector3 connectedAnchor
         {
             get

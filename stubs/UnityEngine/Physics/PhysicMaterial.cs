@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): PhysicMaterial, a named surface (friction, bounciness) for colliders.
+// Stand-in for UnityEngine (Unity engine): PhysicMaterial.
 namespace UnityEngine
 {
     public partial class PhysicMaterial : Object

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): QueryTriggerInteraction, whether queries hit trigger colliders.
+// Stand-in for UnityEngine (Unity engine): QueryTriggerInteraction.
 namespace UnityEngine
 {
     public enum QueryTriggerInteraction

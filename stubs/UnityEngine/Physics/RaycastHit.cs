@@ -19,19 +19,16 @@ namespace UnityEngine
         public Vector3 point
         {
             get { return m_Point; }
-            set { m_Point = value; }
         }
 
         public Vector3 normal
         {
             get { return m_Normal; }
-            set { m_Normal = value; }
         }
 
         public float distance
         {
             get { return m_Distance; }
-            set { m_Distance = value; }
         }
 
         public Collider collider
@@ -44,7 +41,6 @@ namespace UnityEngine
             get { return m_Collider ? m_Collider.attachedRigidbody : null; }
         }
 
-        // The transform of the rigidbody hit, or of the collider when it has no rigidbody.
         public Transform transform
         {
             get

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.Purchasing.MiniJSON (Unity IAP's JSON reader): Json.Deserialize gives
-// Dictionary<string, object>, List<object>, string, long, double, bool or null; null for text that is not JSON.
-// It hands on to Newtonsoft.Json.
+// Stand-in for UnityEngine.Purchasing.MiniJSON (Unity IAP's JSON reader): Json, handing on to Newtonsoft.Json.
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.AI (Unity engine): the namespace only. `src/` imports it but uses none of its types
-// (navigation meshes and agents), so nothing public is declared.
+// Stand-in for UnityEngine.AI (Unity engine): the namespace only (src imports it, uses no type).
 namespace UnityEngine.AI
 {
     internal static class Anchor

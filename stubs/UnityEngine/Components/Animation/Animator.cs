@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Animator — remembers the state played on each layer, its bool
-// parameters and root motion; finds the bones of its humanoid Avatar among its transforms by name.
-// There is no state machine: a state is entered only by Play/CrossFade (at once), and lasts one second.
+// Stand-in for UnityEngine (Unity engine): Animator — no state machine: Play/CrossFade enter a state at once.
 using System.Collections.Generic;
 using System.Text;
 
@@ -22,7 +20,7 @@ namespace UnityEngine
         private List<LayerState> layers = new List<LayerState>();
         private Dictionary<int, bool> bools = new Dictionary<int, bool>();
 
-        // A stable hash of a state or parameter name (FNV-1a over UTF-8).
+        // FNV-1a over UTF-8.
         public static int StringToHash(string name)
         {
             unchecked
@@ -36,14 +34,11 @@ namespace UnityEngine
             }
         }
 
-        #region States
-
         public void Play(string stateName)
         {
             Enter(stateName, 0, 0f);
         }
 
-        // The stand-in has no transitions: the state is entered at once, at the offset given.
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer)
         {
             Enter(stateName, layer, 0f);
@@ -52,15 +47,6 @@ namespace UnityEngine
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset)
         {
             Enter(stateName, layer, float.IsNegativeInfinity(normalizedTimeOffset) ? 0f : normalizedTimeOffset);
-        }
-
-        // The state last entered on the layer; IsName answers its short name or "Base Layer.<name>" ("Layer <n>." on
-        // layer n). normalizedTime counts one per second since it was entered.
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            if (layerIndex < 0 || layerIndex >= layers.Count) return new AnimatorStateInfo(0, 0, 0f, 1f);
-            LayerState state = layers[layerIndex];
-            return new AnimatorStateInfo(state.fullPathHash, state.shortNameHash, state.startOffset + (Time.time - state.startTime), 1f);
         }
 
         private void Enter(string stateName, int layer, float offset)
@@ -83,25 +69,12 @@ namespace UnityEngine
             };
         }
 
-        #endregion
-
-        #region Parameters
-
         public void SetBool(string name, bool value)
         {
             bools[StringToHash(name)] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            bool value;
-            return bools.TryGetValue(StringToHash(name), out value) && value;
-        }
-
-        #endregion
-
-        // The transform of a bone of the humanoid Avatar: the first transform (this one or below it) named as the
-        // avatar maps that bone; null without a humanoid avatar or when no such transform exists.
+        // The first transform (this one or below) named as the avatar maps that bone.
         public Transform GetBoneTransform(HumanBodyBones humanBoneId)
         {
             if (avatar == null || !avatar.isHuman) return null;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Avatar — a humanoid avatar: which named transform is which human bone.
+// Stand-in for UnityEngine (Unity engine): Avatar — which named transform is which human bone.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,11 +14,6 @@ namespace UnityEngine
         public bool isHuman
         {
             get { return boneNames.Count > 0; }
-        }
-
-        internal void SetBone(HumanBodyBones bone, string transformName)
-        {
-            boneNames[bone] = transformName;
         }
 
         internal string GetBoneName(HumanBodyBones bone)

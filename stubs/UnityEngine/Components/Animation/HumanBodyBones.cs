@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): HumanBodyBones — the bones of a humanoid avatar (Unity's numbering).
+// Stand-in for UnityEngine (Unity engine): HumanBodyBones (Unity's numbering).
 namespace UnityEngine
 {
     public enum HumanBodyBones

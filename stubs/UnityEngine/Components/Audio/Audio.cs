@@ -1,4 +1,4 @@
-// Stand-in host control (namespace StandIn) for UnityEngine's AudioSource: the sounds played since the last reset.
+// Stand-in host control (namespace StandIn) for AudioSource: the sounds played since the last reset.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,7 +23,6 @@ namespace StandIn
             Engine.OnReset += played.Clear;
         }
 
-        // Every AudioSource.Play/PlayOneShot, oldest first.
         public static IReadOnlyList<PlayedSound> Played
         {
             get { return played; }

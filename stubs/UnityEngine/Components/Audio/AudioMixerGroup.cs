@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Audio (Unity engine): AudioMixerGroup — the mixer group a source plays into.
+// Stand-in for UnityEngine.Audio (Unity engine): AudioMixerGroup.
 namespace UnityEngine.Audio
 {
     public partial class AudioMixerGroup : Object

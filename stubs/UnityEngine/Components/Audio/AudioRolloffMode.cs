@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): AudioRolloffMode — how a 3D sound fades with distance.
+// Stand-in for UnityEngine (Unity engine): AudioRolloffMode.
 namespace UnityEngine
 {
     public enum AudioRolloffMode

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): AudioSource — plays clips; a clip plays for its length (at the pitch),
-// and every Play/PlayOneShot is remembered in StandIn.Audio.
+// Stand-in for UnityEngine (Unity engine): AudioSource — every Play/PlayOneShot is recorded in StandIn.Audio.
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -21,19 +20,8 @@ namespace UnityEngine
         private float playStart;
         private float oneShotsEnd = float.MinValue;
 
-        // Playing while the clip (at this pitch) has not run out, or a one-shot still sounds.
-        public bool isPlaying
-        {
-            get { return ClipPlaying() || Time.time < oneShotsEnd; }
-        }
-
-        // The play position in the clip, in seconds.
         public float time
         {
-            get
-            {
-                return ClipPlaying() ? (Time.time - playStart) * Mathf.Abs(pitch) : 0f;
-            }
             set
             {
                 if (playing) playStart = Time.time - value / Mathf.Max(Mathf.Abs(pitch), 0.0001f);
@@ -58,12 +46,6 @@ namespace UnityEngine
             if (clip == null) return;
             oneShotsEnd = Mathf.Max(oneShotsEnd, Time.time + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.0001f));
             StandIn.Audio.Record(this, clip, true);
-        }
-
-        private bool ClipPlaying()
-        {
-            if (!playing || clip == null) return false;
-            return (Time.time - playStart) * Mathf.Abs(pitch) < clip.length;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity.IO.Compression (a port of System.IO.Compression for Unity): CompressionMode.
+// Stand-in for Unity.IO.Compression: CompressionMode.
 namespace Unity.IO.Compression
 {
     public enum CompressionMode

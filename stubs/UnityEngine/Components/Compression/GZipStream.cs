@@ -1,5 +1,4 @@
-// Stand-in for Unity.IO.Compression (a port of System.IO.Compression for Unity): GZipStream, handing on to
-// System.IO.Compression.GZipStream (the same gzip format).
+// Stand-in for Unity.IO.Compression: GZipStream, handing on to System.IO.Compression.GZipStream.
 using System.IO;
 
 namespace Unity.IO.Compression

@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine): BaseEventData — the data of a UI event, made for an EventSystem.
+// Stand-in for UnityEngine.EventSystems (Unity engine): BaseEventData.
 namespace UnityEngine.EventSystems
 {
     public partial class BaseEventData
     {
-        // The event system the event belongs to (the stand-in sends no events itself).
         private readonly EventSystem system;
 
         public BaseEventData(EventSystem eventSystem)

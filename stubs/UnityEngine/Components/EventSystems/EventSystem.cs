@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine): EventSystem — the scene's sender of UI events; events made
-// by the host name it.
+// Stand-in for UnityEngine.EventSystems (Unity engine): EventSystem.
 namespace UnityEngine.EventSystems
 {
     public partial class EventSystem : UIBehaviour

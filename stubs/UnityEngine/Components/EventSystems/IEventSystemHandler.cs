@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine): IEventSystemHandler, IDragHandler, IEndDragHandler — the
-// interfaces of components that take pointer drags (the host calls them to drag).
+// Stand-in for UnityEngine.EventSystems (Unity engine): IEventSystemHandler, IDragHandler, IEndDragHandler.
 namespace UnityEngine.EventSystems
 {
     public partial interface IEventSystemHandler

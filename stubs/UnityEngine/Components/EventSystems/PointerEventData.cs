@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine): PointerEventData — a pointer (touch or mouse) event: how far the
-// pointer moved since the last event.
+// Stand-in for UnityEngine.EventSystems (Unity engine): PointerEventData.
 namespace UnityEngine.EventSystems
 {
     public partial class PointerEventData : BaseEventData

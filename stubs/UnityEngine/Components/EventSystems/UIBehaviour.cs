@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine): UIBehaviour — the base of the UI components.
+// Stand-in for UnityEngine.EventSystems (Unity engine): UIBehaviour.
 namespace UnityEngine.EventSystems
 {
     public abstract partial class UIBehaviour : MonoBehaviour

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityEventBase — the listener list shared by the UnityEvents.
+// Stand-in for UnityEngine.Events (Unity engine): UnityEventBase, the listener list.
 using System;
 using System.Collections.Generic;
 
@@ -9,22 +9,12 @@ namespace UnityEngine.Events
     {
         private List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         internal void Add(Delegate listener)
         {
             listeners.Add(listener);
         }
 
-        internal void Remove(Delegate listener)
-        {
-            listeners.Remove(listener);
-        }
-
-        // The listeners at the time of the call, so that a listener may add or remove listeners.
+        // A copy: a listener may add or remove listeners.
         internal Delegate[] Snapshot()
         {
             return listeners.ToArray();

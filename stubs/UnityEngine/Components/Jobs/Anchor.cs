@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Jobs (Unity engine): the namespace only. `src/` imports it but uses none of its types
-// (transform jobs), so nothing public is declared.
+// Stand-in for UnityEngine.Jobs (Unity engine): the namespace only (src imports it, uses no type).
 namespace UnityEngine.Jobs
 {
     internal static class Anchor

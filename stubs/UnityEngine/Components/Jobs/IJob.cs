@@ -1,4 +1,4 @@
-// Stand-in for Unity.Jobs (Unity engine): IJob — a job with one Execute.
+// Stand-in for Unity.Jobs (Unity engine): IJob.
 namespace Unity.Jobs
 {
     public partial interface IJob

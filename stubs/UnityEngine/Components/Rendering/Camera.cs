@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Camera — a perspective camera: the main camera and rays through screen points.
+// Stand-in for UnityEngine (Unity engine): Camera — the main camera and rays through screen points.
 namespace UnityEngine
 {
     public partial class Camera : Behaviour
@@ -6,7 +6,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
 
-        // The first enabled camera on an active GameObject tagged "MainCamera", or null.
         public static Camera main
         {
             get
@@ -19,8 +18,7 @@ namespace UnityEngine
             }
         }
 
-        // A ray from the near plane through the screen point (pixels, origin bottom-left), for a vertical
-        // fieldOfView and the screen's aspect.
+        // Screen point in pixels, origin bottom-left; vertical fieldOfView.
         public Ray ScreenPointToRay(Vector3 pos)
         {
             float aspect = Screen.height > 0 ? (float)Screen.width / Screen.height : 1f;

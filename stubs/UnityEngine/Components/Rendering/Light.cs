@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Light — a light source; only whether it is on matters here.
+// Stand-in for UnityEngine (Unity engine): Light.
 namespace UnityEngine
 {
     public partial class Light : Behaviour

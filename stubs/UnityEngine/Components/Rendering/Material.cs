@@ -1,14 +1,9 @@
-// Stand-in for UnityEngine (Unity engine): Material — a material asset with its shader.
+// Stand-in for UnityEngine (Unity engine): Material.
 namespace UnityEngine
 {
     public partial class Material : Object
     {
         public Shader shader;
-
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
 
         public Material(Material source)
         {

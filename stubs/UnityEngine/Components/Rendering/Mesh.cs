@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Mesh — a mesh asset (only its name is kept).
+// Stand-in for UnityEngine (Unity engine): Mesh (only its name is kept).
 namespace UnityEngine
 {
     public sealed partial class Mesh : Object

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): MeshRenderer — draws the mesh of its MeshFilter (a plain holder here).
+// Stand-in for UnityEngine (Unity engine): MeshRenderer.
 namespace UnityEngine
 {
     public partial class MeshRenderer : Renderer

@@ -1,14 +1,9 @@
-// Stand-in for UnityEngine (Unity engine): ParticleSystem — an effect that is played and stopped.
+// Stand-in for UnityEngine (Unity engine): ParticleSystem.
 namespace UnityEngine
 {
     public partial class ParticleSystem : Component
     {
         private bool playing;
-
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
 
         public void Play()
         {

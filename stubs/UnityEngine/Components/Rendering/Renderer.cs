@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Renderer — the base of the renderers; holds the materials it would draw with.
+// Stand-in for UnityEngine (Unity engine): Renderer — holds the materials it would draw with.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,18 +7,16 @@ namespace UnityEngine
     {
         private bool isEnabled = true;
         private Material[] shared = new Material[0];
-        // The materials this renderer made for itself by reading `material`/`materials` (Unity's instancing).
+        // The copies made by reading `materials` (Unity's instancing).
         private List<Material> ownInstances = new List<Material>();
 
         public bool enabled
         {
-            get { return isEnabled; }
             set { isEnabled = value; }
         }
 
         public Material sharedMaterial
         {
-            get { return shared.Length > 0 ? shared[0] : null; }
             set
             {
                 if (shared.Length == 0) shared = new Material[1];
@@ -26,15 +24,8 @@ namespace UnityEngine
             }
         }
 
-        // Reading gives this renderer's own copy ("<name> (Instance)"), made on first read as Unity does.
         public Material material
         {
-            get
-            {
-                if (shared.Length == 0 || shared[0] == null) return null;
-                shared[0] = OwnInstance(shared[0]);
-                return shared[0];
-            }
             set { sharedMaterial = value; }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): SkinQuality — how many bones may move each vertex of a skinned mesh.
+// Stand-in for UnityEngine (Unity engine): SkinQuality.
 namespace UnityEngine
 {
     public enum SkinQuality

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): SkinnedMeshRenderer — a skinned mesh with its bones, root bone and
-// skinning settings.
+// Stand-in for UnityEngine (Unity engine): SkinnedMeshRenderer.
 namespace UnityEngine
 {
     public partial class SkinnedMeshRenderer : Renderer

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): SpriteRenderer — shows a sprite tinted by a colour.
+// Stand-in for UnityEngine (Unity engine): SpriteRenderer.
 namespace UnityEngine
 {
     public partial class SpriteRenderer : Renderer

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): TextMesh — 3D text in the world, with its colour.
+// Stand-in for UnityEngine (Unity engine): TextMesh.
 namespace UnityEngine
 {
     public sealed partial class TextMesh : Component

@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine (Unity engine): TrailRenderer — a trail behind a moving object.
+// Stand-in for UnityEngine (Unity engine): TrailRenderer.
 namespace UnityEngine
 {
     public partial class TrailRenderer : Renderer
     {
-        // Removes the trail's points. The stand-in draws nothing and so keeps no points.
+        // No points are kept.
         public void Clear()
         {
         }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): CanvasGroup — the opacity (0..1) of a group of UI elements.
+// Stand-in for UnityEngine (Unity engine): CanvasGroup.
 namespace UnityEngine
 {
     public sealed partial class CanvasGroup : Behaviour

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): Dropdown — a list of options and the chosen index (kept within the
-// options); a change raises onValueChanged and shows the chosen option's text in captionText.
+// Stand-in for UnityEngine.UI (Unity UI): Dropdown — a change raises onValueChanged and sets captionText.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -33,11 +32,6 @@ namespace UnityEngine.UI
         public List<OptionData> options
         {
             get { return optionList; }
-            set
-            {
-                optionList = value ?? new List<OptionData>();
-                RefreshShownValue();
-            }
         }
 
         public int value

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): Graphic — the base of what the UI draws, with its tint colour.
+// Stand-in for UnityEngine.UI (Unity UI): Graphic.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

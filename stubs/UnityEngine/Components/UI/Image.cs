@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): Image — shows a sprite; fillAmount is kept within 0..1.
+// Stand-in for UnityEngine.UI (Unity UI): Image — fillAmount is kept within 0..1.
 namespace UnityEngine.UI
 {
     public partial class Image : MaskableGraphic

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): InputField — a text box holding the text typed into it.
+// Stand-in for UnityEngine.UI (Unity UI): InputField.
 namespace UnityEngine.UI
 {
     public partial class InputField : Selectable

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): MaskableGraphic — a Graphic that masks can clip.
+// Stand-in for UnityEngine.UI (Unity UI): MaskableGraphic.
 namespace UnityEngine.UI
 {
     public abstract partial class MaskableGraphic : Graphic

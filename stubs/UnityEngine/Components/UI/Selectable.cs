@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): Selectable — the base of the UI controls.
+// Stand-in for UnityEngine.UI (Unity UI): Selectable.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

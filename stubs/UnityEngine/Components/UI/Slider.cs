@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): Slider — a value kept within minValue..maxValue (0..1 unless set).
+// Stand-in for UnityEngine.UI (Unity UI): Slider — a value kept within minValue..maxValue.
 namespace UnityEngine.UI
 {
     public partial class Slider : Selectable
@@ -6,16 +6,6 @@ namespace UnityEngine.UI
         private float min;
         private float max = 1f;
         private float current;
-
-        public float minValue
-        {
-            get { return min; }
-            set
-            {
-                min = value;
-                current = Mathf.Clamp(current, min, max);
-            }
-        }
 
         public float maxValue
         {
