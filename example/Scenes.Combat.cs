@@ -121,8 +121,8 @@ public static partial class Scenes
         player.AddComponent<PlayerInventory>();
     }
 
-    // A character model in a match: animator, hands and holsters for the weapons, the camera point, the zone
-    // trigger, and hitboxes on the hips and the head.
+    // A character model in a match: animator, hands and holsters for the weapons, the camera point, the name tag,
+    // the zone trigger, and hitboxes on the hips and the head.
     static partial void DressCharacterModel(GameObject model, CharacterModel character)
     {
         model.AddComponent<Animator>();
@@ -134,6 +134,7 @@ public static partial class Scenes
         character.Spine = Under(model, "Spine", new Vector3(0, 1.2f, 0)).transform;
         character.defaultCameraPosition = Under(model, "CameraPosition", new Vector3(0.5f, 1.7f, -2f)).transform;
         character.copyModel = character;
+        SceneKit.Fill(character.uiObject, 1);
         GameObject trigger = Under(model, "PlayerTrigger", new Vector3(0, 1, 0));
         trigger.tag = "PlayerTrigger";
         trigger.layer = PlayerLayer;

@@ -58,7 +58,7 @@ public static partial class Scenes
         cameraRig.aimTarget.localPosition = new Vector3(0, 0, 50);
 
         GameObject start = kit.Root("MatchInitializer");
-        MatchInitializer initializer = kit.Add<MatchInitializer>(start);
+        MatchInitializer initializer = start.AddComponent<MatchInitializer>(); // its player fields are results: not filled
         initializer.playerPrefab = "Player";
         initializer.spawnPoints = spawnPoints;
         kit.Add<PreloaderManager>(start);

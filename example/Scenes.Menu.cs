@@ -108,6 +108,6 @@ public static partial class Scenes
         Loot_Box_FX box = page.loot_Box_FX = kit.Add<Loot_Box_FX>(page.gameObject, "LootBox");
         box.boxGO = kit.Child(box.gameObject, "Box");
         page.lootObject = new List<MeshRenderer> { kit.Add<MeshRenderer>(box.boxGO) };
-        page.lootMat = new List<Material> { null, null };
+        page.lootMat = new List<Material> { null, null, null };
     }
 }

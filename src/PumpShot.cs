@@ -9,6 +9,17 @@ public class PumpShot : Gun {
         return Pump_Shot(skipRay);
     }
 
+    public override bool ProxyFire()
+    {
+        if (nextFireTime < Time.time)
+        {
+            nextFireTime = Time.time + (float)gunData.fireRate;
+            proxyGunFire();
+            return true;
+        }
+        return false;
+    }
+
     bool Pump_Shot(bool skipRay = false)
     {
         if (nextFireTime < Time.time && !_isReloading && roundsLeft > 0)

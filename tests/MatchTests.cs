@@ -109,6 +109,7 @@ public class MatchTests : GameTest
         Engine.RunFrames(3);
         Assert.Null(Match.GetNetworkPlayer(carol.ID));
         Assert.False(carols);
+        Assert.DoesNotContain("Error:", Output);
     }
 
     [Fact]
@@ -150,6 +151,7 @@ public class MatchTests : GameTest
         Assert.True(Until(() => Match.matchState == State.MatchEnd, 2));
         Assert.True(Match.didWin);
         Assert.Contains("resultText = Victory", Do("show GameOver_GamePage"));
+        Assert.DoesNotContain("Error:", Output);
     }
 
     [Fact]
@@ -169,6 +171,7 @@ public class MatchTests : GameTest
         Assert.True(Until(() => Match.matchState == State.MatchEnd, 2));
         Assert.Equal(Match.OwnerPlayersTeam, Match.winningTeam);
         Assert.True(Match.didWin);
+        Assert.DoesNotContain("Error:", Output);
     }
 
     [Fact]
@@ -187,6 +190,7 @@ public class MatchTests : GameTest
         Assert.Equal(Team.None, mode.capturePointB.owner);
         Assert.True(Until(() => Match.matchState == State.MatchEnd, 60));
         Assert.Equal(Match.OwnerPlayersTeam, Match.winningTeam);
+        Assert.DoesNotContain("Error:", Output);
     }
 
     [Fact]
@@ -232,7 +236,6 @@ public class MatchTests : GameTest
         Start("DesertMap");
         Assert.True(Until(() => MatchInitializer.GetInstance() != null && MatchInitializer.GetInstance().networkPlayer != null, 5));
         NetworkPlayer player = MatchInitializer.GetInstance().networkPlayer;
-        Assert.True(PhotonNetwork.room != null, Output);
         Assert.Equal("myRoom", PhotonNetwork.room.Name);
         Assert.True(player.hasInit && player.isLocal);
         Assert.Contains(player.myTransform.position, SpawnPoints);

@@ -76,11 +76,9 @@ public class StoreTests : GameTest
         try
         {
             OpenStore(2);
-            Do("click IAPPage.BuyGold 2");
-            Assert.Equal("Getting Purchase", Pages.messageText.text);
-            Do("wait 1");
-            Assert.NotEqual("Getting Purchase", Pages.messageText.text);
-            Assert.True(Pages.messageBoxGO.activeSelf);
+            Do("click IAPPage.BuyGold 2", "wait 1");
+            Assert.Contains("not validated", Pages.messageText.text);
+            Assert.False(Pages.messageBusyGO.activeSelf);
             AssertBalance("GO", 50);
         }
         finally
@@ -109,16 +107,23 @@ public class StoreTests : GameTest
     public void BuyingACrateWithGoldDealsItsCardsAndChargesTheGold()
     {
         StartLoggedIn("crate8");
-        PlayFabServer.SetBalance(Id, "GO", 250);
+        PlayFabServer.SetBalance(Id, "GO", 200);
         Relog();
         Assert.Contains("massive_box cost: 100", OpenStore(0));
 
+        // The server charges the gold itself: when it holds too little, the store is offered and nothing is dealt.
+        PlayFabServer.SetBalance(Id, "GO", 50);
+        Do("click IAPPage.BuyLootBox 0", "click PageManager.PurchaseConfirm", "wait 1");
+        Assert.Equal("Not enough Gold\n Go to store", Pages.purchaseTitleText.text);
+        Assert.Equal(50, PlayFabServer.GetBalance(Id, "GO"));
+
+        PlayFabServer.SetBalance(Id, "GO", 100);
         Do("click IAPPage.BuyLootBox 0");
         Assert.Equal("Open Massive Crate", Pages.purchaseTitleText.text);
         Do("click PageManager.PurchaseConfirm", "wait 2");
         LootPage loot = (LootPage)Host.Find(typeof(LootPage));
         Assert.True(loot != null && loot.isActive);
-        AssertBalance("GO", 150);
+        AssertBalance("GO", 0);
         LootCardComponent[] cards = loot.GetComponentsInChildren<LootCardComponent>();
         Assert.Equal(4, cards.Length);
         foreach (LootCardComponent card in cards)
@@ -127,13 +132,6 @@ public class StoreTests : GameTest
         }
         Assert.True(Until(() => ((IAPPage)Host.Find(typeof(IAPPage)))?.isActive == true, 5f));
         Assert.Equal(PlayFabServer.GetBalance(Id, "CA"), (int)User.Cash);
-
-        // The server charges the gold itself: when it holds too little, the store is offered and nothing is dealt.
-        PlayFabServer.SetBalance(Id, "GO", 20);
-        Do("click IAPPage.BuyLootBox 0", "click PageManager.PurchaseConfirm", "wait 1");
-        Assert.Equal("Not enough Gold\n Go to store", Pages.purchaseTitleText.text);
-        Assert.Equal(20, PlayFabServer.GetBalance(Id, "GO"));
-        Assert.False(loot.isActive);
     }
 
     [Fact]
@@ -156,7 +154,7 @@ public class StoreTests : GameTest
     [Fact]
     public void WatchingAnAdAddsTenGold()
     {
-        StartLoggedIn("ad8");
+        StartLoggedIn("viewer8");
         OpenStore(2);
         Do("click IAPPage.GetFreeGold", "wait 1");
         AssertBalance("GO", 60);

@@ -114,11 +114,14 @@ public class WeaponTests : LoadoutTest
         Assert.Equal("Bravo_1", PlayFabServer.GetUserData(id, "SelectedCharacterID"));
         Assert.Single(Regex.Matches(Output, "Successfully updated user data"));
 
-        connector.SaveUserData(new[] { UserDataType.primaryWeapon, UserDataType.SecondaryWeapon, UserDataType.WeaponParts }, SaveType.Immediate);
+        // A save asked for while another is on its way goes after it.
+        connector.SaveUserData(new[] { UserDataType.primaryWeapon, UserDataType.WeaponParts }, SaveType.Immediate);
+        connector.SaveUserData(UserDataType.SecondaryWeapon, SaveType.Normal);
         Engine.RunFrames(2);
         Assert.Equal("ACR", PlayFabServer.GetUserData(id, "SelectedPrimaryWeaponID"));
-        Assert.Equal("Makarych", PlayFabServer.GetUserData(id, "SelectedSecondaryWeaponID"));
         Assert.Contains("pPartData", StringCompression.DecompressString(PlayFabServer.GetUserData(id, "UserWeaponPartData")));
+        Engine.Run(1f);
+        Assert.Equal("Makarych", PlayFabServer.GetUserData(id, "SelectedSecondaryWeaponID"));
     }
 
     [Fact]

@@ -9,11 +9,6 @@ namespace UnityEngine.Events
     {
         private List<Delegate> listeners = new List<Delegate>();
 
-        internal void Add(Delegate listener)
-        {
-            listeners.Add(listener);
-        }
-
         // A copy: a listener may add or remove listeners.
         internal Delegate[] Snapshot()
         {
