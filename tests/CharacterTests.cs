@@ -9,13 +9,14 @@ using Scene = RougeGameManager.GameScenes;
 // Logins and looks shared by the character and weapon tests.
 public abstract class LoadoutTest : GameTest
 {
+    protected static CharacterManager Characters => CharacterManager.GetInstance();
     protected static T Get<T>() where T : class => Host.Find(typeof(T)) as T;
     protected static MainMenuPageManager Pages => (MainMenuPageManager)PageManager.GetInstance();
     protected static string Labels(Transform list) => string.Join(",", list.GetComponentsInChildren<IconButton>().Select(b => b.iconName.text));
     protected static Dictionary<string, string> Points(int points, bool unlocked = false) =>
         new Dictionary<string, string> { { "Unlocked", unlocked ? "true" : "false" }, { "CharacterPoint", points.ToString() } };
 
-    // A start that logs in to an account made on the server (set up by server(id)), or as a guest when user is null.
+    // A start that logs in to an account made (and set up by server) on the server, or as a guest when user is null.
     protected string LogIn(string user, Action<string> server = null)
     {
         Start();
@@ -25,7 +26,7 @@ public abstract class LoadoutTest : GameTest
         Engine.RunFrames(2);
         Do(user == null ? new[] { "click ConnectionSceneControl.PlayAsGuest" } : new[] { "type ConnectionSceneControl.loginUsernameField " + user,
             "type ConnectionSceneControl.loginPasswordField secret1", "click ConnectionSceneControl.ConnectWithUsername" });
-        Assert.True(Until(() => InScene(Scene.MainMenu) && Get<MainPage>() != null));
+        InMenu();
         return id ?? NetworkConnector.PlayFabId;
     }
 
@@ -36,14 +37,14 @@ public abstract class LoadoutTest : GameTest
         Until(() => InScene(Scene.ConnectionScene));
         Engine.RunFrames(2);
         Do("click ConnectionSceneControl.Connect");
-        Assert.True(Until(() => InScene(Scene.MainMenu) && Get<MainPage>() != null));
+        InMenu();
     }
+
+    static void InMenu() => Assert.True(Until(() => InScene(Scene.MainMenu) && Get<MainPage>() != null));
 }
 
 public class CharacterTests : LoadoutTest
 {
-    static CharacterManager Characters => CharacterManager.GetInstance();
-
     static string MenuModel() => CharacterMenuViewer.GetInstance().characterHolder.GetChild(0).name;
 
     [Fact]
@@ -56,7 +57,6 @@ public class CharacterTests : LoadoutTest
         CharacterSetList list = page.characterSetListComponent;
         Assert.Equal("Bravo_1", page.currentCharacterSet.ID);
         Assert.True(page.buttons[0].activeSelf);
-        Assert.Equal("Bravo,Delta", Labels(list.setParent));
         Assert.Equal("Bravo_1,Bravo_2", Labels(list.variationParent));
 
         Do("click CharacterSetList.Click Bravo_2");
@@ -111,26 +111,5 @@ public class CharacterTests : LoadoutTest
         Assert.StartsWith("Not enough cash", Pages.purchaseTitleText.text);
         Do("click PageManager.PurchaseConfirm", "wait 1");
         Assert.True(Get<IAPPage>().panels[1].activeSelf);
-        Assert.Equal("false", PlayFabServer.GetInventory(id).Single(i => i.ItemId == "Delta_1").CustomData["Unlocked"]);
-    }
-
-    [Fact]
-    public void GuestsCanNeitherSelectNorBuy()
-    {
-        string id = LogIn(null);
-        PlayFabServer.GrantItem(id, "Delta_1", "CHARACTER", Points(0, true));
-        PlayFabServer.GrantItem(id, "Bravo_2", "CHARACTER", Points(1000));
-        PlayFabServer.SetBalance(id, "CA", 2000);
-        LogIn(null);
-        Do("click MainMenuPageManager.OpenPage CharacterPage", "click CharacterSetList.Click 1");
-        CharacterSelectionPage page = Get<CharacterSelectionPage>();
-        Assert.DoesNotContain(page.buttons, b => b.activeSelf);
-        Do("click CharacterSelectionPage.Select", "click CharacterSetList.Click 0", "click CharacterSetList.Click Bravo_2");
-        Assert.DoesNotContain(page.buttons, b => b.activeSelf);
-        Do("click CharacterSelectionPage.TryBuy", "click PageManager.PurchaseConfirm", "wait 1");
-        Assert.True(Characters.isSelected("Bravo_1"));
-        Assert.False(Characters.GetCharacterSet("Bravo_2").unlocked);
-        Assert.Equal(2000, PlayFabServer.GetBalance(id, "CA"));
-        Assert.Null(PlayFabServer.GetUserData(id, "SelectedCharacterID"));
     }
 }

@@ -101,7 +101,7 @@ public class MatchTests : GameTest
         // a late player gets the running match; its player registers and goes when it leaves
         PhotonPlayer carol = PhotonCloud.AddRemotePlayer("carol", null, Props());
         PhotonCloud.SendRpcFrom(carol, Match.myView, "RegisterPlayer", carol.ID);
-        Assert.Equal((int)(double)Room["GameStart"], PhotonCloud.SentRpcs.Last(r => r.Method == "Start_Or_Join_Game").Args[0]);
+        Assert.Equal((int)(double)Room["GameStart"], PhotonCloud.SentRpcs.Last(r => r.Method == "Start_Or_Join_Game" && r.TargetPlayer == carol).Args[0]);
         NetworkPlayer carols = Spawn(carol);
         Engine.RunFrames(2);
         Assert.Same(carols, Match.GetNetworkPlayer(carol.ID));
@@ -143,11 +143,14 @@ public class MatchTests : GameTest
         Assert.True(Me.isDead);
         Assert.Equal(100, bobs.owner.CustomProperties["Score"]);
         Assert.Equal(bobs.owner.ID, Room["topPlayer"]);
-        Kill(bobs, 14);
-        Assert.Equal(1400, PhotonNetwork.player.CustomProperties["Score"]);
+        PhotonCloud.RemoveRemotePlayer(bobs.owner);
+        Engine.RunFrames(2);
         Assert.Equal(PhotonNetwork.player.ID, Room["topPlayer"]);
+        NetworkPlayer carols = Spawn(Join("carol"));
+        Kill(carols, 14);
+        Assert.Equal(1400, PhotonNetwork.player.CustomProperties["Score"]);
         Assert.Equal(State.InGame, Match.matchState);
-        Kill(bobs, 1);
+        Kill(carols, 1);
         Assert.True(Until(() => Match.matchState == State.MatchEnd, 2));
         Assert.True(Match.didWin);
         Assert.Contains("resultText = Victory", Do("show GameOver_GamePage"));
@@ -178,16 +181,20 @@ public class MatchTests : GameTest
     public void StandingInAZoneCapturesItAndHeldZonesScoreUntilTheGameEnds()
     {
         PickMode(2);
-        GameSettingsManager.GetInstance().gameModeSettings.capturePointMatchSettings.MaxScore = 12;
-        Join("bob");
+        GameSettingsManager.GetInstance().gameModeSettings.capturePointMatchSettings.MaxScore = 20;
+        PhotonPlayer bob = Join("bob");
+        PhotonCloud.SetPlayerProperties(bob, new Hashtable { { "Team", (byte)Match.OwnerPlayersTeam } });
         CapturePoint_Mode mode = (CapturePoint_Mode)Match.GetGameMode();
-        Me.myTransform.position = mode.capturePointA.transform.position;
-        Assert.True(Until(() => CapturePointUIHandler.GetInstance().mainPointOpen, 2));
+        PhotonCloud.InstantiateFor(bob, "Player", mode.capturePointA.transform.position, Quaternion.identity);
         Assert.True(Until(() => mode.capturePointA.owner == Match.OwnerPlayersTeam, 20));
+        Assert.Equal(0, (int)UserManager.GetInstance().playerMatchStatData.playerScore);
+        Me.myTransform.position = mode.capturePointB.transform.position;
+        Assert.True(Until(() => CapturePointUIHandler.GetInstance().mainPointOpen, 2));
+        Assert.True(Until(() => mode.capturePointB.owner == Match.OwnerPlayersTeam, 20));
         Assert.Equal(120, (int)UserManager.GetInstance().playerMatchStatData.playerScore);
         Me.myTransform.position = Vector3.zero;
         Assert.True(Until(() => !CapturePointUIHandler.GetInstance().mainPointOpen, 2));
-        Assert.Equal(Team.None, mode.capturePointB.owner);
+        Assert.Equal(Team.None, mode.capturePointC.owner);
         Assert.True(Until(() => Match.matchState == State.MatchEnd, 60));
         Assert.Equal(Match.OwnerPlayersTeam, Match.winningTeam);
         Assert.DoesNotContain("Error:", Output);

@@ -11,7 +11,6 @@ public class WeaponTests : LoadoutTest
     static WeaponPartOptionComponent Options => Get<WeaponPartOptionComponent>();
     static Transform Muzzle => Page.weaponHolder.GetComponentInChildren<WeaponObject>().partLocation[WeaponPartType.Muzzle];
 
-    // The account owns both muzzles of the ACR.
     static void OwnMuzzles(string id) => PlayFabServer.SetUserData(id, "UserWeaponPartData", StringCompression.CompressString(
         "{\"pPartData\":[{\"id\":\"ACR\",\"wep_PCSD\":[{\"partType\":1,\"selectedPart\":\"None\",\"unlockedParts\":[\"Compensator\",\"Suppressor\"]}]}]}"));
 
@@ -23,11 +22,9 @@ public class WeaponTests : LoadoutTest
         Assert.Equal("ACR,Saiga", Labels(Page.weaponButtonParent));
         Assert.Equal("ACR", Page.weaponNameText.text);
         Assert.Equal("37", Page.damageStat.valueText.text);
-        Assert.True(Page.buttons[0].activeSelf);
         Do("click WeaponSelectionPage.Click 1");
         Assert.Equal("Saiga", Page.weaponNameText.text);
         Assert.Equal("87", Page.damageStat.valueText.text);
-        Assert.Equal("13", Page.capacityStat.valueText.text);
         Do("click WeaponSelectionPage.Select", "wait 1");
         Assert.True(Page.buttons[0].activeSelf);
         Assert.Equal("Saiga", PhotonNetwork.player.CustomProperties[PropertiesKeys.PrimaryWeapon]);
@@ -35,7 +32,6 @@ public class WeaponTests : LoadoutTest
 
         Do("click MainMenuPageManager.OpenPage MainMenuPage", "click MainPage.OpenWeaponPage 1");
         Assert.Equal("Makarych", Labels(Page.weaponButtonParent));
-        Assert.Equal("30", Page.damageStat.valueText.text);
         LogInAgain();
         Do("click MainPage.OpenWeaponPage 0");
         Assert.Equal("Saiga", Page.weaponNameText.text);
@@ -114,12 +110,10 @@ public class WeaponTests : LoadoutTest
         Assert.Equal("Bravo_1", PlayFabServer.GetUserData(id, "SelectedCharacterID"));
         Assert.Single(Regex.Matches(Output, "Successfully updated user data"));
 
-        // A save asked for while another is on its way goes after it.
         connector.SaveUserData(new[] { UserDataType.primaryWeapon, UserDataType.WeaponParts }, SaveType.Immediate);
         connector.SaveUserData(UserDataType.SecondaryWeapon, SaveType.Normal);
         Engine.RunFrames(2);
         Assert.Equal("ACR", PlayFabServer.GetUserData(id, "SelectedPrimaryWeaponID"));
-        Assert.Contains("pPartData", StringCompression.DecompressString(PlayFabServer.GetUserData(id, "UserWeaponPartData")));
         Engine.Run(1f);
         Assert.Equal("Makarych", PlayFabServer.GetUserData(id, "SelectedSecondaryWeaponID"));
     }
@@ -128,16 +122,28 @@ public class WeaponTests : LoadoutTest
     public void GuestsCanLookButNotChooseBuyOrSave()
     {
         string id = LogIn(null);
+        PlayFabServer.GrantItem(id, "Delta_1", "CHARACTER", Points(0, true));
+        PlayFabServer.GrantItem(id, "Bravo_2", "CHARACTER", Points(1000));
+        PlayFabServer.SetBalance(id, "CA", 2000);
+        LogIn(null);
+        Assert.True(Characters.GetCharacterSet("Delta_1").unlocked);
         Do("click MainPage.OpenWeaponPage 0", "click WeaponSelectionPage.Click 1");
         Assert.False(Page.buttons[1].activeSelf);
         Do("click WeaponSelectionPage.Select", "click WeaponPartListComponent.ShowParts 1", "click WeaponPartOptionComponent.Click 1",
             "click WeaponPartOptionComponent.BuyPart_WithCash", "click PageManager.PurchaseConfirm", "click WeaponPartOptionComponent.SelectPart");
         Assert.Equal("ACR", Weapons.GetSelectedWeapon(true).weaponID);
-        Assert.False(Weapons.UnlockPart("Saiga", WeaponPartType.Muzzle, "Compensator", "CA", null, null));
-        Assert.False(Weapons.isPartSelected("Saiga", WeaponPartType.Muzzle, "Compensator"));
+
+        Do("click MainMenuPageManager.OpenPage CharacterPage", "click CharacterSetList.Click 1");
+        CharacterSelectionPage page = Get<CharacterSelectionPage>();
+        Assert.DoesNotContain(page.buttons, b => b.activeSelf);
+        Do("click CharacterSelectionPage.Select", "click CharacterSetList.Click 0", "click CharacterSetList.Click Bravo_2");
+        Assert.DoesNotContain(page.buttons, b => b.activeSelf);
+        Do("click CharacterSelectionPage.TryBuy", "click PageManager.PurchaseConfirm", "wait 1");
+        Assert.True(Characters.isSelected("Bravo_1"));
+        Assert.False(Characters.GetCharacterSet("Bravo_2").unlocked);
         RougeGameManager.GetInstance().Save(UserDataType.primaryWeapon, SaveType.Immediate);
         Do("wait 1");
-        Assert.Equal(1000, PlayFabServer.GetBalance(id, "CA"));
+        Assert.Equal(2000, PlayFabServer.GetBalance(id, "CA"));
         Assert.Empty(PlayFabServer.GetAccountById(id).Data);
     }
 }

@@ -440,6 +440,7 @@ public class NetworkConnector : Singleton<NetworkConnector>
                 dataToSave.Add(GetKey(keysToSave[i]), GetData(keysToSave[i]));
             }
         }
+        keysToSave.Clear();
 
         var request = new PlayFab.ClientModels.UpdateUserDataRequest
         {
@@ -450,7 +451,6 @@ public class NetworkConnector : Singleton<NetworkConnector>
         PlayFabClientAPI.UpdateUserData(request, (result) =>
         {
             UnityEngine.Debug.Log("Successfully updated user data");
-            keysToSave.Clear();
             if (methodWhenDone != null)
             {
                 methodWhenDone();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityEvent and UnityEvent<T0>.
+// Stand-in for UnityEngine.Events (Unity engine): UnityEvent<T0>.
 using System;
 
 namespace UnityEngine.Events
