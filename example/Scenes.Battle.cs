@@ -12,6 +12,7 @@ public static partial class Scenes
         page.regions = new List<CloudRegionCode> { CloudRegionCode.eu, CloudRegionCode.us, CloudRegionCode.asia };
         page.dropdown = kit.Add<Dropdown>(page.gameObject, "Region");
         page.dropdown.captionText = kit.Add<Text>(page.dropdown.gameObject, "Caption");
+        page.dropdown.onValueChanged.AddListener(index => page.OnDropdownChange());
         page.footerObject = footer;
         page.panels = new List<GameObject> { kit.Child(page.gameObject, "QuickMatch"), kit.Child(page.gameObject, "Rooms") };
         page.modeSelector = kit.Add<ChoiceSelector>(page.panels[0], "Modes");

@@ -76,7 +76,7 @@ public class MatchTests : GameTest
     {
         StartLoggedIn();
         PhotonCloud.CreateRemoteRoom("carol's Game", new Hashtable { { "GameMode", (byte)1 } }, 10, "carol");
-        Do("click MainMenuPageManager.OpenPage BattlePage", "click Dropdown.set_value 1", "click BattlePage.OnDropdownChange");
+        Do("click MainMenuPageManager.OpenPage BattlePage", "click Dropdown.set_value 1");
         Assert.Equal("Changing server to: USA", PageManager.GetInstance().messageText.text);
         Assert.True(Until(() => PhotonNetwork.connectionStateDetailed == ClientState.JoinedLobby && PhotonNetwork.CloudRegion == CloudRegionCode.us));
         Do("click BattlePage.OpenPanels 1", "wait 1");

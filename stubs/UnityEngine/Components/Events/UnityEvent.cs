@@ -6,6 +6,11 @@ namespace UnityEngine.Events
     [Serializable]
     public partial class UnityEvent<T0> : UnityEventBase
     {
+        public void AddListener(UnityAction<T0> call)
+        {
+            Add(call);
+        }
+
         public void Invoke(T0 arg0)
         {
             foreach (Delegate listener in Snapshot())

@@ -9,6 +9,11 @@ namespace UnityEngine.Events
     {
         private List<Delegate> listeners = new List<Delegate>();
 
+        protected void Add(Delegate listener)
+        {
+            listeners.Add(listener);
+        }
+
         // A copy: a listener may add or remove listeners.
         internal Delegate[] Snapshot()
         {
