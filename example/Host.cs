@@ -260,15 +260,17 @@ public static class Host
         }
     }
 
+    // "Type#N" in a line names the N-th component of that type on the screen, e.g. the third loot card.
+    static int pick;
+
     public static object Find(Type type)
     {
+        int skip = pick;
+        pick = 0;
         foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
         {
-            if (found is Behaviour behaviour && behaviour.isActiveAndEnabled)
-            {
-                return found;
-            }
-            if (!(found is Behaviour) && found is Component component && component.gameObject.activeInHierarchy)
+            bool shown = found is Behaviour behaviour ? behaviour.isActiveAndEnabled : found is Component component && component.gameObject.activeInHierarchy;
+            if (shown && skip-- <= 0)
             {
                 return found;
             }
@@ -278,6 +280,13 @@ public static class Host
 
     public static Type FindType(string name)
     {
+        int hash = name.IndexOf('#');
+        pick = 0;
+        if (hash > 0)
+        {
+            pick = int.Parse(name.Substring(hash + 1)) - 1;
+            name = name.Substring(0, hash);
+        }
         foreach (Assembly assembly in new[] { typeof(RougeGameManager).Assembly, typeof(GameObject).Assembly })
         {
             Type type = assembly.GetTypes().FirstOrDefault(t => t.FullName == name || t.Name == name);

@@ -115,11 +115,7 @@ public class MenuTests : GameTest
         LootCardComponent[] cards = UnityEngine.Object.FindObjectsOfType<LootCardComponent>();
         Assert.Equal(4, cards.Length);
         int cash = User.Cash;
-        foreach (LootCardComponent card in cards)
-        {
-            card.Flip();
-        }
-        Do("wait 1");
+        Do("click LootCardComponent#1.Flip", "click LootCardComponent#2.Flip", "click LootCardComponent#3.Flip", "click LootCardComponent#4.Flip", "wait 1");
         int shown = cards.Where(c => c.cashGO.activeInHierarchy).Sum(c => int.Parse(c.cashAmount.text.Substring(1)));
         Assert.Equal(cash + shown, (int)User.Cash);
         Assert.Equal(PlayFabServer.GetBalance(id, "CA"), (int)User.Cash);
