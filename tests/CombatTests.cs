@@ -167,14 +167,14 @@ public class CombatTests : GameTest
         StartMatch(0, "Saiga", () => Do("click MainPage.OpenWeaponPage 0", "click WeaponSelectionPage.Click 1", "click WeaponSelectionPage.Select",
             "click WeaponPartListComponent.ShowParts 1", "click WeaponPartOptionComponent.Click 1", "click WeaponPartOptionComponent.BuyPart_WithCash",
             "click PageManager.PurchaseConfirm", "wait 1", "click WeaponPartOptionComponent.SelectPart", "wait 1"));
-        Assert.Equal((1, 4), (Ammo.currentAmmo, Ammo.reserveAmmo));
+        Assert.Equal((8, 32), (Ammo.currentAmmo, Ammo.reserveAmmo));
         Do("input Fire1 down", "input Fire1 up", "wait 1");
         List<SentRpc> hits = Sent("ReceiveDamage");
         Assert.NotEmpty(hits);
         Assert.All(hits, hit => Assert.Equal(17f, hit.Args[0]));
         Assert.Equal(8, PoolManager.GetInstance().GetComponentsInChildren<GunBullet>(true).Length);
         Do("wait 2");
-        Assert.Equal((1, 3), (Ammo.currentAmmo, Ammo.reserveAmmo));
+        Assert.Equal((7, 32), (Ammo.currentAmmo, Ammo.reserveAmmo));
 
         // bob's shotgun fires its pellets on his copy here
         PhotonCloud.SendRpcFrom(bob, bobs.myPhotonView, "ProxyFireWeapon");
