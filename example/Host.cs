@@ -83,16 +83,16 @@ public static class Host
         Type type = FindType(words[0].Substring(0, dot));
         string methodName = words[0].Substring(dot + 1);
         string[] args = words.Length > 1 ? words[1].Split(' ') : new string[0];
-        // Of the overloads with that many parameters, the first whose parameters all take the words; strings last.
+        // Of the overloads that take that many words (the rest optional), the first whose parameters all take them; strings last.
         MethodInfo method = null;
         object[] values = null;
         foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
-            .Where(m => m.Name == methodName && m.GetParameters().Length == args.Length)
+            .Where(m => m.Name == methodName && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.IsOptional))
             .OrderBy(m => m.GetParameters().Count(p => p.ParameterType == typeof(string))))
         {
             try
             {
-                values = candidate.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                values = candidate.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
                 method = candidate;
                 break;
             }
