@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The kept sound managers: SoundManager's music source (with the UI source as its first child) and UISoundFx's
-// clip for every activity sound.
+// default button and tab clips and a clip for every activity sound.
 public static partial class Scenes
 {
     static partial void BuildSound(SceneKit kit, GameObject managers)
@@ -14,6 +14,8 @@ public static partial class Scenes
         sound.audioSource = kit.Add<AudioSource>(go);
         sound.BgMusic = new[] { Asset<AudioClip>("MenuMusic") };
         UISoundFx fx = kit.Add<UISoundFx>(go);
+        fx.allButtonSound = new List<UISoundFx.ButtonSound> { new UISoundFx.ButtonSound { audioClip = Asset<AudioClip>("Button") } };
+        fx.allTabButtonSound = new List<UISoundFx.TabButtonSound> { new UISoundFx.TabButtonSound { audioClip = Asset<AudioClip>("Tab") } };
         fx.allActivitySound = new List<UISoundFx.ActivitySound>();
         foreach (UISoundFx.ActivitySoundType type in Enum.GetValues(typeof(UISoundFx.ActivitySoundType)))
         {

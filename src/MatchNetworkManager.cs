@@ -368,7 +368,6 @@ public class MatchNetworkManager : NetworkSingleton<MatchNetworkManager> {
     }
 
     public void EnterState(MatchState newState) {
-        matchStateMachine.EnterState(allNetworkStates[(int)newState], true);
         matchState = newState;
 
         if(PhotonNetwork.isMasterClient) {
@@ -378,6 +377,7 @@ public class MatchNetworkManager : NetworkSingleton<MatchNetworkManager> {
         }
 
         Debug.Log(newState.ToString());
+        matchStateMachine.EnterState(allNetworkStates[(int)newState], true);
     }
 
     public void InitReady() {

@@ -91,17 +91,18 @@ public class MatchTests : GameTest
         PhotonPlayer bob = PhotonCloud.AddRemotePlayer("bob", null, Props());
         PhotonCloud.SendRpcFrom(bob, Match.myView, "RegisterPlayer", bob.ID);
         Assert.True(Sent("WaitForMatch", bob));
+
+        // a player joining as the match starts gets the match; its player registers and goes when it leaves
+        Assert.True(Until(() => Sent("Start_Or_Join_Game")));
+        PhotonPlayer carol = PhotonCloud.AddRemotePlayer("carol", null, Props());
+        PhotonCloud.SendRpcFrom(carol, Match.myView, "RegisterPlayer", carol.ID);
+        Assert.Equal((int)(double)Room["GameStart"], PhotonCloud.SentRpcs.Last(r => r.Method == "Start_Or_Join_Game" && r.TargetPlayer == carol).Args[0]);
         Assert.True(Until(() => Me != null));
         Assert.Equal(State.InGame, Match.matchState);
         Assert.Contains(Me.myTransform.position, SpawnPoints);
         string header = Do("wait 2", "show MatchHeader");
         Assert.Contains("goalText = 1500", header);
         Assert.Contains("minuteText = 04", header);
-
-        // a late player gets the running match; its player registers and goes when it leaves
-        PhotonPlayer carol = PhotonCloud.AddRemotePlayer("carol", null, Props());
-        PhotonCloud.SendRpcFrom(carol, Match.myView, "RegisterPlayer", carol.ID);
-        Assert.Equal((int)(double)Room["GameStart"], PhotonCloud.SentRpcs.Last(r => r.Method == "Start_Or_Join_Game" && r.TargetPlayer == carol).Args[0]);
         NetworkPlayer carols = Spawn(carol);
         Engine.RunFrames(2);
         Assert.Same(carols, Match.GetNetworkPlayer(carol.ID));

@@ -238,6 +238,8 @@ public class MenuTests : GameTest
         SoundManager.PlayActivitySound(UISoundFx.ActivitySoundType.CardFlip);
         Assert.True(Audio.Played.Last().mute);
         Assert.Equal("CardFlip", Audio.Played.Last().clip.name);
+        SoundManager.PlayUIButtonSound(UISoundFx.ButtonSoundType.Loud);
+        Assert.Equal("Button", Audio.Played.Last().clip.name);
         Do("click SoundManager.MuteMusic false");
         Assert.False(sound.audioSource.mute || music.mute || late.mute);
         Assert.True(effect.mute);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PlayFab.ClientModels;
-using Photon.Realtime;
 using Sirenix.OdinInspector;
 
 namespace RogueAgents.Social
