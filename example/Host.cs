@@ -149,19 +149,20 @@ public static class Host
 
     public static void SetInput(string target)
     {
-        string[] words = target.Split(' ');
-        string value = words.Length > 1 ? words[1] : "1";
+        int last = target.LastIndexOf(' ');
+        string name = last > 0 ? target.Substring(0, last) : target;
+        string value = last > 0 ? target.Substring(last + 1) : "1";
         if (value == "down" || value == "true")
         {
-            StandIn.Input.SetButton(words[0], true);
+            StandIn.Input.SetButton(name, true);
         }
         else if (value == "up" || value == "false")
         {
-            StandIn.Input.SetButton(words[0], false);
+            StandIn.Input.SetButton(name, false);
         }
         else
         {
-            StandIn.Input.SetAxis(words[0], float.Parse(value, CultureInfo.InvariantCulture));
+            StandIn.Input.SetAxis(name, float.Parse(value, CultureInfo.InvariantCulture));
         }
     }
 

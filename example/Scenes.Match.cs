@@ -91,7 +91,7 @@ public static partial class Scenes
     static void BuildMatchPages(SceneKit kit, CapturePoint_Mode capture)
     {
         GameObject ui = kit.Root("UI");
-        kit.Add<InGamePageManager>(ui);
+        BuildBoxes(kit, kit.Add<InGamePageManager>(ui));
         AddPage<Waiting_GamePage>(kit, ui, InGamePageManager.WaitingPage);
         AddPage<Page>(kit, ui, InGamePageManager.GameMainPage);
         AddPage<Page>(kit, ui, InGamePageManager.KilledPage);
@@ -107,8 +107,11 @@ public static partial class Scenes
             GameObject tab = kit.Child(chat.gameObject, "Tab" + i);
             chat.tabs[i] = new Chat_GamePage.Tab { mainIcon = kit.Add<Image>(tab, "Icon"), arrowIcon = kit.Add<Image>(tab, "Arrow"), textMesh = kit.Add<TextMeshProUGUI>(tab, "Name") };
         }
+        chat.gameObject.SetActive(false);
         kit.Add<MatchHeader>(ui, "Header");
-        kit.Add<CrosshairController>(ui, "Crosshair");
+        CrosshairController crosshair = kit.Add<CrosshairController>(ui, "Crosshair");
+        crosshair.reloadImage = kit.Add<Image>(crosshair.gameObject, "Reload");
+        crosshair.reloadImage.gameObject.SetActive(false);
         kit.Add<SlideSelector>(ui, "Ammo");
         kit.Add<AudioManager>(ui, "Audio").gameSounds.Add(new AudioManager.GameSound { type = AudioManager.GameSoundEventType.Hitmarker, clip = Asset<AudioClip>("Hitmarker") });
         CapturePointUIHandler zones = kit.Add<CapturePointUIHandler>(ui, "CapturePoints");
@@ -117,6 +120,10 @@ public static partial class Scenes
         zones.capturePointB = Zone(kit, zones, CapturePoint_Mode.CapturePointLocation.B);
         zones.capturePointC = Zone(kit, zones, CapturePoint_Mode.CapturePointLocation.C);
         zones.mainCapturePoint = Zone(kit, zones, CapturePoint_Mode.CapturePointLocation.A);
+        zones.mainCapturePoint.gameObject.SetActive(false);
+        zones.captureObjectiveText = kit.Add<TextMeshProUGUI>(zones.gameObject, "Objective");
+        zones.captureObjectiveText.gameObject.SetActive(false);
+        zones.gameObject.SetActive(false);
     }
 
     static CapturePointComponent Zone(SceneKit kit, CapturePointUIHandler zones, CapturePoint_Mode.CapturePointLocation location)

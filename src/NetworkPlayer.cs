@@ -212,6 +212,12 @@ public class NetworkPlayer : MonoBehaviour
             }
         }
 
+        // A death that ended the match (on the master, at once) leaves the game-over page open and no respawn.
+        if (matchManager.isMatchOver())
+        {
+            return;
+        }
+
         InGamePageManager pageManager = PageManager.GetInstance() as InGamePageManager;
         pageManager.OpenPage(InGamePageManager.Pages.KilledPage, killerID);
 

@@ -21,9 +21,10 @@ public class SpawnEntity : MonoBehaviour
     public Team reservedTeam { get; private set; }
 
     /// <summary>
-    /// Where to spawn and which way to face. Unless forced, null when the point is reserved or not clear.
+    /// Where to spawn and which way to face. Unless forced, null when the point is reserved or not clear; with no
+    /// arguments (the point the master already chose and reserved for this player) it is forced.
     /// </summary>
-    public SpawnManager.SpawnInfo GetSpawnPoint(bool force = false, Team team = Team.None)
+    public SpawnManager.SpawnInfo GetSpawnPoint(bool force = true, Team team = Team.None)
     {
         if (!force && (isReserved || !canSpawn(team)))
         {

@@ -118,9 +118,10 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void ABodyShotKillIsNoHeadshotAndTheKillAtTheScoreLimitEndsTheMatchWithoutRespawn()
+    public void ABodyShotKillIsNoHeadshotAndTheKillAtTheScoreLimitEndsTheMatchOnTheGameOverPage()
     {
         StartMatch();
+        NetworkPlayer me = Me;
         PhotonCloud.SetPlayerProperties(bob, new Hashtable { { "Score", 1400 } });
         PhotonCloud.SendRpcFrom(bob, Me.myPhotonView, "ReceiveDamage", 500f, bob.ID, (int)HumanBodyBones.Hips, Vector3.zero);
         Engine.RunFrames(2);
@@ -128,14 +129,38 @@ public class CombatTests : GameTest
         Assert.True(Until(() => Match.matchState == MatchNetworkManager.MatchState.MatchEnd, 2));
         Assert.False(Match.didWin);
         Do("wait 6");
-        Assert.True(Me.isDead);
+        Assert.True(me.isDead);
         Assert.Empty(Sent("NetworkRevive"));
+        Assert.Contains("resultText = Defeat", Do("show GameOver_GamePage"));
+        Assert.True(Until(() => PlayFabServer.GetStatistic(PlayFabServer.GetAccount("alice").PlayFabId, "DEATH") == 1, 2));
 
         // our own headshot kill of bob, confirmed by his client, counts for the primary weapon
         PhotonCloud.SendRpcFrom(bob, bobs.myPhotonView, "ConfirmKill", bob.ID, true);
         Engine.RunFrames(2);
         Assert.Equal(1, (int)UserManager.GetInstance().playerMatchStatData.pHeadShotCount);
         Assert.DoesNotContain("Error:", Output);
+        Do("click GameOver_GamePage.LeaveMatch");
+        Assert.True(Until(() => InScene(RougeGameManager.GameScenes.MainMenu) && Host.Find(typeof(MainPage)) != null));
+    }
+
+    [Fact]
+    public void InATeamMatchTheKilledPlayerRespawnsBesideALivingTeammateEveryTime()
+    {
+        StartMatch(1);
+        Hashtable props = Props("ACR");
+        props["Team"] = (byte)Match.OwnerPlayersTeam;
+        PhotonPlayer carol = PhotonCloud.AddRemotePlayer("carol", null, props);
+        PhotonCloud.SendRpcFrom(carol, Match.myView, "RegisterPlayer", carol.ID);
+        NetworkPlayer mate = Spawn(carol, 30);
+        for (int i = 1; i <= 2; i++)
+        {
+            PhotonCloud.SendRpcFrom(bob, Me.myPhotonView, "ReceiveDamage", 500f, bob.ID, (int)HumanBodyBones.Hips, Vector3.zero);
+            Do("wait 6");
+            Assert.False(Me.isDead);
+            Assert.Equal(i, Sent("NetworkRevive").Count);
+            Assert.Equal(mate.myTransform.position, Me.myTransform.position);
+        }
+        Assert.DoesNotContain("Exception", Output);
     }
 
     [Fact]
