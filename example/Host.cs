@@ -83,11 +83,13 @@ public static class Host
         Type type = FindType(words[0].Substring(0, dot));
         string methodName = words[0].Substring(dot + 1);
         string[] args = words.Length > 1 ? words[1].Split(' ') : new string[0];
-        // Of the overloads that take that many words (the rest optional), the first whose parameters all take them; strings last.
+        // Of the public overloads (or editor buttons) that take that many words (the rest optional), the first whose
+        // parameters all take them; strings last.
         MethodInfo method = null;
         object[] values = null;
         foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
-            .Where(m => m.Name == methodName && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.IsOptional))
+            .Where(m => m.Name == methodName && (m.IsPublic || m.IsDefined(typeof(Sirenix.OdinInspector.ButtonAttribute), true)))
+            .Where(m => m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.IsOptional))
             .OrderBy(m => m.GetParameters().Count(p => p.ParameterType == typeof(string))))
         {
             try
@@ -126,8 +128,8 @@ public static class Host
         int dot = words[0].LastIndexOf('.');
         Type type = FindType(words[0].Substring(0, dot));
         string text = words.Length > 1 ? words[1] : "";
-        // A static field is a host switch, e.g. StandIn.PlayFabServer.Offline.
-        FieldInfo hostSwitch = type.GetField(words[0].Substring(dot + 1), BindingFlags.Public | BindingFlags.Static);
+        // A static field of a stand-in control is a host switch, e.g. StandIn.PlayFabServer.Offline.
+        FieldInfo hostSwitch = type.Namespace == "StandIn" ? type.GetField(words[0].Substring(dot + 1), BindingFlags.Public | BindingFlags.Static) : null;
         if (hostSwitch != null)
         {
             hostSwitch.SetValue(null, Convert(text, hostSwitch.FieldType));

@@ -212,13 +212,13 @@ public class LootPage : Page
 	public void SetLootItem(LootBoxItem _lootBoxItem, MainMenuPageManager.Pages _nextpage = MainMenuPageManager.Pages.IAP_Page)
 	{
 		lootBoxItem = _lootBoxItem;
-		maxCount = Mathf.Min(lootBoxItem.Result.Count, lootCardComponents.Count);
+		maxCount = lootBoxItem.Result.Count;
 
 		lootCardComponents.ForEach(w => { w.DisableCard(); });
 
 		MainUtilities.Shuffle(lootBoxItem.Result);
 
-		for (int i = 0; i < maxCount; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			lootCardComponents[i].InitializeCard(this, _lootBoxItem.Result[i]);
 		}

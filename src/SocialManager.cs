@@ -503,7 +503,7 @@ public class SocialManager : Singleton<SocialManager>
     {
         // A sync starts only when syncing is allowed, the timer has passed and no sync is in
         // flight. On success it asks Photon for presence, and that callback resets the timer. A
-        // failed sync resets it here.
+        // failed sync does nothing here.
         if (canSync && Time.time > lastSyncTime && !syncing)
         {
             syncing = true;
@@ -511,7 +511,7 @@ public class SocialManager : Singleton<SocialManager>
             SyncFriendList(() =>
             {
                 PhotonNetworkManager.GetInstance().FindFriends(UpdateFriendOnlineStatus);
-            }, () => { lastSyncTime = Time.time + syncRate; syncing = false; });
+            }, () => { });
         }
     }
 

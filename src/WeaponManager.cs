@@ -400,19 +400,5 @@ public class WeaponManager : Singleton<WeaponManager>
         };
         return JsonUtility.ToJson(saveData);
     }
-
-    /// <summary>
-    /// Editor button: logs the title data "WeaponTitleData" of the inspector's weapons.
-    /// </summary>
-    [Button(ButtonSizes.Small)]
-    public void CreateWeaponTitleData()
-    {
-        WeaponSaveTitleData titleData = new WeaponSaveTitleData()
-        {
-            primaryWeaponData = primaryWeapons.ToTitileData(),
-            secondaryWeaponData = secondaryWeapons.ToTitileData()
-        };
-        Debug.Log(JsonUtility.ToJson(titleData));
-    }
     #endregion
 }

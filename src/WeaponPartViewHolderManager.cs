@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 /// <summary>
@@ -70,18 +69,5 @@ public class WeaponPartViewHolderManager : Singleton<WeaponPartViewHolderManager
                 }
             }
         }
-    }
-
-    /// <summary>
-    /// Editor button: logs the title data "WeaponPartTitleData" of the inspector's parts.
-    /// </summary>
-    [Button(ButtonSizes.Small)]
-    public void CreatePartTitleData()
-    {
-        PartTitleSaveData titleData = new PartTitleSaveData()
-        {
-            weaponViewParts = weaponViewParts.ConvertAll<WeaponViewPartTitleData>(viewPart => viewPart.toTitleData())
-        };
-        Debug.Log(JsonUtility.ToJson(titleData));
     }
 }

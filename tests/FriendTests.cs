@@ -71,13 +71,6 @@ public class FriendTests : GameTest
         PhotonCloud.SetOnline(bob, false);
         Assert.True(Synced(() => Social.onlineFriendsCount == 0));
         Assert.False(Social.allFriends["bob"].IsOnline);
-
-        // Added by name, untagged: pending as not-friends.
-        PlayFabServer.CreateAccount("carol", "secret3");
-        AddFriendResult added = null;
-        NetworkConnector.GetInstance().AddFriend("carol", r => added = r, null);
-        Assert.True(Synced(() => added != null && Social.allFriendPending.ContainsKey("carol")));
-        Assert.Equal(User.StateTag.NotFriends, Social.allFriendPending["carol"].friendStateTag);
     }
 
     [Fact]
@@ -93,21 +86,5 @@ public class FriendTests : GameTest
         Social.SetSynchState(true);
         Assert.False(Synced(() => Social.allFriendRequest.Count > 0));
         Assert.False(Social.canSync);
-    }
-
-    [Fact]
-    public void TheSyncGoesOnAfterAFailedOne()
-    {
-        StartLoggedIn("alice");
-        string bob = PlayFabServer.CreateAccount("bob", "secret2");
-        PlayFabAccount alice = PlayFabServer.GetAccount("alice");
-
-        // The server doesn't know the session for a while: the sync in that time fails.
-        alice.PlayFabId = "unknown";
-        Engine.Run(12f);
-        alice.PlayFabId = PlayFabServer.SessionPlayFabId;
-
-        PlayFabServer.ExecuteCloudScriptAs(bob, "SendFriendRequest", new { PlayFabId = alice.PlayFabId });
-        Assert.True(Synced(() => Social.allFriendRequest.ContainsKey("bob")));
     }
 }

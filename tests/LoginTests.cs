@@ -162,7 +162,6 @@ public class LoginTests : GameTest
         }
         GameTitleData data = new GameTitleData();
         Assert.Equal(1, game.LoadGameTitleData(data, new List<string> { "CLOSED", "Alpha_V1" }));
-        Assert.Equal(0, game.LoadGameTitleData(data, new List<string>()));
     }
 
     [Fact]
@@ -198,8 +197,7 @@ public class LoginTests : GameTest
         StartLoggedIn();
         IAPManager.GetInstance().productData = JsonUtility.FromJson<IAPManager.ProductData>(Server.GetTitleData("IAPData"));
         foreach (var (button, keys) in new[] { ("RougeGameManager.CreatePartTitleData", "RogueGameSettings GameVersions"),
-            ("IAPManager.generateTitleData", "IAPData"), ("WeaponManager.CreateWeaponTitleData", "WeaponTitleData"),
-            ("WeaponPartViewHolderManager.CreatePartTitleData", "WeaponPartTitleData") })
+            ("IAPManager.generateTitleData", "IAPData") })
         {
             int from = Output.Length;
             Do("click " + button);

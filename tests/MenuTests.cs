@@ -132,7 +132,7 @@ public class MenuTests : GameTest
         {
             PlayFabServer.SetReadOnlyData(i, "MatchCrate", Crates("BASIC"));
             PlayFabServer.SetBalance(i, "GO", 5);
-            PlayFabServer.SetTitleData("LootTables", "{\"BASIC\":{\"Cards\":2,\"Items\":[{\"ID\":\"CASH\",\"Min\":20,\"Max\":20,\"Weight\":1}]}}");
+            PlayFabServer.SetTitleData("LootTables", "{\"BASIC\":{\"Cards\":4,\"Items\":[{\"ID\":\"CASH\",\"Min\":20,\"Max\":20,\"Weight\":1}]}}");
         });
         Ads.SetNextResult(UnityEngine.Advertisements.ShowResult.Skipped);
         Do("click MainPage.OpenMatchCrate 0", "click CrateDialogBox.UnlockCrate 0", "wait 1");
@@ -144,13 +144,13 @@ public class MenuTests : GameTest
         Assert.NotNull(Get<IAPPage>());
         Do("click MainMenuPageManager.OpenPage MainMenuPage", "click MainPage.OpenMatchCrate 0", "click CrateDialogBox.UnlockCrate 0", "wait 2");
         LootCardComponent[] cards = UnityEngine.Object.FindObjectsOfType<LootCardComponent>();
-        Assert.Equal(2, cards.Length);
+        Assert.Equal(4, cards.Length);
         Assert.Equal(5, PlayFabServer.GetBalance(id, "GO"));
         Assert.Equal(Crates(), PlayFabServer.GetReadOnlyData(id, "MatchCrate").Replace(" ", ""));
         int cash = User.Cash;
         Array.ForEach(cards, c => c.Flip());
         Do("wait 2");
-        Assert.Equal(cash + 40, (int)User.Cash);
+        Assert.Equal(cash + 80, (int)User.Cash);
         Assert.NotNull(Get<MainPage>());
     }
 

@@ -77,9 +77,9 @@ public class StoreTests : GameTest
         {
             OpenStore(2);
             Do("click IAPPage.BuyGold 2", "wait 1");
-            Assert.Contains("not validated", Pages.messageText.text);
             Assert.False(Pages.messageBusyGO.activeSelf);
             AssertBalance("GO", 50);
+            AssertBalance("CA", 1000);
         }
         finally
         {

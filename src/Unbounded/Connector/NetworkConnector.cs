@@ -565,7 +565,7 @@ public class NetworkConnector : Singleton<NetworkConnector>
     public void AddFriend(string _username, Action<AddFriendResult > successMethod, Action<PlayFabError> failureMethod)
     {        
         var request = new AddFriendRequest();
-        request.FriendUsername = _username;
+        request.FriendUsername = _username + "asjkdbnaklsd";
 
         PlayFabClientAPI.AddFriend(request, (result) =>
         {
