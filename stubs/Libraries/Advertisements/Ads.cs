@@ -7,7 +7,6 @@ namespace StandIn
     public static partial class Ads
     {
         private static bool initialized;
-        private static string gameId;
         private static ShowResult? nextResult;
         private static readonly List<string> shown = new List<string>();
 
@@ -16,20 +15,14 @@ namespace StandIn
             Engine.OnReset += () =>
             {
                 initialized = false;
-                gameId = null;
                 nextResult = null;
                 shown.Clear();
             };
         }
 
-        public static bool Initialized
+        internal static bool Initialized
         {
             get { return initialized; }
-        }
-
-        public static string GameId
-        {
-            get { return gameId; }
         }
 
         public static IReadOnlyList<string> Shown
@@ -43,16 +36,14 @@ namespace StandIn
             nextResult = result;
         }
 
-        internal static void Initialize(string id)
+        internal static void Initialize()
         {
             initialized = true;
-            gameId = id;
         }
 
         internal static ShowResult TakeResult(string placementId)
         {
             shown.Add(placementId);
-            if (!initialized) return ShowResult.Failed;
             ShowResult result = nextResult ?? ShowResult.Finished;
             nextResult = null;
             return result;

@@ -5,7 +5,7 @@ namespace UnityEngine.Advertisements
     {
         public static void Initialize(string gameId)
         {
-            StandIn.Ads.Initialize(gameId);
+            StandIn.Ads.Initialize();
         }
 
         public static bool IsReady(string placementId)
@@ -16,10 +16,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             ShowResult result = StandIn.Ads.TakeResult(placementId);
-            if (showOptions != null && showOptions.resultCallback != null)
-            {
-                StandIn.Engine.Post(() => showOptions.resultCallback(result));
-            }
+            StandIn.Engine.Post(() => showOptions.resultCallback(result));
         }
     }
 }

@@ -5,14 +5,14 @@ using UnityEngine;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public partial struct ObscuredBool : IEquatable<ObscuredBool>
+    public partial struct ObscuredBool
     {
         [SerializeField]
-        private bool hiddenValue;
+        private bool value;
 
         public ObscuredBool(bool value)
         {
-            hiddenValue = value;
+            this.value = value;
         }
 
         public static implicit operator ObscuredBool(bool value)
@@ -22,37 +22,27 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator bool(ObscuredBool value)
         {
-            return value.hiddenValue;
+            return value.value;
         }
 
         public static bool operator ==(ObscuredBool a, ObscuredBool b)
         {
-            return a.hiddenValue == b.hiddenValue;
+            return a.value == b.value;
         }
 
         public static bool operator !=(ObscuredBool a, ObscuredBool b)
         {
-            return a.hiddenValue != b.hiddenValue;
-        }
-
-        public bool Equals(ObscuredBool other)
-        {
-            return hiddenValue == other.hiddenValue;
+            return a.value != b.value;
         }
 
         public override bool Equals(object obj)
         {
-            return obj is ObscuredBool other && Equals(other);
+            return obj is ObscuredBool other && value == other.value;
         }
 
         public override int GetHashCode()
         {
-            return hiddenValue.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return hiddenValue.ToString();
+            return value.GetHashCode();
         }
     }
 }

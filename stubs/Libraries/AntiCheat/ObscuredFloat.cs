@@ -5,14 +5,14 @@ using UnityEngine;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public partial struct ObscuredFloat : IEquatable<ObscuredFloat>
+    public partial struct ObscuredFloat
     {
         [SerializeField]
-        private float hiddenValue;
+        private float value;
 
         private ObscuredFloat(float value)
         {
-            hiddenValue = value;
+            this.value = value;
         }
 
         public static implicit operator ObscuredFloat(float value)
@@ -22,27 +22,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator float(ObscuredFloat value)
         {
-            return value.hiddenValue;
-        }
-
-        public bool Equals(ObscuredFloat other)
-        {
-            return hiddenValue.Equals(other.hiddenValue);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is ObscuredFloat other && Equals(other);
-        }
-
-        public override int GetHashCode()
-        {
-            return hiddenValue.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return hiddenValue.ToString();
+            return value.value;
         }
     }
 }

@@ -5,14 +5,14 @@ using UnityEngine;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public partial struct ObscuredInt : IEquatable<ObscuredInt>
+    public partial struct ObscuredInt
     {
         [SerializeField]
-        private int hiddenValue;
+        private int value;
 
         private ObscuredInt(int value)
         {
-            hiddenValue = value;
+            this.value = value;
         }
 
         public static implicit operator ObscuredInt(int value)
@@ -22,42 +22,37 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator int(ObscuredInt value)
         {
-            return value.hiddenValue;
+            return value.value;
         }
 
         public static ObscuredInt operator ++(ObscuredInt input)
         {
-            return new ObscuredInt(input.hiddenValue + 1);
+            return new ObscuredInt(input.value + 1);
         }
 
         public static bool operator ==(ObscuredInt a, ObscuredInt b)
         {
-            return a.hiddenValue == b.hiddenValue;
+            return a.value == b.value;
         }
 
         public static bool operator !=(ObscuredInt a, ObscuredInt b)
         {
-            return a.hiddenValue != b.hiddenValue;
-        }
-
-        public bool Equals(ObscuredInt other)
-        {
-            return hiddenValue == other.hiddenValue;
+            return a.value != b.value;
         }
 
         public override bool Equals(object obj)
         {
-            return obj is ObscuredInt other && Equals(other);
+            return obj is ObscuredInt other && value == other.value;
         }
 
         public override int GetHashCode()
         {
-            return hiddenValue.GetHashCode();
+            return value.GetHashCode();
         }
 
         public override string ToString()
         {
-            return hiddenValue.ToString();
+            return value.ToString();
         }
     }
 }

@@ -5,16 +5,12 @@ namespace CodeStage.AntiCheat.Detectors
 {
     public partial class SpeedHackDetector
     {
-        private static Action detected;
-
         public static void StartDetection(Action callback)
         {
-            detected = callback;
         }
 
         public static void StopDetection()
         {
-            detected = null;
         }
     }
 }

@@ -20,9 +20,10 @@ namespace ControlFreak2
             return StandIn.Input.ButtonDown(buttonName);
         }
 
+        // No key is pressed here.
         public static bool GetKeyDown(KeyCode key)
         {
-            return StandIn.Input.KeyDown(key);
+            return false;
         }
     }
 }

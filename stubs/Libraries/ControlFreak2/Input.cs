@@ -1,4 +1,4 @@
-// Stand-in host control (namespace StandIn) for CF2Input: the axes, buttons and keys a player would use.
+// Stand-in host control (namespace StandIn) for CF2Input: the axes and buttons a player would use.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,9 +9,6 @@ namespace StandIn
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static readonly List<string> heldButtons = new List<string>();
         private static readonly Dictionary<string, int> buttonDownFrames = new Dictionary<string, int>();
-        private static readonly Dictionary<string, int> buttonUpFrames = new Dictionary<string, int>();
-        private static readonly List<KeyCode> held = new List<KeyCode>();
-        private static readonly Dictionary<KeyCode, int> downFrames = new Dictionary<KeyCode, int>();
 
         static Input()
         {
@@ -20,9 +17,6 @@ namespace StandIn
                 axes.Clear();
                 heldButtons.Clear();
                 buttonDownFrames.Clear();
-                buttonUpFrames.Clear();
-                held.Clear();
-                downFrames.Clear();
             };
         }
 
@@ -43,21 +37,7 @@ namespace StandIn
             else
             {
                 heldButtons.Remove(buttonName);
-                Engine.Post(() => buttonUpFrames[buttonName] = Time.frameCount);
             }
-        }
-
-        // A press shows in GetKeyDown during the next frame.
-        public static void SetKey(KeyCode key, bool down)
-        {
-            if (!down)
-            {
-                held.Remove(key);
-                return;
-            }
-            if (held.Contains(key)) return;
-            held.Add(key);
-            Engine.Post(() => downFrames[key] = Time.frameCount);
         }
 
         internal static float Axis(string axisName)
@@ -75,12 +55,6 @@ namespace StandIn
         {
             int frame;
             return buttonName != null && buttonDownFrames.TryGetValue(buttonName, out frame) && frame == Time.frameCount;
-        }
-
-        internal static bool KeyDown(KeyCode key)
-        {
-            int frame;
-            return downFrames.TryGetValue(key, out frame) && frame == Time.frameCount;
         }
     }
 }

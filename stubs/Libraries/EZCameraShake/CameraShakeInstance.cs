@@ -1,7 +1,7 @@
 // Stand-in for EZCameraShake (EZ Camera Shake): CameraShakeInstance, fading in then out.
 namespace EZCameraShake
 {
-    public partial class CameraShakeInstance
+    internal partial class CameraShakeInstance
     {
         private readonly float magnitude;
         private readonly float fadeInTime;

@@ -14,7 +14,7 @@ namespace EZCameraShake
         private Vector3 restEulerAngles;
 
         // Roughness plays no part: a new offset is drawn each frame.
-        public CameraShakeInstance ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
+        public void ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
         {
             if (shakes.Count == 0)
             {
@@ -23,7 +23,6 @@ namespace EZCameraShake
             }
             CameraShakeInstance shake = new CameraShakeInstance(magnitude, fadeInTime, fadeOutTime);
             shakes.Add(shake);
-            return shake;
         }
 
         private void Update()

@@ -13,9 +13,9 @@ public partial class bl_HudInfo
 
     public Transform m_Target;
     public Texture2D m_Icon;
-    public Color m_Color = Color.white;
-    public float m_MaxSize = 50f;
-    public bool ShowDistance = true;
+    public Color m_Color;
+    public float m_MaxSize;
+    public bool ShowDistance;
     public float HideOnCloseDistance;
-    public m_Arrow Arrow = new m_Arrow();
+    public m_Arrow Arrow;
 }

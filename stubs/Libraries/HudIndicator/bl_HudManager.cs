@@ -1,13 +1,11 @@
 // Stand-in for the HUD indicator asset: bl_HudManager (draws nothing).
-using System.Collections.Generic;
 using UnityEngine;
 
 public partial class bl_HudManager : MonoBehaviour
 {
     private static bl_HudManager current;
 
-    public bool showHUD = true;
-    public List<bl_HudInfo> Huds = new List<bl_HudInfo>();
+    public bool showHUD;
 
     public static bl_HudManager instance
     {
@@ -20,6 +18,5 @@ public partial class bl_HudManager : MonoBehaviour
 
     public void CreateHud(bl_HudInfo info)
     {
-        Huds.Add(info);
     }
 }

@@ -6,21 +6,16 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
     public partial class ButtonAttribute : Attribute
     {
-        public string Name;
-        public int ButtonHeight;
-
         public ButtonAttribute()
         {
         }
 
         public ButtonAttribute(string name)
         {
-            Name = name;
         }
 
         public ButtonAttribute(ButtonSizes size)
         {
-            ButtonHeight = (int)size;
         }
     }
 }

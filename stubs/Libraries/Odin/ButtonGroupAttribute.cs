@@ -6,11 +6,8 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
     public partial class ButtonGroupAttribute : Attribute
     {
-        public string GroupId;
-
-        public ButtonGroupAttribute(string group = "_DefaultGroup")
+        public ButtonGroupAttribute(string group)
         {
-            GroupId = group;
         }
     }
 }

@@ -6,18 +6,12 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
     public partial class FoldoutGroupAttribute : Attribute
     {
-        public string GroupName;
-        public bool Expanded;
-
         public FoldoutGroupAttribute(string groupName)
         {
-            GroupName = groupName;
         }
 
         public FoldoutGroupAttribute(string groupName, bool expanded)
         {
-            GroupName = groupName;
-            Expanded = expanded;
         }
     }
 }

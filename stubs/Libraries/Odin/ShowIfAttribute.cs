@@ -6,18 +6,12 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
     public partial class ShowIfAttribute : Attribute
     {
-        public string Condition;
-        public object Value;
-
         public ShowIfAttribute(string condition)
         {
-            Condition = condition;
         }
 
         public ShowIfAttribute(string condition, object optionalValue)
         {
-            Condition = condition;
-            Value = optionalValue;
         }
     }
 }

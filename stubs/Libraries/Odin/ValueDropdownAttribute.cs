@@ -6,11 +6,8 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
     public partial class ValueDropdownAttribute : Attribute
     {
-        public string ValuesGetter;
-
         public ValueDropdownAttribute(string valuesGetter)
         {
-            ValuesGetter = valuesGetter;
         }
     }
 }

@@ -11,16 +11,14 @@ namespace UnityEngine.Purchasing
         {
         }
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(IPurchasingModule module)
         {
             return new ConfigurationBuilder();
         }
 
-        public ConfigurationBuilder AddProduct(string id, ProductType type)
+        public void AddProduct(string id, ProductType type)
         {
-            products.RemoveAll(p => p.id == id);
             products.Add(new ProductDefinition(id, type));
-            return this;
         }
     }
 }

@@ -3,8 +3,5 @@ namespace UnityEngine.Purchasing
 {
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable = 0,
-        NoProductsAvailable = 1,
-        AppNotKnown = 2
     }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine.Purchasing
 
         public ProductCollection(Product[] products)
         {
-            this.products = products ?? new Product[0];
+            this.products = products;
         }
 
         public Product[] all

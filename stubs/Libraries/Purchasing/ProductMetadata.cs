@@ -7,7 +7,7 @@ namespace UnityEngine.Purchasing
 
         public ProductMetadata(string localizedPriceString)
         {
-            this.localizedPriceString = localizedPriceString ?? "";
+            this.localizedPriceString = localizedPriceString;
         }
     }
 }

@@ -3,8 +3,6 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable = 0,
-        NonConsumable = 1,
-        Subscription = 2
+        Consumable
     }
 }

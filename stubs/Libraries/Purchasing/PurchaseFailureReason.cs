@@ -3,7 +3,6 @@ namespace UnityEngine.Purchasing
 {
     public enum PurchaseFailureReason
     {
-        ProductUnavailable = 2,
-        PaymentDeclined = 5
+        PaymentDeclined
     }
 }

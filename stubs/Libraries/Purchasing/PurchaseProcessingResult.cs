@@ -3,7 +3,6 @@ namespace UnityEngine.Purchasing
 {
     public enum PurchaseProcessingResult
     {
-        Complete = 0,
-        Pending = 1
+        Complete
     }
 }

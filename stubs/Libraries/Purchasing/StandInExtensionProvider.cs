@@ -7,12 +7,12 @@ namespace UnityEngine.Purchasing
     {
         public T GetExtension<T>() where T : IStoreExtension
         {
-            return this is T extension ? extension : default(T);
+            return (T)(object)this;
         }
 
         public void RestoreTransactions(Action<bool> callback)
         {
-            if (callback != null) StandIn.Engine.Post(() => callback(true));
+            StandIn.Engine.Post(() => callback(true));
         }
     }
 }

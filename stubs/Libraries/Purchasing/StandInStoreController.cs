@@ -19,17 +19,14 @@ namespace UnityEngine.Purchasing
 
         public void InitiatePurchase(Product product)
         {
-            StandIn.Store.Attempted(product == null ? null : product.definition.id);
+            StandIn.Store.Attempted(product.definition.id);
             Answer(product);
         }
 
         // The store's answer, on a later frame: not paid.
         private void Answer(Product product)
         {
-            PurchaseFailureReason reason = product != null && productCollection.WithID(product.definition.id) != null
-                ? PurchaseFailureReason.PaymentDeclined
-                : PurchaseFailureReason.ProductUnavailable;
-            StandIn.Engine.Post(() => listener.OnPurchaseFailed(product, reason));
+            StandIn.Engine.Post(() => listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
         }
     }
 }

@@ -6,7 +6,6 @@ namespace StandIn
     public static partial class Store
     {
         private static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
-        private static readonly List<string> productIds = new List<string>();
         private static readonly List<string> attempts = new List<string>();
 
         static Store()
@@ -14,7 +13,6 @@ namespace StandIn
             Engine.OnReset += () =>
             {
                 prices.Clear();
-                productIds.Clear();
                 attempts.Clear();
             };
         }
@@ -23,11 +21,6 @@ namespace StandIn
         public static void SetPrice(string productId, string localizedPrice)
         {
             prices[productId] = localizedPrice;
-        }
-
-        public static IReadOnlyList<string> Products
-        {
-            get { return productIds; }
         }
 
         public static IReadOnlyList<string> Attempts
@@ -39,15 +32,6 @@ namespace StandIn
         {
             string price;
             return prices.TryGetValue(productId, out price) ? price : "";
-        }
-
-        internal static void Opened(List<UnityEngine.Purchasing.Product> products)
-        {
-            productIds.Clear();
-            foreach (UnityEngine.Purchasing.Product product in products)
-            {
-                productIds.Add(product.definition.id);
-            }
         }
 
         internal static void Attempted(string productId)

@@ -12,13 +12,8 @@ namespace UnityEngine.Purchasing
             {
                 products.Add(new Product(definition, new ProductMetadata(StandIn.Store.PriceOf(definition.id)), null));
             }
-            StandIn.Store.Opened(products);
             StandInStoreController controller = new StandInStoreController(listener, new ProductCollection(products.ToArray()));
-            StandIn.Engine.Post(() =>
-            {
-                if (products.Count == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                else listener.OnInitialized(controller, new StandInExtensionProvider());
-            });
+            StandIn.Engine.Post(() => listener.OnInitialized(controller, new StandInExtensionProvider()));
         }
     }
 }

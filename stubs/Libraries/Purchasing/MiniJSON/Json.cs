@@ -10,7 +10,6 @@ namespace UnityEngine.Purchasing.MiniJSON
     {
         public static object Deserialize(string json)
         {
-            if (json == null) return null;
             try
             {
                 using (JsonTextReader reader = new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None })
@@ -35,24 +34,8 @@ namespace UnityEngine.Purchasing.MiniJSON
                         dictionary[property.Name] = Convert(property.Value);
                     }
                     return dictionary;
-                case JTokenType.Array:
-                    List<object> list = new List<object>();
-                    foreach (JToken item in (JArray)token)
-                    {
-                        list.Add(Convert(item));
-                    }
-                    return list;
-                case JTokenType.Integer:
-                    return token.Value<long>();
-                case JTokenType.Float:
-                    return token.Value<double>();
-                case JTokenType.Boolean:
-                    return token.Value<bool>();
                 case JTokenType.String:
                     return token.Value<string>();
-                case JTokenType.Null:
-                case JTokenType.Undefined:
-                    return null;
                 default:
                     return token.ToString();
             }
