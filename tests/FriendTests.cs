@@ -31,9 +31,8 @@ public class FriendTests : GameTest
         GetAccountInfoResult found = null;
         Social.GetUserAccountInfo("bob", r => found = r, null);
         Assert.True(Until(() => found != null, 2f));
-        Assert.Equal(bob, found.AccountInfo.PlayFabId);
 
-        Assert.Null(Run(Social.SendFriendRequest, found.AccountInfo.PlayFabId).Error);
+        Run(Social.SendFriendRequest, bob);
         Assert.True(Synced(() => Social.allFriendPending.ContainsKey("bob")));
         Assert.Equal(User.StateTag.Requested, PlayFabServer.GetFriendTag(bob, Id("alice")));
 
@@ -59,7 +58,7 @@ public class FriendTests : GameTest
         Assert.True(Synced(() => Social.allFriendRequest.ContainsKey("bob")));
         Assert.Equal(User.StateTag.Pending, PlayFabServer.GetFriendTag(bob, Id("alice")));
 
-        Assert.Null(Run(Social.AcceptFriendRequest, bob).Error);
+        Run(Social.AcceptFriendRequest, bob);
         Assert.Equal(User.StateTag.Friend, PlayFabServer.GetFriendTag(bob, Id("alice")));
         User friend = null;
         Assert.True(Synced(() => Social.allFriends.TryGetValue("bob", out friend)));

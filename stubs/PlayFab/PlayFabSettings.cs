@@ -1,10 +1,8 @@
-// Stand-in for the PlayFab client SDK (PlayFab): PlayFabSettings (title id, the device's unique id).
+// Stand-in for the PlayFab client SDK (PlayFab): PlayFabSettings (the device's unique id).
 namespace PlayFab
 {
     public static partial class PlayFabSettings
     {
-        public static string TitleId;
-
         /// <summary>The id of this device (Unity's SystemInfo.deviceUniqueIdentifier), used for device (custom-id) logins.</summary>
         public static string DeviceUniqueIdentifier
         {

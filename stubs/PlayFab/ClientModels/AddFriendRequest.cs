@@ -4,13 +4,13 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class AddFriendRequest : PlayFabRequestCommon
+    public partial class AddFriendRequest
     {
         public string FriendUsername;
     }
 
     [Serializable]
-    public partial class AddFriendResult : PlayFabResultCommon
+    public partial class AddFriendResult
     {
     }
 }

@@ -4,13 +4,13 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class AddOrUpdateContactEmailRequest : PlayFabRequestCommon
+    public partial class AddOrUpdateContactEmailRequest
     {
         public string EmailAddress;
     }
 
     [Serializable]
-    public partial class AddOrUpdateContactEmailResult : PlayFabResultCommon
+    public partial class AddOrUpdateContactEmailResult
     {
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class AddUserVirtualCurrencyRequest : PlayFabRequestCommon
+    public partial class AddUserVirtualCurrencyRequest
     {
         public string VirtualCurrency;
         public int Amount;

@@ -4,7 +4,7 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class AddUsernamePasswordRequest : PlayFabRequestCommon
+    public partial class AddUsernamePasswordRequest
     {
         public string Username;
         public string Email;
@@ -12,7 +12,7 @@ namespace PlayFab.ClientModels
     }
 
     [Serializable]
-    public partial class AddUsernamePasswordResult : PlayFabResultCommon
+    public partial class AddUsernamePasswordResult
     {
         public string Username;
     }

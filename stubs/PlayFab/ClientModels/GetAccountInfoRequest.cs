@@ -4,14 +4,13 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class GetAccountInfoRequest : PlayFabRequestCommon
+    public partial class GetAccountInfoRequest
     {
         public string Username;
     }
 
     [Serializable]
-    public partial class GetAccountInfoResult : PlayFabResultCommon
+    public partial class GetAccountInfoResult
     {
-        public UserAccountInfo AccountInfo;
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class GetFriendsListRequest : PlayFabRequestCommon
+    public partial class GetFriendsListRequest
     {
         public bool? IncludeFacebookFriends;
         public bool? IncludeSteamFriends;
@@ -13,7 +13,7 @@ namespace PlayFab.ClientModels
     }
 
     [Serializable]
-    public partial class GetFriendsListResult : PlayFabResultCommon
+    public partial class GetFriendsListResult
     {
         public List<FriendInfo> Friends;
     }

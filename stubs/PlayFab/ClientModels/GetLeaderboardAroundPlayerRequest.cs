@@ -5,13 +5,13 @@ using System.Collections.Generic;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class GetLeaderboardAroundPlayerRequest : PlayFabRequestCommon
+    public partial class GetLeaderboardAroundPlayerRequest
     {
         public string StatisticName;
     }
 
     [Serializable]
-    public partial class GetLeaderboardAroundPlayerResult : PlayFabResultCommon
+    public partial class GetLeaderboardAroundPlayerResult
     {
         public List<PlayerLeaderboardEntry> Leaderboard;
     }
@@ -24,6 +24,5 @@ namespace PlayFab.ClientModels
         public int StatValue;
         /// <summary>0-based rank on the whole board.</summary>
         public int Position;
-        public PlayerProfileModel Profile;
     }
 }

@@ -4,13 +4,13 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class GetPhotonAuthenticationTokenRequest : PlayFabRequestCommon
+    public partial class GetPhotonAuthenticationTokenRequest
     {
         public string PhotonApplicationId;
     }
 
     [Serializable]
-    public partial class GetPhotonAuthenticationTokenResult : PlayFabResultCommon
+    public partial class GetPhotonAuthenticationTokenResult
     {
         public string PhotonCustomAuthenticationToken;
     }

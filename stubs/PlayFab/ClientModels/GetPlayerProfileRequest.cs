@@ -4,15 +4,14 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class GetPlayerProfileRequest : PlayFabRequestCommon
+    public partial class GetPlayerProfileRequest
     {
         public string PlayFabId;
         public PlayerProfileViewConstraints ProfileConstraints;
     }
 
     [Serializable]
-    public partial class GetPlayerProfileResult : PlayFabResultCommon
+    public partial class GetPlayerProfileResult
     {
-        public PlayerProfileModel PlayerProfile;
     }
 }

@@ -5,12 +5,12 @@ using System.Collections.Generic;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class GetPlayerStatisticsRequest : PlayFabRequestCommon
+    public partial class GetPlayerStatisticsRequest
     {
     }
 
     [Serializable]
-    public partial class GetPlayerStatisticsResult : PlayFabResultCommon
+    public partial class GetPlayerStatisticsResult
     {
         public List<StatisticValue> Statistics;
     }

@@ -5,13 +5,13 @@ using System.Collections.Generic;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class GetTitleDataRequest : PlayFabRequestCommon
+    public partial class GetTitleDataRequest
     {
         public List<string> Keys;
     }
 
     [Serializable]
-    public partial class GetTitleDataResult : PlayFabResultCommon
+    public partial class GetTitleDataResult
     {
         public Dictionary<string, string> Data;
     }

@@ -5,12 +5,12 @@ using System.Collections.Generic;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class GetUserDataRequest : PlayFabRequestCommon
+    public partial class GetUserDataRequest
     {
     }
 
     [Serializable]
-    public partial class GetUserDataResult : PlayFabResultCommon
+    public partial class GetUserDataResult
     {
         public Dictionary<string, UserDataRecord> Data;
     }

@@ -5,12 +5,12 @@ using System.Collections.Generic;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class GetUserInventoryRequest : PlayFabRequestCommon
+    public partial class GetUserInventoryRequest
     {
     }
 
     [Serializable]
-    public partial class GetUserInventoryResult : PlayFabResultCommon
+    public partial class GetUserInventoryResult
     {
         public List<ItemInstance> Inventory;
         public Dictionary<string, int> VirtualCurrency;

@@ -4,7 +4,7 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class LoginResult : PlayFabResultCommon
+    public partial class LoginResult
     {
         public string PlayFabId;
         public GetPlayerCombinedInfoResultPayload InfoResultPayload;

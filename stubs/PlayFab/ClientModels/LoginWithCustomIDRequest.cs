@@ -4,7 +4,7 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class LoginWithCustomIDRequest : PlayFabRequestCommon
+    public partial class LoginWithCustomIDRequest
     {
         public string CustomId;
         public bool? CreateAccount;

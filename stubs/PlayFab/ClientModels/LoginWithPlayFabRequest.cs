@@ -4,7 +4,7 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class LoginWithPlayFabRequest : PlayFabRequestCommon
+    public partial class LoginWithPlayFabRequest
     {
         public string Username;
         public string Password;

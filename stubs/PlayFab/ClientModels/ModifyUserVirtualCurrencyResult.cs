@@ -4,7 +4,7 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class ModifyUserVirtualCurrencyResult : PlayFabResultCommon
+    public partial class ModifyUserVirtualCurrencyResult
     {
         public string VirtualCurrency;
         /// <summary>The new balance.</summary>

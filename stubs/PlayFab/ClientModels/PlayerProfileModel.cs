@@ -9,7 +9,7 @@ namespace PlayFab.ClientModels
     {
         public string PlayerId;
         public string DisplayName;
-        /// <summary>Given when the constraints' ShowStatistics is set (then never null).</summary>
+        /// <summary>Never null in a friend list's profiles.</summary>
         public List<StatisticModel> Statistics;
     }
 

@@ -4,18 +4,16 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class RegisterPlayFabUserRequest : PlayFabRequestCommon
+    public partial class RegisterPlayFabUserRequest
     {
         public string Username;
         public string Password;
         public string DisplayName;
-        /// <summary>True asks for an email too; this request has none, so only false (or unset) can register.</summary>
         public bool? RequireBothUsernameAndEmail;
     }
 
     [Serializable]
-    public partial class RegisterPlayFabUserResult : PlayFabResultCommon
+    public partial class RegisterPlayFabUserResult
     {
-        public string PlayFabId;
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class SubtractUserVirtualCurrencyRequest : PlayFabRequestCommon
+    public partial class SubtractUserVirtualCurrencyRequest
     {
         public string VirtualCurrency;
         public int Amount;

@@ -4,13 +4,13 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class UnlinkCustomIDRequest : PlayFabRequestCommon
+    public partial class UnlinkCustomIDRequest
     {
         public string CustomId;
     }
 
     [Serializable]
-    public partial class UnlinkCustomIDResult : PlayFabResultCommon
+    public partial class UnlinkCustomIDResult
     {
     }
 }

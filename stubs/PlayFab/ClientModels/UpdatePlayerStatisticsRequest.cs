@@ -5,13 +5,13 @@ using System.Collections.Generic;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class UpdatePlayerStatisticsRequest : PlayFabRequestCommon
+    public partial class UpdatePlayerStatisticsRequest
     {
         public List<StatisticUpdate> Statistics;
     }
 
     [Serializable]
-    public partial class UpdatePlayerStatisticsResult : PlayFabResultCommon
+    public partial class UpdatePlayerStatisticsResult
     {
     }
 

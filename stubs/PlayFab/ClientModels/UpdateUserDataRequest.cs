@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class UpdateUserDataRequest : PlayFabRequestCommon
+    public partial class UpdateUserDataRequest
     {
         /// <summary>Key → value; a null value removes the key.</summary>
         public Dictionary<string, string> Data;
@@ -13,7 +13,7 @@ namespace PlayFab.ClientModels
     }
 
     [Serializable]
-    public partial class UpdateUserDataResult : PlayFabResultCommon
+    public partial class UpdateUserDataResult
     {
     }
 }

@@ -9,7 +9,6 @@ namespace PlayFab.ClientModels
         public string PlayFabId;
         public string Username;
         public UserTitleInfo TitleInfo;
-        /// <summary>Given for the caller's own account only.</summary>
         public UserPrivateAccountInfo PrivateInfo;
     }
 

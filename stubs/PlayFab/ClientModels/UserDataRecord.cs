@@ -5,7 +5,6 @@ namespace PlayFab.ClientModels
 {
     public enum UserDataPermission
     {
-        Private,
         Public
     }
 
@@ -13,6 +12,5 @@ namespace PlayFab.ClientModels
     public partial class UserDataRecord
     {
         public string Value;
-        public DateTime LastUpdated;
     }
 }

@@ -4,14 +4,14 @@ using System;
 namespace PlayFab.ClientModels
 {
     [Serializable]
-    public partial class ValidateGooglePlayPurchaseRequest : PlayFabRequestCommon
+    public partial class ValidateGooglePlayPurchaseRequest
     {
         public string ReceiptJson;
         public string Signature;
     }
 
     [Serializable]
-    public partial class ValidateGooglePlayPurchaseResult : PlayFabResultCommon
+    public partial class ValidateGooglePlayPurchaseResult
     {
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the PlayFab title service (server side of the PlayFab client SDK): PlayFabAccount, one player
 // account in the stand-in title's store (StandIn.PlayFabServer).
-using System;
 using System.Collections.Generic;
 using PlayFab.ClientModels;
 
@@ -15,7 +14,6 @@ namespace StandIn
         /// <summary>The account's email: given at registration or by AddOrUpdateContactEmail.</summary>
         public string Email;
         public string DisplayName;
-        public DateTime Created;
         public List<string> CustomIds = new List<string>();
         public Dictionary<string, UserDataRecord> Data = new Dictionary<string, UserDataRecord>();
         public Dictionary<string, UserDataRecord> ReadOnlyData = new Dictionary<string, UserDataRecord>();

@@ -1,7 +1,7 @@
 // Stand-in for the PlayFab title service (server side of the PlayFab client SDK): PlayFabCloudScript, the
 // cloud-script functions the game calls by name through ExecuteCloudScript, each doing its work on the stand-in
 // title's store. A function's return value becomes FunctionResult (a PlayFab.Json.JsonObject); an unknown name or
-// bad input sets the result's Error instead, as PlayFab does.
+// bad input leaves FunctionResult null.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +39,7 @@ namespace StandIn
         private const string WeaponClass = "WEAPON";
         private const string CharacterClass = "CHARACTER";
 
-        /// <summary>Bad input or title data: answered in ExecuteCloudScriptResult.Error.</summary>
+        /// <summary>Bad input or title data: ends the function with no result.</summary>
         private partial class ScriptError : Exception
         {
             public ScriptError(string message) : base(message)
@@ -49,16 +49,11 @@ namespace StandIn
 
         public static ExecuteCloudScriptResult Execute(PlayFabAccount caller, string functionName, object functionParameter)
         {
-            var result = new ExecuteCloudScriptResult { FunctionName = functionName, Logs = new List<LogStatement>() };
+            var result = new ExecuteCloudScriptResult();
 
             Func<PlayFabAccount, JObject, JObject> function = Find(functionName);
             if (function == null)
             {
-                result.Error = new ScriptExecutionError
-                {
-                    Error = "CloudScriptNotFound",
-                    Message = "No function named " + functionName + " was found to execute"
-                };
                 return result;
             }
 
@@ -69,10 +64,8 @@ namespace StandIn
                 result.FunctionResult = value == null ? null : new JsonObject(value);
                 PlayFabServer.Changed();
             }
-            catch (ScriptError e)
+            catch (ScriptError)
             {
-                result.Error = new ScriptExecutionError { Error = "JavascriptException", Message = e.Message };
-                result.Logs.Add(new LogStatement { Level = "Error", Message = e.Message });
             }
             return result;
         }
@@ -184,7 +177,7 @@ namespace StandIn
             };
         }
 
-        /// <summary>args {_killerPlayfabId, _victimPlayfabId, _headShot}: records the kill.</summary>
+        /// <summary>args {_killerPlayfabId, _victimPlayfabId}: both must be players of the title.</summary>
         private static JObject RegisterKill(PlayFabAccount caller, JObject args)
         {
             string killer = RequiredString(args, "_killerPlayfabId");
@@ -193,15 +186,6 @@ namespace StandIn
             {
                 throw new ScriptError("Unknown player in kill " + killer + " -> " + victim);
             }
-
-            JToken headShot = args["_headShot"];
-            PlayFabServer.KillLog.Add(new PlayFabKill
-            {
-                KillerPlayFabId = killer,
-                VictimPlayFabId = victim,
-                HeadShot = headShot != null && headShot.Type == JTokenType.Boolean && (bool)headShot,
-                Time = DateTime.UtcNow
-            });
             return null;
         }
         #endregion

@@ -28,7 +28,6 @@ namespace StandIn
 
         private static PlayFabStore store = new PlayFabStore();
         private static string storeFile;
-        private static string titleDataFile;
         private static Dictionary<string, string> titleData;
         internal static Random random = new Random();
 
@@ -58,20 +57,6 @@ namespace StandIn
                         SessionPlayFabId = null;
                     }
                 }
-            }
-        }
-
-        /// <summary>
-        /// The title data file, a JSON object { key: string value }. Null = Data/TitleData.json in AppContext.BaseDirectory.
-        /// Setting it drops the title data read so far (and values set by SetTitleData).
-        /// </summary>
-        public static string TitleDataFile
-        {
-            get { return titleDataFile; }
-            set
-            {
-                titleDataFile = value;
-                titleData = null;
             }
         }
 
@@ -213,20 +198,9 @@ namespace StandIn
         {
             return PlayFabCloudScript.Execute(Require(playFabId), functionName, functionParameter);
         }
-
-        /// <summary>The kills recorded by the "RegisterKill" cloud script.</summary>
-        public static List<PlayFabKill> Kills
-        {
-            get { return new List<PlayFabKill>(store.Kills); }
-        }
         #endregion
 
         #region Store
-        internal static List<PlayFabKill> KillLog
-        {
-            get { return store.Kills; }
-        }
-
         internal static Dictionary<string, string> TitleData
         {
             get
@@ -242,7 +216,7 @@ namespace StandIn
         private static Dictionary<string, string> LoadTitleData()
         {
             var data = new Dictionary<string, string>();
-            string path = titleDataFile ?? Path.Combine(AppContext.BaseDirectory, "Data", "TitleData.json");
+            string path = Path.Combine(AppContext.BaseDirectory, "Data", "TitleData.json");
             if (!File.Exists(path))
             {
                 return data;
@@ -268,8 +242,7 @@ namespace StandIn
         {
             var account = new PlayFabAccount
             {
-                PlayFabId = (0x5EED000000000000L + store.NextId).ToString("X16"),
-                Created = DateTime.UtcNow
+                PlayFabId = (0x5EED000000000000L + store.NextId).ToString("X16")
             };
             store.NextId++;
 
@@ -364,7 +337,7 @@ namespace StandIn
                 records.Remove(key);
                 return;
             }
-            records[key] = new UserDataRecord { Value = value, LastUpdated = DateTime.UtcNow };
+            records[key] = new UserDataRecord { Value = value };
         }
 
         private static PlayFabAccount Require(string playFabId)
@@ -382,7 +355,7 @@ namespace StandIn
         /// Answers a client call on a later frame: the error callback when offline, when a session is needed and
         /// missing, or when the handler refuses; otherwise the result callback with the handler's result.
         /// </summary>
-        internal static void Answer<T>(string apiEndpoint, bool needsSession, Func<T> handler, Action<T> resultCallback, Action<PlayFabError> errorCallback)
+        internal static void Answer<T>(bool needsSession, Func<T> handler, Action<T> resultCallback, Action<PlayFabError> errorCallback)
         {
             Engine.Post(() =>
             {
@@ -403,7 +376,6 @@ namespace StandIn
                 catch (PlayFabServerError e)
                 {
                     error = e.Error;
-                    error.apiEndpoint = apiEndpoint;
                 }
 
                 if (error != null)
@@ -424,7 +396,6 @@ namespace StandIn
         {
             store = new PlayFabStore();
             storeFile = null;
-            titleDataFile = null;
             titleData = null;
             SessionPlayFabId = null;
             Offline = false;

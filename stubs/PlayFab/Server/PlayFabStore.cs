@@ -9,6 +9,5 @@ namespace StandIn
         public List<PlayFabAccount> Accounts = new List<PlayFabAccount>();
         public long NextId = 1;
         public long NextItemId = 1;
-        public List<PlayFabKill> Kills = new List<PlayFabKill>();
     }
 }

@@ -36,10 +36,6 @@ namespace StandIn
             PlayFabAccount account = PlayFabServer.FindByCustomId(request.CustomId);
             if (account == null)
             {
-                if (request.CreateAccount != true)
-                {
-                    throw new PlayFabServerError(PlayFabErrorCode.AccountNotFound, "User not found");
-                }
                 account = PlayFabServer.NewAccount();
                 account.CustomIds.Add(request.CustomId);
             }
@@ -48,10 +44,6 @@ namespace StandIn
 
         public static RegisterPlayFabUserResult RegisterPlayFabUser(RegisterPlayFabUserRequest request)
         {
-            if (request.RequireBothUsernameAndEmail == true)
-            {
-                throw new PlayFabServerError(PlayFabErrorCode.InvalidEmailAddress, "Email address is required");
-            }
             CheckNewCredentials(request.Username, request.Password, null, request.DisplayName);
 
             PlayFabAccount account = PlayFabServer.NewAccount();
@@ -59,7 +51,7 @@ namespace StandIn
             account.Password = request.Password;
             account.DisplayName = string.IsNullOrEmpty(request.DisplayName) ? null : request.DisplayName;
             LogIn(account, null);
-            return new RegisterPlayFabUserResult { PlayFabId = account.PlayFabId };
+            return new RegisterPlayFabUserResult();
         }
 
         public static AddUsernamePasswordResult AddUsernamePassword(AddUsernamePasswordRequest request)
@@ -102,7 +94,7 @@ namespace StandIn
             {
                 throw new PlayFabServerError(PlayFabErrorCode.AccountNotFound, "User not found");
             }
-            return new GetAccountInfoResult { AccountInfo = AccountInfoOf(account, account == self) };
+            return new GetAccountInfoResult();
         }
 
         public static GetPlayerProfileResult GetPlayerProfile(GetPlayerProfileRequest request)
@@ -112,7 +104,7 @@ namespace StandIn
             {
                 throw new PlayFabServerError(PlayFabErrorCode.AccountNotFound, "Profile not found");
             }
-            return new GetPlayerProfileResult { PlayerProfile = ProfileOf(account, request.ProfileConstraints) };
+            return new GetPlayerProfileResult();
         }
 
         public static AddOrUpdateContactEmailResult AddOrUpdateContactEmail(AddOrUpdateContactEmailRequest request)
@@ -220,8 +212,7 @@ namespace StandIn
                     PlayFabId = ranked[i].PlayFabId,
                     DisplayName = ranked[i].DisplayName,
                     StatValue = Statistic(ranked[i], name),
-                    Position = i,
-                    Profile = ProfileOf(ranked[i], null)
+                    Position = i
                 });
             }
             return new GetLeaderboardAroundPlayerResult { Leaderboard = board };
@@ -272,7 +263,7 @@ namespace StandIn
                 {
                     FriendPlayFabId = friend.PlayFabId,
                     Tags = entry.Value == null ? null : new List<string> { entry.Value },
-                    Profile = ProfileOf(friend, request.ProfileConstraints)
+                    Profile = ProfileOf(friend)
                 });
             }
             return new GetFriendsListResult { Friends = friends };
@@ -377,34 +368,28 @@ namespace StandIn
                 PlayFabId = account.PlayFabId,
                 InfoResultPayload = info == null ? null : new GetPlayerCombinedInfoResultPayload
                 {
-                    AccountInfo = info.GetUserAccountInfo ? AccountInfoOf(account, true) : null
+                    AccountInfo = AccountInfoOf(account)
                 }
             };
         }
 
-        private static UserAccountInfo AccountInfoOf(PlayFabAccount account, bool withPrivateInfo)
+        private static UserAccountInfo AccountInfoOf(PlayFabAccount account)
         {
             return new UserAccountInfo
             {
                 PlayFabId = account.PlayFabId,
                 Username = account.Username,
                 TitleInfo = new UserTitleInfo { DisplayName = account.DisplayName },
-                PrivateInfo = withPrivateInfo ? new UserPrivateAccountInfo { Email = account.Email } : null
+                PrivateInfo = new UserPrivateAccountInfo { Email = account.Email }
             };
         }
 
-        /// <summary>A profile with the fields the constraints ask for (no constraints: id and display name).</summary>
-        private static PlayerProfileModel ProfileOf(PlayFabAccount account, PlayerProfileViewConstraints constraints)
+        /// <summary>A profile with id, display name and statistics (what the game's friend list asks for).</summary>
+        private static PlayerProfileModel ProfileOf(PlayFabAccount account)
         {
             var profile = new PlayerProfileModel { PlayerId = account.PlayFabId };
-            if (constraints == null || constraints.ShowDisplayName)
-            {
-                profile.DisplayName = account.DisplayName;
-            }
-            if (constraints != null && constraints.ShowStatistics)
-            {
-                profile.Statistics = account.Statistics.Select(s => new StatisticModel { Name = s.Key, Value = s.Value }).ToList();
-            }
+            profile.DisplayName = account.DisplayName;
+            profile.Statistics = account.Statistics.Select(s => new StatisticModel { Name = s.Key, Value = s.Value }).ToList();
             return profile;
         }
 
@@ -424,7 +409,7 @@ namespace StandIn
             var data = new Dictionary<string, string>();
             foreach (KeyValuePair<string, string> entry in PlayFabServer.TitleData)
             {
-                if (keys == null || keys.Count == 0 || keys.Contains(entry.Key))
+                if (keys.Contains(entry.Key))
                 {
                     data[entry.Key] = entry.Value;
                 }
@@ -437,7 +422,7 @@ namespace StandIn
             var data = new Dictionary<string, UserDataRecord>();
             foreach (KeyValuePair<string, UserDataRecord> entry in records)
             {
-                data[entry.Key] = new UserDataRecord { Value = entry.Value.Value, LastUpdated = entry.Value.LastUpdated };
+                data[entry.Key] = new UserDataRecord { Value = entry.Value.Value };
             }
             return data;
         }
