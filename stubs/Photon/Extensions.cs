@@ -5,10 +5,6 @@ public static partial class Extensions
 {
     public static void Merge(this IDictionary target, IDictionary addHash)
     {
-        if (addHash == null || target.Equals(addHash))
-        {
-            return;
-        }
         foreach (object key in addHash.Keys)
         {
             target[key] = addHash[key];

@@ -6,14 +6,4 @@ public partial class FriendInfo
     public bool IsOnline { get; internal set; }
 
     public string Room { get; internal set; }
-
-    public bool IsInRoom
-    {
-        get { return IsOnline && !string.IsNullOrEmpty(Room); }
-    }
-
-    public override string ToString()
-    {
-        return string.Format("{0}\t is: {1}", UserId, !IsOnline ? "offline" : IsInRoom ? "playing" : "on master");
-    }
 }

@@ -1,7 +1,5 @@
 // Stand-in for Photon PUN classic: MatchmakingMode.
 public enum MatchmakingMode : byte
 {
-    FillRoom = 0,
-    SerialMatching = 1,
-    RandomMatching = 2
+    FillRoom = 0
 }

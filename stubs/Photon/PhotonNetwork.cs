@@ -19,9 +19,10 @@ public static partial class PhotonNetwork
         set { PhotonCloud.authValues = value; }
     }
 
+    // The game always asks for the lobby, and the stand-in cloud always joins it.
     public static bool autoJoinLobby
     {
-        set { PhotonCloud.autoJoinLobby = value; }
+        set { }
     }
 
     public static bool offlineMode
@@ -45,7 +46,6 @@ public static partial class PhotonNetwork
     {
         set
         {
-            PhotonCloud.sendRate = value;
             if (value < PhotonCloud.sendRateOnSerialize)
             {
                 PhotonCloud.sendRateOnSerialize = value;
@@ -59,23 +59,9 @@ public static partial class PhotonNetwork
         set { PhotonCloud.sendRateOnSerialize = value; }
     }
 
-    public static HashSet<GameObject> SendMonoMessageTargets
-    {
-        set { PhotonCloud.sendMonoMessageTargets = value; }
-    }
-
-    public static Type SendMonoMessageTargetType
-    {
-        get { return PhotonCloud.sendMonoMessageTargetType; }
-    }
-
     public static void CacheSendMonoMessageTargets(Type type)
     {
-        if (type == null)
-        {
-            type = SendMonoMessageTargetType;
-        }
-        SendMonoMessageTargets = PhotonCloud.FindGameObjectsWithComponent(type);
+        PhotonCloud.sendMonoMessageTargets = PhotonCloud.FindGameObjectsWithComponent(type);
     }
 
     public static bool connected
@@ -211,12 +197,13 @@ public static partial class PhotonNetwork
         return PhotonCloud.JoinOrCreateRoom(roomName, roomOptions);
     }
 
-    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
+    // The game asks for any room size (0) and fills rooms in order (FillRoom).
+    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter)
     {
-        return PhotonCloud.JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers, matchingType);
+        return PhotonCloud.JoinRandomRoom(expectedCustomRoomProperties);
     }
 
-    public static bool LeaveRoom(bool becomeInactive = true)
+    public static bool LeaveRoom(bool becomeInactive)
     {
         return PhotonCloud.LeaveRoom();
     }
@@ -229,17 +216,12 @@ public static partial class PhotonNetwork
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
     {
-        return Instantiate(prefabName, position, rotation, group, null);
-    }
-
-    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
-    {
         if (!connected || room == null)
         {
-            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionStateDetailed: " + connectionStateDetailed);
+            Debug.LogError("PhotonNetwork.Instantiate(" + prefabName + ") needs a room.");
             return null;
         }
-        return PhotonCloud.InstantiateOwned(player, prefabName, position, rotation, group, data);
+        return PhotonCloud.InstantiateOwned(player, prefabName, position, rotation);
     }
 
     public static void Destroy(GameObject targetGo)

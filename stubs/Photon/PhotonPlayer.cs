@@ -4,37 +4,26 @@ using StandIn;
 
 public partial class PhotonPlayer
 {
-    private int actorID = -1;
-    private string nickName = string.Empty;
+    private string name;
     public readonly bool IsLocal;
 
     internal Room room;
 
-    internal PhotonPlayer(bool isLocal, int actorID, string nickName)
+    internal PhotonPlayer(bool isLocal, int id, string nickName)
     {
         IsLocal = isLocal;
-        this.actorID = actorID;
-        this.nickName = nickName ?? string.Empty;
+        ID = id;
+        NickName = nickName;
         CustomProperties = new Hashtable();
     }
 
-    public int ID
-    {
-        get { return actorID; }
-    }
+    // The actor number in the room; -1 outside a room.
+    public int ID { get; internal set; }
 
     public string NickName
     {
-        get { return nickName; }
-        set
-        {
-            if (!IsLocal)
-            {
-                UnityEngine.Debug.LogError("Error: Cannot change the name of a remote player!");
-                return;
-            }
-            nickName = value ?? string.Empty;
-        }
+        get { return name; }
+        set { name = value ?? string.Empty; }
     }
 
     public string UserId { get; internal set; }
@@ -48,16 +37,6 @@ public partial class PhotonPlayer
 
     public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
     {
-        PhotonCloud.SetPlayerCustomProperties(this, propertiesToSet, expectedValues);
-    }
-
-    internal void ChangeLocalID(int newID)
-    {
-        actorID = newID;
-    }
-
-    public override string ToString()
-    {
-        return string.Format("#{0:00} '{1}'", ID, NickName);
+        PhotonCloud.SetPlayerCustomProperties(this, propertiesToSet);
     }
 }

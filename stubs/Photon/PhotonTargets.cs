@@ -3,9 +3,5 @@ public enum PhotonTargets
 {
     All,
     Others,
-    MasterClient,
-    AllBuffered,
-    OthersBuffered,
-    AllViaServer,
-    AllBufferedViaServer
+    MasterClient
 }

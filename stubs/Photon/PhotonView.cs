@@ -1,42 +1,20 @@
 // Stand-in for Photon PUN classic: PhotonView, a GameObject's network id and sender of its RPCs.
 using StandIn;
 
-public partial class PhotonView : Photon.MonoBehaviour
+public partial class PhotonView : UnityEngine.MonoBehaviour
 {
-    private int viewIdField;
+    private int id;
     public int ownerId;
-    public byte group;
 
-    private object[] instantiationDataField;
-    internal bool isRuntimeInstantiated;
-    internal bool didAwake;
-
+    // The owner's actor number times MAX_VIEW_IDS, plus a number of its own; below MAX_VIEW_IDS for a scene view.
     public int viewID
     {
-        get { return viewIdField; }
+        get { return id; }
         set
         {
-            if (didAwake)
-            {
-                PhotonCloud.UnregisterView(this);
-            }
             ownerId = value / PhotonNetwork.MAX_VIEW_IDS;
-            viewIdField = value;
-            if (didAwake && value != 0)
-            {
-                PhotonCloud.RegisterView(this);
-            }
+            id = value;
         }
-    }
-
-    public int CreatorActorNr
-    {
-        get { return viewIdField / PhotonNetwork.MAX_VIEW_IDS; }
-    }
-
-    public bool isSceneView
-    {
-        get { return CreatorActorNr == 0; }
     }
 
     public PhotonPlayer owner
@@ -44,33 +22,20 @@ public partial class PhotonView : Photon.MonoBehaviour
         get { return PhotonPlayer.Find(ownerId); }
     }
 
-    public bool isOwnerActive
-    {
-        get { return ownerId != 0 && PhotonPlayer.Find(ownerId) != null; }
-    }
-
+    // The master client takes the views whose owner is not in the room (the scene's views among them).
     public bool isMine
     {
-        get { return ownerId == PhotonNetwork.player.ID || (!isOwnerActive && PhotonNetwork.isMasterClient); }
+        get { return ownerId == PhotonNetwork.player.ID || (owner == null && PhotonNetwork.isMasterClient); }
     }
 
-    public object[] instantiationData
-    {
-        set { instantiationDataField = value; }
-    }
-
+    // A view made by PhotonNetwork.Instantiate has its id before it wakes; a scene view takes a free one.
     private void Awake()
     {
-        didAwake = true;
-        if (viewIdField == 0)
+        if (id == 0)
         {
-            // A scene view: the editor would have given it an id below MAX_VIEW_IDS.
             viewID = PhotonCloud.AllocateSceneViewId();
         }
-        else
-        {
-            PhotonCloud.RegisterView(this);
-        }
+        PhotonCloud.RegisterView(this);
     }
 
     private void OnDestroy()
@@ -86,10 +51,5 @@ public partial class PhotonView : Photon.MonoBehaviour
     public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
     {
         PhotonCloud.Rpc(this, methodName, null, targetPlayer, parameters);
-    }
-
-    public override string ToString()
-    {
-        return string.Format("View {0} on {1} {2}", viewIdField, this ? gameObject.name : "GO==null", isSceneView ? "(scene)" : string.Empty);
     }
 }

@@ -8,7 +8,6 @@ public partial class Room : RoomInfo
     internal readonly SortedDictionary<int, PhotonPlayer> players = new SortedDictionary<int, PhotonPlayer>();
     internal int masterClientId;
     internal int nextActorNr = 1;
-    internal bool autoCleanUp = true;
 
     internal Room(string roomName, RoomOptions options) : base(roomName)
     {
@@ -16,58 +15,43 @@ public partial class Room : RoomInfo
         {
             options = new RoomOptions();
         }
-        maxPlayersField = options.MaxPlayers;
-        openField = options.IsOpen;
-        visibleField = options.IsVisible;
-        autoCleanUp = options.CleanupCacheOnLeave;
+        maxPlayers = options.MaxPlayers;
+        open = options.IsOpen;
+        IsVisible = options.IsVisible;
         PropertiesListedInLobby = options.CustomRoomPropertiesForLobby ?? new string[0];
         if (options.CustomRoomProperties != null)
         {
-            PhotonCloud.Merge(customPropertiesField, PhotonCloud.StripToStringKeys(options.CustomRoomProperties));
+            PhotonCloud.Merge(customProperties, PhotonCloud.StripToStringKeys(options.CustomRoomProperties));
         }
-    }
-
-    public new string Name
-    {
-        get { return nameField; }
     }
 
     public new bool IsOpen
     {
-        get { return openField; }
-        set { openField = value; }
+        get { return open; }
+        set { open = value; }
     }
 
-    public new bool IsVisible
-    {
-        get { return visibleField; }
-        set { visibleField = value; }
-    }
-
-    public new int MaxPlayers
-    {
-        get { return maxPlayersField; }
-    }
+    public bool IsVisible { get; set; }
 
     public string[] PropertiesListedInLobby { get; private set; }
 
     public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
     {
-        PhotonCloud.SetRoomCustomProperties(this, propertiesToSet, expectedValues);
+        PhotonCloud.SetRoomCustomProperties(this, propertiesToSet);
     }
 
     internal void AddPlayer(PhotonPlayer player)
     {
         players[player.ID] = player;
         player.room = this;
-        playerCountField = players.Count;
+        playerCount = players.Count;
     }
 
     internal void RemovePlayer(PhotonPlayer player)
     {
         players.Remove(player.ID);
         player.room = null;
-        playerCountField = players.Count;
+        playerCount = players.Count;
     }
 
     internal RoomInfo LobbyInfo()
@@ -75,11 +59,11 @@ public partial class Room : RoomInfo
         Hashtable listed = new Hashtable();
         foreach (string key in PropertiesListedInLobby)
         {
-            if (customPropertiesField.ContainsKey(key))
+            if (customProperties.ContainsKey(key))
             {
-                listed[key] = customPropertiesField[key];
+                listed[key] = customProperties[key];
             }
         }
-        return new RoomInfo(nameField, maxPlayersField, openField, visibleField, players.Count, listed);
+        return new RoomInfo(name, maxPlayers, open, players.Count, listed);
     }
 }

@@ -3,55 +3,48 @@ using ExitGames.Client.Photon;
 
 public partial class RoomInfo
 {
-    protected string nameField;
-    protected byte maxPlayersField;
-    protected bool openField = true;
-    protected bool visibleField = true;
-    protected int playerCountField;
-    protected Hashtable customPropertiesField = new Hashtable();
+    protected string name;
+    protected byte maxPlayers;
+    protected bool open = true;
+    protected int playerCount;
+    protected Hashtable customProperties = new Hashtable();
 
     protected RoomInfo(string roomName)
     {
-        nameField = roomName;
+        name = roomName;
     }
 
-    internal RoomInfo(string roomName, byte maxPlayers, bool open, bool visible, int playerCount, Hashtable lobbyProperties)
+    internal RoomInfo(string roomName, byte maxPlayers, bool open, int playerCount, Hashtable lobbyProperties)
     {
-        nameField = roomName;
-        maxPlayersField = maxPlayers;
-        openField = open;
-        visibleField = visible;
-        playerCountField = playerCount;
-        customPropertiesField = lobbyProperties;
+        name = roomName;
+        this.maxPlayers = maxPlayers;
+        this.open = open;
+        this.playerCount = playerCount;
+        customProperties = lobbyProperties;
     }
 
     public Hashtable CustomProperties
     {
-        get { return customPropertiesField; }
+        get { return customProperties; }
     }
 
     public string Name
     {
-        get { return nameField; }
+        get { return name; }
     }
 
     public int PlayerCount
     {
-        get { return playerCountField; }
+        get { return playerCount; }
     }
 
     public byte MaxPlayers
     {
-        get { return maxPlayersField; }
+        get { return maxPlayers; }
     }
 
     public bool IsOpen
     {
-        get { return openField; }
-    }
-
-    public override string ToString()
-    {
-        return string.Format("Room: '{0}' {1},{2} {4}/{3} players.", nameField, visibleField ? "visible" : "hidden", openField ? "open" : "closed", maxPlayersField, playerCountField);
+        get { return open; }
     }
 }

@@ -6,7 +6,7 @@ public partial class RoomOptions
     public byte MaxPlayers;
     public bool IsVisible = true;
     public bool IsOpen = true;
-    public bool CleanupCacheOnLeave = true;
+    public bool CleanupCacheOnLeave;
     public Hashtable CustomRoomProperties;
     public string[] CustomRoomPropertiesForLobby = new string[0];
 }

@@ -1,6 +1,5 @@
 // Stand-in for ExitGames.Client.Photon (Photon client library): Hashtable.
 using System.Collections.Generic;
-using System.Text;
 
 namespace ExitGames.Client.Photon
 {
@@ -23,22 +22,6 @@ namespace ExitGames.Client.Photon
             {
                 base[key] = value;
             }
-        }
-
-        public override string ToString()
-        {
-            StringBuilder text = new StringBuilder("{");
-            bool first = true;
-            foreach (KeyValuePair<object, object> entry in this)
-            {
-                if (!first)
-                {
-                    text.Append(", ");
-                }
-                first = false;
-                text.Append("(").Append(entry.Key).Append(")=(").Append(entry.Value == null ? "null" : entry.Value.ToString()).Append(")");
-            }
-            return text.Append("}").ToString();
         }
     }
 }

@@ -3,7 +3,7 @@ using ExitGames.Client.Photon;
 
 namespace Photon
 {
-    public partial class PunBehaviour : MonoBehaviour
+    public partial class PunBehaviour : UnityEngine.MonoBehaviour
     {
         public virtual void OnConnectedToPhoton()
         {
@@ -49,10 +49,6 @@ namespace Photon
         {
         }
 
-        public virtual void OnPhotonInstantiate(PhotonMessageInfo info)
-        {
-        }
-
         public virtual void OnReceivedRoomListUpdate()
         {
         }
@@ -90,10 +86,6 @@ namespace Photon
         }
 
         public virtual void OnUpdatedFriendList()
-        {
-        }
-
-        public virtual void OnCustomAuthenticationFailed(string debugMessage)
         {
         }
     }

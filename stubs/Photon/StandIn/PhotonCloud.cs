@@ -1,6 +1,5 @@
 // Stand-in for the Photon cloud: the in-process servers, plus the host's controls (namespace StandIn).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -10,27 +9,18 @@ namespace StandIn
 {
     public partial class SentRpc
     {
-        public int ViewId;
         public string Method;
-        public PhotonTargets? Target;
         public PhotonPlayer TargetPlayer;
         public object[] Args;
-
-        public override string ToString()
-        {
-            return string.Format("RPC {0} on view {1} to {2} ({3} args)", Method, ViewId, TargetPlayer != null ? TargetPlayer.ToString() : Target.ToString(), Args.Length);
-        }
     }
 
     public static partial class PhotonCloud
     {
         internal static ServerSettings serverSettings;
         internal static AuthenticationValues authValues;
-        internal static bool autoJoinLobby;
         internal static bool offlineMode;
         internal static bool messageQueueRunning;
         internal static bool useRpcMonoBehaviourCache;
-        internal static int sendRate;
         internal static int sendRateOnSerialize;
         internal static HashSet<GameObject> sendMonoMessageTargets;
         internal static Type sendMonoMessageTargetType;
@@ -44,7 +34,6 @@ namespace StandIn
         private static List<Room> rooms;
         private static HashSet<string> onlineUsers;
         private static bool fetchingFriends;
-        private static bool unreachable;
         private static List<Action> heldMessages;
         private static int connectionEpoch;
         private static Dictionary<int, PhotonView> views;
@@ -65,11 +54,9 @@ namespace StandIn
             connectionEpoch++;
             serverSettings = new ServerSettings();
             authValues = null;
-            autoJoinLobby = true;
             offlineMode = false;
             messageQueueRunning = true;
             useRpcMonoBehaviourCache = false;
-            sendRate = 20;
             sendRateOnSerialize = 10;
             sendMonoMessageTargets = null;
             sendMonoMessageTargetType = typeof(MonoBehaviour);
@@ -82,7 +69,6 @@ namespace StandIn
             rooms = new List<Room>();
             onlineUsers = new HashSet<string>();
             fetchingFriends = false;
-            unreachable = false;
             heldMessages = new List<Action>();
             views = new Dictionary<int, PhotonView>();
             lastViewSubId = new Dictionary<int, int>();
@@ -91,42 +77,10 @@ namespace StandIn
             SentRpcs = new List<SentRpc>();
         }
 
-        // True: connecting fails and a connection that is up drops.
-        public static bool Offline
-        {
-            get { return unreachable; }
-            set
-            {
-                unreachable = value;
-                if (!value || offlineMode || state == ClientState.PeerCreated || state == ClientState.Disconnected || state == ClientState.Disconnecting)
-                {
-                    return;
-                }
-                bool initialConnect = state == ClientState.ConnectingToNameServer;
-                bool wasInLobby = insideLobby;
-                state = ClientState.Disconnecting;
-                connectionEpoch++;
-                Deliver(() =>
-                {
-                    DropConnection();
-                    if (wasInLobby)
-                    {
-                        SendMonoMessage("OnLeftLobby");
-                    }
-                    SendMonoMessage(initialConnect ? "OnFailedToConnectToPhoton" : "OnConnectionFail", DisconnectCause.DisconnectByClientTimeout);
-                    SendMonoMessage("OnDisconnectedFromPhoton");
-                });
-            }
-        }
-
         // Another player joins a room (the current one when none is named).
         public static PhotonPlayer AddRemotePlayer(string nickName, string userId = null, Hashtable props = null, Room room = null)
         {
             Room target = room ?? currentRoom;
-            if (target == null)
-            {
-                throw new InvalidOperationException("PhotonCloud.AddRemotePlayer: the local client is in no room and no room was named.");
-            }
             PhotonPlayer newPlayer = new PhotonPlayer(false, target.nextActorNr++, nickName);
             newPlayer.UserId = userId;
             if (props != null)
@@ -145,14 +99,10 @@ namespace StandIn
             return newPlayer;
         }
 
-        // Another player leaves its room: its objects go, the master client moves on.
+        // Another player leaves the current room: its objects go, the master client moves on.
         public static void RemoveRemotePlayer(PhotonPlayer player)
         {
             Room room = player.room;
-            if (room == null || player.IsLocal)
-            {
-                return;
-            }
             room.RemovePlayer(player);
             PhotonPlayer newMaster = null;
             if (room.masterClientId == player.ID)
@@ -160,88 +110,53 @@ namespace StandIn
                 room.masterClientId = LowestActor(room);
                 room.players.TryGetValue(room.masterClientId, out newMaster);
             }
-            if (room.players.Count == 0)
+            DestroyPlayerObjects(player.ID);
+            Deliver(() =>
             {
-                RemoveRoom(room);
-                return;
-            }
-            if (room == currentRoom)
-            {
-                if (room.autoCleanUp)
+                if (newMaster != null)
                 {
-                    DestroyPlayerObjects(player.ID);
+                    SendMonoMessage("OnMasterClientSwitched", newMaster);
                 }
-                Deliver(() =>
-                {
-                    if (newMaster != null)
-                    {
-                        SendMonoMessage("OnMasterClientSwitched", newMaster);
-                    }
-                    SendMonoMessage("OnPhotonPlayerDisconnected", player);
-                });
-            }
+                SendMonoMessage("OnPhotonPlayerDisconnected", player);
+            });
         }
 
         public static void SetPlayerProperties(PhotonPlayer player, Hashtable props)
         {
-            SetPlayerCustomProperties(player, props, null);
-        }
-
-        // room null: the current room.
-        public static void SetRoomProperties(Room room, Hashtable props)
-        {
-            SetRoomCustomProperties(room ?? currentRoom, props, null);
-        }
-
-        public static void MakeRemoteMaster(PhotonPlayer player)
-        {
-            Room room = player.room;
-            if (room == null)
-            {
-                return;
-            }
-            room.masterClientId = player.ID;
-            if (room == currentRoom)
-            {
-                Deliver(() => SendMonoMessage("OnMasterClientSwitched", player));
-            }
+            SetPlayerCustomProperties(player, props);
         }
 
         // Another player's PhotonNetwork.Instantiate arriving here.
-        public static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null)
+        public static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
         {
-            return InstantiateOwned(owner, prefabName, position, rotation, 0, data);
+            return InstantiateOwned(owner, prefabName, position, rotation);
         }
 
-        // Another player's RPC arriving here.
+        // Another player's RPC arriving here (no RPC of the game asks who sent it).
         public static void SendRpcFrom(PhotonPlayer sender, PhotonView view, string methodName, params object[] args)
         {
-            if (!messageQueueRunning)
-            {
-                heldMessages.Add(() => SendRpcFrom(sender, view, methodName, args));
-                return;
-            }
             if (view)
             {
-                ExecuteRpc(view, methodName, args, sender);
+                ExecuteRpc(view, methodName, args);
             }
         }
 
-        public static void SendRpcFrom(PhotonPlayer sender, int viewID, string methodName, params object[] args)
+        // A room made by other players, its properties all listed in the lobby; the first name is its master.
+        public static Room CreateRemoteRoom(string name, Hashtable props, int maxPlayers, params string[] playerNickNames)
         {
-            PhotonView view = FindView(viewID);
-            if (view == null)
+            RoomOptions options = new RoomOptions();
+            options.MaxPlayers = (byte)maxPlayers;
+            options.CustomRoomProperties = props;
+            List<string> listed = new List<string>();
+            foreach (object key in props.Keys)
             {
-                throw new ArgumentException("PhotonCloud.SendRpcFrom: no PhotonView with id " + viewID);
+                if (key is string)
+                {
+                    listed.Add((string)key);
+                }
             }
-            SendRpcFrom(sender, view, methodName, args);
-        }
-
-        // A room made by other players; the first name is its master.
-        public static Room CreateRemoteRoom(string name, RoomOptions options, params string[] playerNickNames)
-        {
-            Room room = new Room(name, options);
-            rooms.Add(room);
+            options.CustomRoomPropertiesForLobby = listed.ToArray();
+            Room room = NewCloudRoom(name, options);
             foreach (string nickName in playerNickNames)
             {
                 AddRemotePlayer(nickName, null, null, room);
@@ -251,26 +166,6 @@ namespace StandIn
                 Deliver(() => SendMonoMessage("OnReceivedRoomListUpdate"));
             }
             return room;
-        }
-
-        public static Room CreateRemoteRoom(string name, Hashtable props, int maxPlayers, params string[] playerNickNames)
-        {
-            RoomOptions options = new RoomOptions();
-            options.MaxPlayers = (byte)maxPlayers;
-            options.CustomRoomProperties = props;
-            List<string> listed = new List<string>();
-            if (props != null)
-            {
-                foreach (object key in props.Keys)
-                {
-                    if (key is string)
-                    {
-                        listed.Add((string)key);
-                    }
-                }
-            }
-            options.CustomRoomPropertiesForLobby = listed.ToArray();
-            return CreateRemoteRoom(name, options, playerNickNames);
         }
 
         // A user online outside any room (for FindFriends).
@@ -356,26 +251,19 @@ namespace StandIn
 
         internal static bool Connect(string gameVersion, CloudRegionCode region)
         {
-            if (state != ClientState.PeerCreated && state != ClientState.Disconnected)
+            if (state != ClientState.PeerCreated)
             {
-                Debug.LogWarning("Connect() failed. Can only connect while in state 'Disconnected'. Current state: " + state);
+                Debug.LogWarning("Connecting while not disconnected (" + state + ") does nothing.");
                 return false;
             }
             if (offlineMode)
             {
-                Debug.LogWarning("Connect() disabled the offline mode. No longer offline.");
+                Debug.LogWarning("Connecting ends the offline mode.");
                 SetOfflineMode(false);
             }
             state = ClientState.ConnectingToNameServer;
             Deliver(() =>
             {
-                if (unreachable)
-                {
-                    state = ClientState.PeerCreated;
-                    SendMonoMessage("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
-                    SendMonoMessage("OnDisconnectedFromPhoton");
-                    return;
-                }
                 cloudRegion = region;
                 localPlayer.UserId = authValues != null && !string.IsNullOrEmpty(authValues.UserId) ? authValues.UserId : Guid.NewGuid().ToString();
                 state = ClientState.ConnectedToMaster;
@@ -385,20 +273,13 @@ namespace StandIn
             return true;
         }
 
+        // On the master server the client always joins the lobby.
         private static void ArriveOnMaster()
         {
-            if (autoJoinLobby)
-            {
-                state = ClientState.JoinedLobby;
-                insideLobby = true;
-                SendMonoMessage("OnJoinedLobby");
-                SendMonoMessage("OnReceivedRoomListUpdate");
-            }
-            else
-            {
-                state = ClientState.ConnectedToMaster;
-                SendMonoMessage("OnConnectedToMaster");
-            }
+            state = ClientState.JoinedLobby;
+            insideLobby = true;
+            SendMonoMessage("OnJoinedLobby");
+            SendMonoMessage("OnReceivedRoomListUpdate");
         }
 
         internal static void Disconnect()
@@ -407,13 +288,13 @@ namespace StandIn
             {
                 ClearOfflineRoom();
                 offlineMode = false;
-                localPlayer.ChangeLocalID(-1);
+                localPlayer.ID = -1;
                 state = ClientState.PeerCreated;
                 connectionEpoch++;
                 Deliver(() => SendMonoMessage("OnDisconnectedFromPhoton"));
                 return;
             }
-            if (state == ClientState.PeerCreated || state == ClientState.Disconnected || state == ClientState.Disconnecting)
+            if (state == ClientState.PeerCreated || state == ClientState.Disconnecting)
             {
                 return;
             }
@@ -451,12 +332,12 @@ namespace StandIn
             }
             if (value && PhotonNetwork.connected)
             {
-                Debug.LogError("Can't start OFFLINE mode while connected!");
+                Debug.LogError("The offline mode cannot start while connected.");
                 return;
             }
             ClearOfflineRoom();
             offlineMode = value;
-            localPlayer.ChangeLocalID(-1);
+            localPlayer.ID = -1;
             connectionEpoch++;
             state = ClientState.PeerCreated;
             if (value)
@@ -471,7 +352,7 @@ namespace StandIn
             {
                 return true;
             }
-            Debug.LogError(operation + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
+            Debug.LogError(operation + " needs the client on the master server.");
             return false;
         }
 
@@ -479,11 +360,11 @@ namespace StandIn
         {
             if (currentRoom != null)
             {
-                Debug.LogError(operation + " failed. In offline mode you still have to leave a room to enter another.");
+                Debug.LogError(operation + " in offline mode needs the client out of its room.");
                 return false;
             }
             Room room = new Room(roomName, options);
-            localPlayer.ChangeLocalID(1);
+            localPlayer.ID = 1;
             room.nextActorNr = 2;
             room.AddPlayer(localPlayer);
             room.masterClientId = 1;
@@ -517,7 +398,7 @@ namespace StandIn
             }
             if (string.IsNullOrEmpty(roomName))
             {
-                Debug.LogError("JoinRoom failed. A roomname is required. If you don't know one, how will you join?");
+                Debug.LogError("JoinRoom needs a room name.");
                 return false;
             }
             StartJoining(() => JoinExisting(FindRoom(roomName)));
@@ -532,11 +413,6 @@ namespace StandIn
             }
             if (!CanUseMaster("JoinOrCreateRoom"))
             {
-                return false;
-            }
-            if (string.IsNullOrEmpty(roomName))
-            {
-                Debug.LogError("JoinOrCreateRoom failed. A roomname is required. If you don't know one, how will you join?");
                 return false;
             }
             StartJoining(() =>
@@ -554,7 +430,8 @@ namespace StandIn
             return true;
         }
 
-        internal static bool JoinRandomRoom(Hashtable expectedProperties, byte expectedMaxPlayers, MatchmakingMode mode)
+        // The first open room with a free place whose lobby lists the expected properties.
+        internal static bool JoinRandomRoom(Hashtable expectedProperties)
         {
             if (offlineMode)
             {
@@ -564,28 +441,23 @@ namespace StandIn
             {
                 return false;
             }
-            Hashtable expected = expectedProperties == null ? new Hashtable() : StripToStringKeys(expectedProperties);
+            Hashtable expected = StripToStringKeys(expectedProperties);
             StartJoining(() =>
             {
-                List<Room> matches = rooms.FindAll(r => MatchesRandom(r, expected, expectedMaxPlayers));
-                if (matches.Count == 0)
+                Room chosen = rooms.Find(r => MatchesRandom(r, expected));
+                if (chosen == null)
                 {
                     FailJoining("OnPhotonRandomJoinFailed", 32760, "No match found");
                     return;
                 }
-                Room chosen = mode == MatchmakingMode.RandomMatching ? matches[UnityEngine.Random.Range(0, matches.Count)] : matches[0];
                 EnterCloudRoom(chosen, false);
             });
             return true;
         }
 
-        private static bool MatchesRandom(Room room, Hashtable expected, byte expectedMaxPlayers)
+        private static bool MatchesRandom(Room room, Hashtable expected)
         {
             if (!room.IsOpen || !room.IsVisible || IsFull(room) || room.players.Count == 0)
-            {
-                return false;
-            }
-            if (expectedMaxPlayers != 0 && room.MaxPlayers != expectedMaxPlayers)
             {
                 return false;
             }
@@ -647,7 +519,7 @@ namespace StandIn
         {
             bool wasInLobby = insideLobby;
             insideLobby = false;
-            localPlayer.ChangeLocalID(room.nextActorNr++);
+            localPlayer.ID = room.nextActorNr++;
             room.AddPlayer(localPlayer);
             if (created || room.masterClientId == 0)
             {
@@ -676,7 +548,7 @@ namespace StandIn
             }
             if (currentRoom == null || state != ClientState.Joined)
             {
-                Debug.LogWarning("PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one. State: " + PhotonNetwork.connectionStateDetailed);
+                Debug.LogWarning("LeaveRoom outside a room does nothing.");
                 return false;
             }
             state = ClientState.Leaving;
@@ -708,16 +580,7 @@ namespace StandIn
                 rooms.Remove(room);
             }
             currentRoom = null;
-            localPlayer.ChangeLocalID(-1);
-        }
-
-        private static void RemoveRoom(Room room)
-        {
-            rooms.Remove(room);
-            if (insideLobby)
-            {
-                Deliver(() => SendMonoMessage("OnReceivedRoomListUpdate"));
-            }
+            localPlayer.ID = -1;
         }
 
         private static int LowestActor(Room room)
@@ -762,17 +625,9 @@ namespace StandIn
             return found;
         }
 
-        internal static void SetPlayerCustomProperties(PhotonPlayer player, Hashtable propertiesToSet, Hashtable expectedValues)
+        internal static void SetPlayerCustomProperties(PhotonPlayer player, Hashtable propertiesToSet)
         {
-            if (propertiesToSet == null || propertiesToSet.Count == 0)
-            {
-                return;
-            }
             Hashtable changed = StripToStringKeys(propertiesToSet);
-            if (!HasValues(player.CustomProperties, expectedValues))
-            {
-                return;
-            }
             Merge(player.CustomProperties, changed);
             if (player.IsLocal || (currentRoom != null && player.room == currentRoom))
             {
@@ -780,22 +635,12 @@ namespace StandIn
             }
         }
 
-        internal static void SetRoomCustomProperties(Room room, Hashtable propertiesToSet, Hashtable expectedValues)
+        // The game sets only the current room's properties.
+        internal static void SetRoomCustomProperties(Room room, Hashtable propertiesToSet)
         {
-            if (room == null || propertiesToSet == null || propertiesToSet.Count == 0)
-            {
-                return;
-            }
             Hashtable changed = StripToStringKeys(propertiesToSet);
-            if (!HasValues(room.CustomProperties, expectedValues))
-            {
-                return;
-            }
             Merge(room.CustomProperties, changed);
-            if (room == currentRoom)
-            {
-                Deliver(() => SendMonoMessage("OnPhotonCustomRoomPropertiesChanged", changed));
-            }
+            Deliver(() => SendMonoMessage("OnPhotonCustomRoomPropertiesChanged", changed));
         }
 
         // Photon keeps only string keys of custom properties.
@@ -827,31 +672,15 @@ namespace StandIn
             }
         }
 
-        private static bool HasValues(Hashtable current, Hashtable expectedValues)
-        {
-            if (expectedValues == null)
-            {
-                return true;
-            }
-            foreach (KeyValuePair<object, object> entry in expectedValues)
-            {
-                if (!Equals(current[entry.Key], entry.Value))
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
         internal static bool FindFriends(string[] friendsToFind)
         {
-            if (offlineMode || friendsToFind == null || friendsToFind.Length == 0 || fetchingFriends)
+            if (offlineMode || fetchingFriends)
             {
                 return false;
             }
             if (state != ClientState.ConnectedToMaster && state != ClientState.JoinedLobby)
             {
-                Debug.LogWarning("FindFriends failed. It can only be called on the Master Server (in the lobby or connected to master), not in a room. State: " + state);
+                Debug.LogWarning("FindFriends works only on the master server (" + state + ").");
                 return false;
             }
             fetchingFriends = true;
@@ -865,7 +694,7 @@ namespace StandIn
                     FriendInfo info = new FriendInfo();
                     info.UserId = userId;
                     info.Room = RoomOfUser(userId);
-                    info.IsOnline = info.Room.Length > 0 || onlineUsers.Contains(userId) || (userId == localPlayer.UserId && PhotonNetwork.connected);
+                    info.IsOnline = info.Room.Length > 0 || onlineUsers.Contains(userId);
                     found.Add(info);
                 }
                 friends = found;
@@ -891,11 +720,6 @@ namespace StandIn
 
         internal static void RegisterView(PhotonView view)
         {
-            PhotonView listed;
-            if (views.TryGetValue(view.viewID, out listed) && listed != view && listed)
-            {
-                Debug.LogError(string.Format("PhotonView ID duplicate found: {0}. New: {1} old: {2}.", view.viewID, view, listed));
-            }
             views[view.viewID] = view;
         }
 
@@ -928,7 +752,7 @@ namespace StandIn
                     return id;
                 }
             }
-            throw new InvalidOperationException("AllocateSceneViewId() failed. All scene view ids are in use.");
+            throw new InvalidOperationException("No scene view id is free.");
         }
 
         private static int AllocateViewId(int ownerId)
@@ -949,21 +773,16 @@ namespace StandIn
                     return viewId;
                 }
             }
-            throw new InvalidOperationException("AllocateViewID() failed. User " + ownerId + " is out of view ids.");
+            throw new InvalidOperationException("Player " + ownerId + " has no view id free.");
         }
 
-        // The clone's PhotonViews are numbered before it wakes.
-        internal static GameObject InstantiateOwned(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
+        // The clone's PhotonViews are numbered before it wakes: the prefab's get the ids while it is copied.
+        internal static GameObject InstantiateOwned(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
         {
             GameObject prefab = Resources.Load(prefabName) as GameObject;
             if (prefab == null)
             {
-                Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)");
-                return null;
-            }
-            if (prefab.GetComponent<PhotonView>() == null)
-            {
-                Debug.LogError("Failed to Instantiate prefab:" + prefabName + ". Prefab must have a PhotonView component.");
+                Debug.LogError("No prefab " + prefabName + " to instantiate.");
                 return null;
             }
             PhotonView[] prefabViews = prefab.GetComponentsInChildren<PhotonView>(true);
@@ -977,7 +796,7 @@ namespace StandIn
             {
                 for (int i = 0; i < prefabViews.Length; i++)
                 {
-                    PrepareView(prefabViews[i], ids[i], group, data);
+                    prefabViews[i].viewID = ids[i];
                 }
                 go = UnityEngine.Object.Instantiate(prefab, position, rotation);
             }
@@ -985,57 +804,16 @@ namespace StandIn
             {
                 foreach (PhotonView prefabView in prefabViews)
                 {
-                    PrepareView(prefabView, 0, 0, null);
-                    prefabView.isRuntimeInstantiated = false;
-                }
-            }
-            PhotonView[] cloneViews = go.GetComponentsInChildren<PhotonView>(true);
-            for (int i = 0; i < cloneViews.Length && i < ids.Length; i++)
-            {
-                if (cloneViews[i].viewID != ids[i])
-                {
-                    PrepareView(cloneViews[i], ids[i], group, data);
+                    prefabView.viewID = 0;
                 }
             }
             instantiated.Add(go);
-            go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(owner, PhotonNetwork.time, cloneViews[0]), SendMessageOptions.DontRequireReceiver);
             return go;
         }
 
-        private static void PrepareView(PhotonView view, int viewId, byte group, object[] data)
-        {
-            view.viewID = viewId;
-            view.group = group;
-            view.instantiationData = data;
-            view.isRuntimeInstantiated = viewId != 0;
-        }
-
+        // The game destroys only the player it instantiated.
         internal static void NetworkDestroy(GameObject go)
         {
-            if (go == null)
-            {
-                Debug.LogError("Failed to 'network-remove' GameObject because it's null.");
-                return;
-            }
-            PhotonView[] goViews = go.GetComponentsInChildren<PhotonView>(true);
-            if (goViews.Length == 0)
-            {
-                Debug.LogError("Failed to 'network-remove' GameObject because has no PhotonView components: " + go);
-                return;
-            }
-            if (currentRoom != null)
-            {
-                if (!goViews[0].isMine)
-                {
-                    Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor masterClient taking over for owner who left: " + goViews[0]);
-                    return;
-                }
-                if (!goViews[0].isRuntimeInstantiated)
-                {
-                    Debug.LogError("Failed to 'network-remove' GameObject because it is missing a valid InstantiationId on view: " + goViews[0] + ". Not Destroying GameObject or PhotonViews!");
-                    return;
-                }
-            }
             DestroyLocally(go);
         }
 
@@ -1058,7 +836,7 @@ namespace StandIn
             List<GameObject> owned = new List<GameObject>();
             foreach (PhotonView view in views.Values)
             {
-                if (view && view.CreatorActorNr == actorId && !owned.Contains(view.gameObject))
+                if (view && view.ownerId == actorId && !owned.Contains(view.gameObject))
                 {
                     owned.Add(view.gameObject);
                 }
@@ -1071,99 +849,68 @@ namespace StandIn
 
         internal static void Rpc(PhotonView view, string methodName, PhotonTargets? target, PhotonPlayer targetPlayer, object[] args)
         {
-            if (args == null)
-            {
-                args = new object[0];
-            }
             if (!PhotonNetwork.connected)
             {
-                Debug.LogError("Cannot send messages when not connected. Either connect to Photon OR use offline mode!");
+                Debug.LogError("RPC " + methodName + " while not connected goes nowhere.");
                 return;
             }
             if (currentRoom == null)
             {
-                Debug.LogWarning("RPCs can only be sent in rooms. Call of \"" + methodName + "\" gets executed locally only, if at all.");
+                Debug.LogWarning("RPC " + methodName + " outside a room goes nowhere.");
                 return;
             }
             if (targetPlayer != null)
             {
                 if (targetPlayer == localPlayer)
                 {
-                    ExecuteRpc(view, methodName, args, localPlayer);
+                    ExecuteRpc(view, methodName, args);
                 }
                 else if (!offlineMode)
                 {
-                    Record(view, methodName, null, targetPlayer, args);
+                    Record(methodName, targetPlayer, args);
                 }
                 return;
             }
             switch (target.Value)
             {
                 case PhotonTargets.All:
-                case PhotonTargets.AllBuffered:
                     if (!offlineMode)
                     {
-                        Record(view, methodName, target, null, args);
+                        Record(methodName, null, args);
                     }
-                    ExecuteRpc(view, methodName, args, localPlayer);
+                    ExecuteRpc(view, methodName, args);
                     break;
                 case PhotonTargets.Others:
-                case PhotonTargets.OthersBuffered:
                     if (!offlineMode)
                     {
-                        Record(view, methodName, target, null, args);
+                        Record(methodName, null, args);
                     }
                     break;
                 case PhotonTargets.MasterClient:
                     if (PhotonNetwork.isMasterClient)
                     {
-                        ExecuteRpc(view, methodName, args, localPlayer);
+                        ExecuteRpc(view, methodName, args);
                     }
                     else
                     {
-                        Record(view, methodName, target, null, args);
-                    }
-                    break;
-                case PhotonTargets.AllViaServer:
-                case PhotonTargets.AllBufferedViaServer:
-                    if (offlineMode)
-                    {
-                        ExecuteRpc(view, methodName, args, localPlayer);
-                    }
-                    else
-                    {
-                        Record(view, methodName, target, null, args);
-                        Deliver(() =>
-                        {
-                            if (view)
-                            {
-                                ExecuteRpc(view, methodName, args, localPlayer);
-                            }
-                        });
+                        Record(methodName, null, args);
                     }
                     break;
             }
         }
 
-        private static void Record(PhotonView view, string methodName, PhotonTargets? target, PhotonPlayer targetPlayer, object[] args)
+        private static void Record(string methodName, PhotonPlayer targetPlayer, object[] args)
         {
             SentRpc sent = new SentRpc();
-            sent.ViewId = view.viewID;
             sent.Method = methodName;
-            sent.Target = target;
             sent.TargetPlayer = targetPlayer;
             sent.Args = args;
             SentRpcs.Add(sent);
         }
 
-        // A trailing PhotonMessageInfo gets the sender; a returned IEnumerator runs as a coroutine.
-        internal static void ExecuteRpc(PhotonView view, string methodName, object[] args, PhotonPlayer sender)
+        // Each [PunRPC] method of that name on the view's object whose parameters take the arguments.
+        internal static void ExecuteRpc(PhotonView view, string methodName, object[] args)
         {
-            if (args == null)
-            {
-                args = new object[0];
-            }
-            PhotonMessageInfo info = new PhotonMessageInfo(sender, PhotonNetwork.time, view);
             bool found = false;
             foreach (MonoBehaviour behaviour in RpcMonoBehaviours(view))
             {
@@ -1171,41 +918,29 @@ namespace StandIn
                 {
                     continue;
                 }
-                HashSet<MethodInfo> called = new HashSet<MethodInfo>();
                 for (Type type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
                 {
                     foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (method.Name != methodName || !method.IsDefined(typeof(PunRPC), true) || !called.Add(method.GetBaseDefinition()))
-                        {
-                            continue;
-                        }
-                        object[] callArgs = MatchArguments(method.GetParameters(), args, info);
-                        if (callArgs == null)
+                        if (method.Name != methodName || !method.IsDefined(typeof(PunRPC), true) || !ArgumentsFit(method.GetParameters(), args))
                         {
                             continue;
                         }
                         found = true;
-                        object result;
                         try
                         {
-                            result = method.Invoke(behaviour, callArgs);
+                            method.Invoke(behaviour, args);
                         }
                         catch (TargetInvocationException e)
                         {
                             Debug.LogException(e.InnerException ?? e);
-                            continue;
-                        }
-                        if (result is IEnumerator)
-                        {
-                            behaviour.StartCoroutine((IEnumerator)result);
                         }
                     }
                 }
             }
             if (!found)
             {
-                Debug.LogError("PhotonView with ID " + view.viewID + " has no method \"" + methodName + "\" marked with the [PunRPC](C#) or @PunRPC(JS) property! Args: " + args.Length);
+                Debug.LogError("RPC " + methodName + " finds no [PunRPC] method for its " + args.Length + " arguments on view " + view.viewID + ".");
             }
         }
 
@@ -1224,27 +959,12 @@ namespace StandIn
             return behaviours;
         }
 
-        private static object[] MatchArguments(ParameterInfo[] parameters, object[] args, PhotonMessageInfo info)
-        {
-            if (parameters.Length == args.Length && ArgumentsFit(parameters, args))
-            {
-                return ConvertEnums(parameters, args, args.Length);
-            }
-            if (parameters.Length == args.Length + 1 && parameters[parameters.Length - 1].ParameterType == typeof(PhotonMessageInfo) && ArgumentsFit(parameters, args))
-            {
-                object[] withInfo = ConvertEnums(parameters, args, args.Length + 1);
-                withInfo[args.Length] = info;
-                return withInfo;
-            }
-            if (parameters.Length == 1 && parameters[0].ParameterType == typeof(object[]))
-            {
-                return new object[] { args };
-            }
-            return null;
-        }
-
         private static bool ArgumentsFit(ParameterInfo[] parameters, object[] args)
         {
+            if (parameters.Length != args.Length)
+            {
+                return false;
+            }
             for (int i = 0; i < args.Length; i++)
             {
                 Type type = parameters[i].ParameterType;
@@ -1255,24 +975,12 @@ namespace StandIn
                         return false;
                     }
                 }
-                else if (!type.IsInstanceOfType(args[i]) && !(type.IsEnum && Enum.GetUnderlyingType(type) == args[i].GetType()))
+                else if (!type.IsInstanceOfType(args[i]))
                 {
                     return false;
                 }
             }
             return true;
-        }
-
-        // An enum sent as its underlying number arrives as the enum again.
-        private static object[] ConvertEnums(ParameterInfo[] parameters, object[] args, int length)
-        {
-            object[] converted = new object[length];
-            for (int i = 0; i < args.Length; i++)
-            {
-                Type type = parameters[i].ParameterType;
-                converted[i] = args[i] != null && type.IsEnum && !type.IsInstanceOfType(args[i]) ? Enum.ToObject(type, args[i]) : args[i];
-            }
-            return converted;
         }
     }
 }
