@@ -12,18 +12,11 @@ namespace UnityEngine
     {
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
-            if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original is null) throw new ArgumentException("Instantiate was given no object to copy.");
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (!(original is GameObject) && !(original is Component))
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, typeof(Object), map);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject source = (GameObject)original;
             GameObject clone = CloneTree(source, map);
             // While it is built the clone is an asset: no messages reach it.
             clone.isAsset = true;
@@ -34,16 +27,7 @@ namespace UnityEngine
             }
             clone.name = source.name + "(Clone)";
             Transform t = clone.transform;
-            if (parent is not null)
-            {
-                t.Link(parent);
-                if (worldSpace && !position.HasValue)
-                {
-                    t.position = source.transform.position;
-                    t.rotation = source.transform.rotation;
-                }
-            }
-            else if (source.transform.parent is not null)
+            if (source.transform.parent is not null)
             {
                 t.position = source.transform.position;
                 t.rotation = source.transform.rotation;
@@ -53,7 +37,7 @@ namespace UnityEngine
             if (rotation.HasValue) t.rotation = rotation.Value;
             clone.isAsset = false;
             Lifecycle.Refresh(clone);
-            return (Object)map[original];
+            return clone;
         }
 
         private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
@@ -95,7 +79,7 @@ namespace UnityEngine
 
         private static bool IsEngineBase(Type t)
         {
-            return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject);
+            return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour);
         }
 
         // A listener on an object of the cloned hierarchy is moved to the clone.

@@ -12,6 +12,5 @@ namespace UnityEngine
         internal object waitingFor;
         internal int resumeFrame;
         internal double resumeTime;
-        internal Coroutine waiter;
     }
 }

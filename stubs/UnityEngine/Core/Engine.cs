@@ -20,32 +20,9 @@ namespace StandIn
             get { return SceneManager.GetActiveScene().name; }
         }
 
-        public static int LoadedSceneIndex
-        {
-            get { return SceneManager.activeIndex; }
-        }
-
-        public static string PersistentDataPath
-        {
-            get { return Application.persistentDataPath; }
-            set { Application.persistentPath = value; }
-        }
-
         public static string LastOpenedUrl
         {
             get { return Application.lastOpenedUrl; }
-        }
-
-        // Kept across Reset.
-        public static string DeviceUniqueIdentifier
-        {
-            get { return SystemInfo.deviceId; }
-            set { SystemInfo.deviceId = value; }
-        }
-
-        public static bool QuitRequested
-        {
-            get { return Application.quitRequested; }
         }
 
         public static void Post(Action action)
@@ -91,7 +68,7 @@ namespace StandIn
                 Lifecycle.RunDestroys();
                 Scheduler.RunCoroutines(Scheduler.Phase.EndOfFrame);
                 Lifecycle.RunDestroys();
-                Time.timeValue += FrameTime * Time.timeScale;
+                Time.timeValue += FrameTime;
                 Time.unscaledTimeValue += FrameTime;
             }
             finally
@@ -142,13 +119,6 @@ namespace StandIn
             return true;
         }
 
-        public static void Pause(bool paused)
-        {
-            Lifecycle.SendToAll("OnApplicationFocus", !paused);
-            Lifecycle.SendToAll("OnApplicationPause", paused);
-        }
-
-        // PersistentDataPath and DeviceUniqueIdentifier stay.
         public static void Reset()
         {
             Lifecycle.Clear();

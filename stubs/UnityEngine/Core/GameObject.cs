@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
         DontRequireReceiver = 1
     }
 
@@ -16,7 +15,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool isAsset;
         internal bool keptOnLoad;
-        internal int sceneIndex;
         internal bool active = true;
 
         public string tag = "Untagged";
@@ -33,7 +31,6 @@ namespace UnityEngine
         internal GameObject(string name, bool register)
         {
             this.name = name;
-            sceneIndex = Lifecycle.ActiveSceneIndex;
             AttachComponent(new Transform());
             if (register) Lifecycle.Register(this);
         }
@@ -96,10 +93,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (required is not null && GetComponent(required) is null) AddComponent(required);
-                }
+                if (GetComponent(require.required) is null) AddComponent(require.required);
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
             AttachComponent(component);
@@ -182,14 +176,9 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
-            bool received = false;
             foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToArray())
             {
-                received |= Messages.Send(mb, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Messages.Send(mb, methodName, value);
             }
         }
 

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine (Unity engine): the object registry and the lifecycle messages.
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -9,12 +8,7 @@ namespace UnityEngine
     {
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        private static readonly List<(Object target, double due)> pendingDestroys = new List<(Object, double)>();
-
-        internal static int ActiveSceneIndex
-        {
-            get { return SceneManager.activeIndex; }
-        }
+        private static readonly List<Object> pendingDestroys = new List<Object>();
 
         internal static void Register(GameObject go)
         {
@@ -90,28 +84,15 @@ namespace UnityEngine
             }
         }
 
-        internal static void SendToAll(string message, object arg)
+        internal static void QueueDestroy(Object target)
         {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-            {
-                if (mb.live && !mb.isDestroyed) Messages.Send(mb, message, arg);
-            }
-        }
-
-        internal static void QueueDestroy(Object target, float delay)
-        {
-            pendingDestroys.Add((target, Time.timeValue + delay));
+            pendingDestroys.Add(target);
         }
 
         internal static void RunDestroys()
         {
-            List<Object> due = new List<Object>();
-            pendingDestroys.RemoveAll(entry =>
-            {
-                if (Time.timeValue + 1e-9 < entry.due) return false;
-                due.Add(entry.target);
-                return true;
-            });
+            Object[] due = pendingDestroys.ToArray();
+            pendingDestroys.Clear();
             foreach (Object target in due)
             {
                 DestroyNow(target);
@@ -126,17 +107,10 @@ namespace UnityEngine
                 case GameObject go:
                     DestroyHierarchy(go);
                     break;
-                case Transform t:
-                    Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject \"" + t.name + "\" instead.");
-                    break;
                 case Component c:
                     if (c is MonoBehaviour mb) Shutdown(new[] { mb });
                     c.gameObject.components.Remove(c);
                     c.isDestroyed = true;
-                    break;
-                default:
-                    Messages.Send(target, "OnDestroy", null);
-                    target.isDestroyed = true;
                     break;
             }
         }

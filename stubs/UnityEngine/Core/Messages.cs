@@ -47,7 +47,7 @@ namespace UnityEngine
             MethodInfo method = Pick(Find(target.GetType(), name), arg);
             if (method is null)
             {
-                Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + name + " couldn't be called.");
+                Debug.LogError("No method " + target.GetType().Name + "." + name + " to call.");
                 return null;
             }
             return Invoke(target, method, arg);

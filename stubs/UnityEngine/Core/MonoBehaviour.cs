@@ -11,7 +11,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Scheduler.AddInvoke(this, methodName, time, -1f);
+            Scheduler.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke(string methodName)
@@ -26,15 +26,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            IEnumerator routine = Messages.Call(this, methodName, value) as IEnumerator;
+            IEnumerator routine = Messages.Call(this, methodName, null) as IEnumerator;
             if (routine == null)
             {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                Debug.LogError("StartCoroutine: " + methodName + " gave no coroutine.");
                 return null;
             }
             return Scheduler.Start(this, routine, methodName);

@@ -27,11 +27,6 @@ namespace UnityEngine
             return instanceId;
         }
 
-        public override string ToString()
-        {
-            return IsAlive(this) ? name + " (" + GetType().FullName + ")" : "null";
-        }
-
         public override bool Equals(object other)
         {
             return other is Object o ? this == o : other == null && !IsAlive(this);
@@ -66,22 +61,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, false, null, null);
+            return (T)Cloner.Instantiate(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, true, position, rotation);
+            return (T)Cloner.Instantiate(original, position, rotation);
         }
 
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsAlive(obj)) Lifecycle.QueueDestroy(obj, t);
+            if (IsAlive(obj)) Lifecycle.QueueDestroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

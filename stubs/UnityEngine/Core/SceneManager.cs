@@ -7,13 +7,11 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
     public partial struct Scene
     {
-        public int buildIndex { get; internal set; }
         public string name { get; internal set; }
     }
 
@@ -27,7 +25,6 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static readonly SortedDictionary<int, (string name, Action build)> registered = new SortedDictionary<int, (string, Action)>();
-        internal static readonly List<int> loaded = new List<int>();
         private static readonly List<PendingLoad> pending = new List<PendingLoad>();
         internal static int activeIndex = -1;
 
@@ -40,7 +37,7 @@ namespace UnityEngine.SceneManagement
 
         internal static Scene SceneOf(int index)
         {
-            return new Scene { buildIndex = index, name = registered.TryGetValue(index, out var s) ? s.name : "" };
+            return new Scene { name = registered.TryGetValue(index, out var s) ? s.name : "" };
         }
 
         public static void LoadScene(int sceneBuildIndex)
@@ -59,7 +56,7 @@ namespace UnityEngine.SceneManagement
             {
                 if (scene.Value.name == sceneName) return LoadSceneAsync(scene.Key, mode);
             }
-            Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
+            Debug.LogError("LoadScene: no scene named " + sceneName + " is registered.");
             return null;
         }
 
@@ -73,7 +70,7 @@ namespace UnityEngine.SceneManagement
         {
             if (!registered.ContainsKey(sceneBuildIndex))
             {
-                Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings");
+                Debug.LogError("LoadScene: no scene " + sceneBuildIndex + " is registered.");
                 return null;
             }
             AsyncOperation operation = new AsyncOperation();
@@ -98,21 +95,12 @@ namespace UnityEngine.SceneManagement
 
         private static void Load(int index, LoadSceneMode mode)
         {
-            if (mode == LoadSceneMode.Single)
+            foreach (GameObject root in Lifecycle.Roots())
             {
-                foreach (GameObject root in Lifecycle.Roots())
-                {
-                    if (!root.keptOnLoad && !root.isAsset) Lifecycle.DestroyNow(root);
-                }
-                loaded.Clear();
-                activeIndex = index;
-                Time.levelLoadTime = Time.timeValue;
+                if (!root.keptOnLoad && !root.isAsset) Lifecycle.DestroyNow(root);
             }
-            loaded.Add(index);
-            int previous = activeIndex;
             activeIndex = index;
             registered[index].build?.Invoke();
-            activeIndex = mode == LoadSceneMode.Single ? index : previous;
             foreach (Delegate handler in sceneLoaded?.GetInvocationList() ?? new Delegate[0])
             {
                 try
@@ -129,7 +117,6 @@ namespace UnityEngine.SceneManagement
         internal static void Clear()
         {
             registered.Clear();
-            loaded.Clear();
             pending.Clear();
             activeIndex = -1;
             sceneLoaded = null;

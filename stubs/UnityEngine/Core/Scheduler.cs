@@ -19,7 +19,6 @@ namespace UnityEngine
             internal MonoBehaviour owner;
             internal string methodName;
             internal double due;
-            internal float repeatRate;
             internal int frame;
         }
 
@@ -37,7 +36,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (!owner || !owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine on " + owner.name + ", which is not active.");
                 return null;
             }
             Coroutine coroutine = new Coroutine { owner = owner, routine = routine, methodName = methodName };
@@ -48,60 +47,37 @@ namespace UnityEngine
 
         private static void Advance(Coroutine c)
         {
-            while (!c.done)
+            bool more;
+            try
             {
-                bool more;
-                try
-                {
-                    more = c.routine.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    more = false;
-                }
-                if (c.done) return;
-                if (!more)
-                {
-                    Finish(c);
-                    return;
-                }
-                object yielded = c.routine.Current;
-                c.waitingFor = yielded;
-                c.resumeFrame = Time.frameCount + 1;
-                switch (yielded)
-                {
-                    case WaitForSeconds wait:
-                        c.resumeTime = Time.timeValue + wait.seconds;
-                        return;
-                    case Coroutine other:
-                        if (other.done) continue;
-                        other.waiter = c;
-                        return;
-                    case IEnumerator nested:
-                        Coroutine child = new Coroutine { owner = c.owner, routine = nested };
-                        coroutines.Add(child);
-                        Advance(child);
-                        if (child.done) continue;
-                        c.waitingFor = child;
-                        child.waiter = c;
-                        return;
-                    case YieldInstruction _:
-                        return;
-                    default:
-                        c.waitingFor = null;
-                        return;
-                }
+                more = c.routine.MoveNext();
             }
-        }
-
-        private static void Finish(Coroutine c)
-        {
-            c.done = true;
-            coroutines.Remove(c);
-            Coroutine waiter = c.waiter;
-            c.waiter = null;
-            if (waiter != null && !waiter.done && waiter.waitingFor == c) Advance(waiter);
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
+            }
+            if (c.done) return;
+            if (!more)
+            {
+                c.done = true;
+                coroutines.Remove(c);
+                return;
+            }
+            object yielded = c.routine.Current;
+            c.waitingFor = yielded;
+            c.resumeFrame = Time.frameCount + 1;
+            switch (yielded)
+            {
+                case WaitForSeconds wait:
+                    c.resumeTime = Time.timeValue + wait.seconds;
+                    return;
+                case YieldInstruction _:
+                    return;
+                default:
+                    c.waitingFor = null;
+                    return;
+            }
         }
 
         private static bool IsDue(Coroutine c, Phase phase)
@@ -112,8 +88,6 @@ namespace UnityEngine
                     return phase == Phase.Frame && Time.frameCount >= c.resumeFrame;
                 case WaitForSeconds _:
                     return phase == Phase.Frame && Time.frameCount >= c.resumeFrame && Time.timeValue >= c.resumeTime;
-                case AsyncOperation operation:
-                    return phase == Phase.Frame && operation.isDone;
                 case WaitForFixedUpdate _:
                     return phase == Phase.Fixed;
                 case WaitForEndOfFrame _:
@@ -143,9 +117,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
         {
-            invokes.Add(new PendingInvoke { owner = owner, methodName = methodName, due = Time.timeValue + time, repeatRate = repeatRate, frame = Time.frameCount });
+            invokes.Add(new PendingInvoke { owner = owner, methodName = methodName, due = Time.timeValue + time, frame = Time.frameCount });
         }
 
         internal static void CancelInvokes(MonoBehaviour owner, string methodName)
@@ -165,8 +139,7 @@ namespace UnityEngine
                     invokes.Remove(i);
                     continue;
                 }
-                if (i.repeatRate > 0f) i.due += i.repeatRate;
-                else invokes.Remove(i);
+                invokes.Remove(i);
                 Messages.Call(i.owner, i.methodName, null);
             }
         }

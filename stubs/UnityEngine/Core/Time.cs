@@ -6,11 +6,9 @@ namespace UnityEngine
         internal static double timeValue;
         internal static double unscaledTimeValue;
         internal static double fixedTimeValue;
-        internal static double levelLoadTime;
         internal static float frameDelta = 1f / 30f;
         internal static bool inFixedStep;
 
-        public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; internal set; }
 
@@ -21,15 +19,14 @@ namespace UnityEngine
 
         public static float deltaTime
         {
-            get { return inFixedStep ? fixedDeltaTime : frameDelta * timeScale; }
+            get { return inFixedStep ? fixedDeltaTime : frameDelta; }
         }
 
         internal static void Clear()
         {
-            timeValue = unscaledTimeValue = fixedTimeValue = levelLoadTime = 0d;
+            timeValue = unscaledTimeValue = fixedTimeValue = 0d;
             frameDelta = 0f;
             inFixedStep = false;
-            timeScale = 1f;
             fixedDeltaTime = 0.02f;
             frameCount = 0;
         }

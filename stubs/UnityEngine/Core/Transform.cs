@@ -6,17 +6,16 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
-        Self = 1
+        World = 0
     }
 
     public partial class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
-        private Vector3 m_LocalPosition = Vector3.zero;
-        private Quaternion m_LocalRotation = Quaternion.identity;
-        private Vector3 m_LocalScale = Vector3.one;
+        private Vector3 localPositionValue = Vector3.zero;
+        private Quaternion localRotationValue = Quaternion.identity;
+        private Vector3 localScaleValue = Vector3.one;
 
         internal Transform()
         {
@@ -49,7 +48,7 @@ namespace UnityEngine
                 position = worldPosition;
                 rotation = worldRotation;
                 Vector3 parentScale = p is null ? Vector3.one : p.lossyScale;
-                m_LocalScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+                localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             }
             if (gameObject is not null) Lifecycle.Refresh(gameObject);
         }
@@ -70,9 +69,9 @@ namespace UnityEngine
         // Puts a new transform (a RectTransform) in this one's place, keeping the hierarchy and the local values.
         internal void ReplaceWith(Transform other)
         {
-            other.m_LocalPosition = m_LocalPosition;
-            other.m_LocalRotation = m_LocalRotation;
-            other.m_LocalScale = m_LocalScale;
+            other.localPositionValue = localPositionValue;
+            other.localRotationValue = localRotationValue;
+            other.localScaleValue = localScaleValue;
             other.parentTransform = parentTransform;
             if (parentTransform is not null) parentTransform.children[parentTransform.children.IndexOf(this)] = other;
             foreach (Transform child in children)
@@ -131,33 +130,33 @@ namespace UnityEngine
 
         public Vector3 localPosition
         {
-            get { return m_LocalPosition; }
-            set { m_LocalPosition = value; }
+            get { return localPositionValue; }
+            set { localPositionValue = value; }
         }
 
         public Quaternion localRotation
         {
-            get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
+            get { return localRotationValue; }
+            set { localRotationValue = value; }
         }
 
         public Vector3 localScale
         {
-            get { return m_LocalScale; }
-            set { m_LocalScale = value; }
+            get { return localScaleValue; }
+            set { localScaleValue = value; }
         }
 
         public Vector3 localEulerAngles
         {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
+            get { return localRotationValue.eulerAngles; }
+            set { localRotationValue = Quaternion.Euler(value); }
         }
 
         public Matrix4x4 localToWorldMatrix
         {
             get
             {
-                Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
+                Matrix4x4 local = Matrix4x4.TRS(localPositionValue, localRotationValue, localScaleValue);
                 return parentTransform is null ? local : parentTransform.localToWorldMatrix * local;
             }
         }
@@ -169,14 +168,14 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentTransform is null ? m_LocalPosition : parentTransform.TransformPoint(m_LocalPosition); }
-            set { m_LocalPosition = parentTransform is null ? value : parentTransform.InverseTransformPoint(value); }
+            get { return parentTransform is null ? localPositionValue : parentTransform.TransformPoint(localPositionValue); }
+            set { localPositionValue = parentTransform is null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return parentTransform is null ? m_LocalRotation : parentTransform.rotation * m_LocalRotation; }
-            set { m_LocalRotation = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { return parentTransform is null ? localRotationValue : parentTransform.rotation * localRotationValue; }
+            set { localRotationValue = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
         public Vector3 eulerAngles
@@ -187,7 +186,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale
         {
-            get { return parentTransform is null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale); }
+            get { return parentTransform is null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue); }
         }
 
         public Vector3 forward
@@ -217,14 +216,14 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+            position += translation;
         }
 
-        internal virtual void CopyFrom(Transform other)
+        internal void CopyFrom(Transform other)
         {
-            m_LocalPosition = other.m_LocalPosition;
-            m_LocalRotation = other.m_LocalRotation;
-            m_LocalScale = other.m_LocalScale;
+            localPositionValue = other.localPositionValue;
+            localRotationValue = other.localRotationValue;
+            localScaleValue = other.localScaleValue;
         }
     }
 }

@@ -1,8 +1,0 @@
-// Stand-in for UnityEngine (Unity engine): ScriptableObject.
-
-namespace UnityEngine
-{
-    public partial class ScriptableObject : Object
-    {
-    }
-}
