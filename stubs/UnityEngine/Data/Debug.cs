@@ -6,7 +6,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -37,9 +36,6 @@ namespace UnityEngine
                 case LogType.Error:
                 case LogType.Exception:
                     text = "Error: " + text;
-                    break;
-                case LogType.Assert:
-                    text = text.Length > 0 ? "Assertion failed: " + text : "Assertion failed";
                     break;
             }
             Console.Out.WriteLine(text);

@@ -20,11 +20,6 @@ namespace UnityEngine
 
         public static string ToJson(object obj)
         {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
             if (obj == null)
             {
                 return "";
@@ -33,52 +28,19 @@ namespace UnityEngine
             StringWriter text = new StringWriter(CultureInfo.InvariantCulture);
             using (JsonTextWriter writer = new JsonTextWriter(text))
             {
-                writer.Formatting = prettyPrint ? Formatting.Indented : Formatting.None;
-                writer.Indentation = 4;
-                writer.IndentChar = ' ';
-                if (IsLeaf(type) || IsArrayOrList(type) || typeof(Delegate).IsAssignableFrom(type))
-                {
-                    writer.WriteStartObject();
-                    writer.WriteEndObject();
-                }
-                else
-                {
-                    WriteFields(writer, obj, type, 0);
-                }
+                WriteFields(writer, obj, type, 0);
             }
             return text.ToString();
         }
 
         public static T FromJson<T>(string json)
         {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            if (type == null)
-            {
-                throw new ArgumentNullException("type");
-            }
             if (string.IsNullOrEmpty(json))
             {
-                return null;
-            }
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
+                return default(T);
             }
             JObject root = ParseObject(json);
-            if (IsLeaf(type) || type.IsAbstract || type.IsInterface)
-            {
-                return type.IsValueType ? Activator.CreateInstance(type) : null;
-            }
-            object result = CreateInstance(type);
-            if (!IsArrayOrList(type))
-            {
-                result = Populate(root, result, type, 0);
-            }
-            return result;
+            return (T)Populate(root, CreateInstance(typeof(T)), typeof(T), 0);
         }
 
         private static bool IsLeaf(Type t)

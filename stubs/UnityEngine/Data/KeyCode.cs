@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Space = 32,
-        N = 110
+        Space = 32
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -68,15 +67,10 @@ namespace UnityEngine
 
         public static string GetString(string key)
         {
-            return GetString(key, "");
-        }
-
-        public static string GetString(string key, string defaultValue)
-        {
             lock (gate)
             {
                 string value;
-                return key != null && store.strings.TryGetValue(key, out value) ? value : defaultValue;
+                return key != null && store.strings.TryGetValue(key, out value) ? value : "";
             }
         }
 
@@ -84,7 +78,7 @@ namespace UnityEngine
         {
             lock (gate)
             {
-                return key != null && (store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key));
+                return key != null && (store.ints.ContainsKey(key) || store.strings.ContainsKey(key));
             }
         }
 
@@ -106,14 +100,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Save()
-        {
-            lock (gate)
-            {
-                WriteFile();
-            }
-        }
-
         private static void RemoveKey(string key)
         {
             if (key == null)
@@ -121,7 +107,6 @@ namespace UnityEngine
                 throw new System.ArgumentNullException("key");
             }
             store.ints.Remove(key);
-            store.floats.Remove(key);
             store.strings.Remove(key);
         }
 

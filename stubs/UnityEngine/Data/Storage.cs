@@ -3,7 +3,7 @@ namespace StandIn
 {
     public static class Storage
     {
-        // null: memory only. Setting a path loads the file; every Set/Delete/Save writes it.
+        // null: memory only. Setting a path loads the file; every Set/Delete writes it.
         public static string PlayerPrefsFile
         {
             get { return UnityEngine.PlayerPrefs.CurrentFile; }

@@ -1,47 +1,13 @@
-// Stand-in for UnityEngine (Unity engine): Color, an RGBA colour of floats.
+// Stand-in for UnityEngine (Unity engine): Color — the colours are passed around, never read.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
-    public partial struct Color : IEquatable<Color>
+    public partial struct Color
     {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
-
-        public Color(float r, float g, float b, float a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-
-        public bool Equals(Color other)
-        {
-            return r == other.r && g == other.g && b == other.b && a == other.a;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Color && Equals((Color)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
+        public static Color red { get { return new Color(); } }
+        public static Color green { get { return new Color(); } }
+        public static Color white { get { return new Color(); } }
     }
 }

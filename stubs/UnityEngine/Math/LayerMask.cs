@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): LayerMask and the layer names.
+// Stand-in for UnityEngine (Unity engine): LayerMask, a bit for each layer.
 using System;
 
 namespace UnityEngine
@@ -7,51 +7,23 @@ namespace UnityEngine
     public partial struct LayerMask
     {
         [SerializeField]
-        private int m_Mask;
-
-        internal static readonly string[] layerNames = CreateBuiltinNames();
+        private int bits;
 
         public int value
         {
-            get { return m_Mask; }
+            get { return bits; }
         }
 
         public static implicit operator int(LayerMask mask)
         {
-            return mask.m_Mask;
+            return mask.bits;
         }
 
         public static implicit operator LayerMask(int intVal)
         {
             LayerMask mask = new LayerMask();
-            mask.m_Mask = intVal;
+            mask.bits = intVal;
             return mask;
-        }
-
-        private static string[] CreateBuiltinNames()
-        {
-            string[] names = new string[32];
-            names[0] = "Default";
-            names[1] = "TransparentFX";
-            names[2] = "Ignore Raycast";
-            names[4] = "Water";
-            names[5] = "UI";
-            return names;
-        }
-    }
-}
-
-namespace StandIn
-{
-    public static class Layers
-    {
-        public static void SetName(int layer, string name)
-        {
-            if (layer < 0 || layer > 31)
-            {
-                throw new System.ArgumentOutOfRangeException("layer");
-            }
-            UnityEngine.LayerMask.layerNames[layer] = name;
         }
     }
 }

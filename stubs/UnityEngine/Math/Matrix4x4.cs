@@ -3,7 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    [Serializable]
     public partial struct Matrix4x4
     {
         public float m00, m10, m20, m30;
@@ -39,7 +38,7 @@ namespace UnityEngine
                     case 13: return m13;
                     case 14: return m23;
                     case 15: return m33;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
+                    default: throw new IndexOutOfRangeException();
                 }
             }
             set
@@ -62,7 +61,7 @@ namespace UnityEngine
                     case 13: m13 = value; break;
                     case 14: m23 = value; break;
                     case 15: m33 = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
+                    default: throw new IndexOutOfRangeException();
                 }
             }
         }

@@ -8,12 +8,12 @@ namespace UnityEngine
         public float height = 2f;
         public int direction = 1;
 
-        internal override bool IntersectRay(Vector3 origin, Vector3 dir, float inflate, out float distance, out Vector3 normal)
+        internal override bool IntersectRay(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
         {
             Vector3 p0, p1;
             float r;
             CapsuleInWorld(center, radius, height, direction, out p0, out p1, out r);
-            return IntersectCapsule(p0, p1, r + inflate, origin, dir, out distance, out normal);
+            return IntersectCapsule(p0, p1, r, origin, dir, out distance, out normal);
         }
     }
 }

@@ -3,18 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    [Flags]
-    public enum CollisionFlags
-    {
-        None = 0,
-        Sides = 1,
-        CollidedSides = 1,
-        Above = 2,
-        CollidedAbove = 2,
-        Below = 4,
-        CollidedBelow = 4
-    }
-
     public partial class CharacterController : Collider
     {
         public Vector3 center = Vector3.zero;
@@ -24,31 +12,25 @@ namespace UnityEngine
         public float skinWidth = 0.08f;
         public float minMoveDistance = 0.001f;
 
-        private bool m_IsGrounded;
-        private Vector3 m_Velocity;
-        private CollisionFlags m_CollisionFlags;
-
-        internal override bool IntersectRay(Vector3 origin, Vector3 direction, float inflate, out float distance, out Vector3 normal)
+        internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
         {
             Vector3 p0, p1;
             float r;
             CapsuleInWorld(center, radius, height, 1, out p0, out p1, out r);
-            return IntersectCapsule(p0, p1, r + inflate, origin, direction, out distance, out normal);
+            return IntersectCapsule(p0, p1, r, origin, direction, out distance, out normal);
         }
 
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
             if (!IsLive)
             {
-                return CollisionFlags.None;
+                return;
             }
-            Vector3 start = transform.position;
-            Vector3 position = start;
-            CollisionFlags flags = CollisionFlags.None;
+            Vector3 position = transform.position;
             Vector3 scale = transform.lossyScale;
             float worldRadius = Math.Abs(radius) * Math.Max(Math.Abs(scale.x), Math.Abs(scale.z));
             float halfHeight = Math.Max(Math.Abs(height) * Math.Abs(scale.y) * 0.5f, worldRadius);
-            Vector3 centerOffset = transform.TransformPoint(center) - start;
+            Vector3 centerOffset = transform.TransformPoint(center) - position;
 
             Vector3 horizontal = new Vector3(motion.x, 0f, motion.z);
             float horizontalDistance = horizontal.magnitude;
@@ -68,7 +50,6 @@ namespace UnityEngine
                         if (free < allowed)
                         {
                             allowed = free;
-                            flags |= CollisionFlags.Sides;
                         }
                     }
                 }
@@ -86,18 +67,12 @@ namespace UnityEngine
                     if (free <= wanted + skinWidth)
                     {
                         wanted = Math.Min(wanted, free);
-                        flags |= motion.y < 0f ? CollisionFlags.Below : CollisionFlags.Above;
                     }
                 }
                 position += dir * wanted;
             }
 
             transform.position = position;
-            m_CollisionFlags = flags;
-            m_IsGrounded = (flags & CollisionFlags.Below) != 0;
-            float dt = Time.deltaTime;
-            m_Velocity = dt > 0f ? (position - start) / dt : Vector3.zero;
-            return flags;
         }
 
         private bool CastAgainstOthers(Vector3 origin, Vector3 direction, float maxDistance, out RaycastHit nearest)
@@ -112,7 +87,7 @@ namespace UnityEngine
                 }
                 float distance;
                 Vector3 normal;
-                if (other.IntersectRay(origin, direction, 0f, out distance, out normal) && distance <= maxDistance && (!found || distance < nearest.distance))
+                if (other.IntersectRay(origin, direction, out distance, out normal) && distance <= maxDistance && (!found || distance < nearest.distance))
                 {
                     nearest = new RaycastHit(other, origin + direction * distance, normal, distance);
                     found = true;

@@ -5,41 +5,22 @@ namespace UnityEngine
 {
     public partial class Collider : Component
     {
-        private bool m_Enabled = true;
-        private bool m_IsTrigger;
-        private PhysicMaterial m_Material;
-        private bool m_MaterialIsInstance;
+        private PhysicMaterial ownMaterial;
 
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
+        public bool enabled { get; set; } = true;
 
-        public bool isTrigger
-        {
-            get { return m_IsTrigger; }
-            set { m_IsTrigger = value; }
-        }
+        public bool isTrigger { get; set; }
 
-        // The first read makes an instance of the shared material.
+        // The first read gives the collider its own copy of the default material.
         public PhysicMaterial material
         {
             get
             {
-                if (!m_MaterialIsInstance || !m_Material)
+                if (!ownMaterial)
                 {
-                    PhysicMaterial instance = new PhysicMaterial((m_Material ? m_Material.name : "Default") + " (Instance)");
-                    if (m_Material)
-                    {
-                        instance.dynamicFriction = m_Material.dynamicFriction;
-                        instance.staticFriction = m_Material.staticFriction;
-                        instance.bounciness = m_Material.bounciness;
-                    }
-                    m_Material = instance;
-                    m_MaterialIsInstance = true;
+                    ownMaterial = new PhysicMaterial("Default (Instance)");
                 }
-                return m_Material;
+                return ownMaterial;
             }
         }
 
@@ -61,8 +42,8 @@ namespace UnityEngine
             }
         }
 
-        // The ray (direction normalized) against the shape grown by inflate; no hit when it starts inside.
-        internal virtual bool IntersectRay(Vector3 origin, Vector3 direction, float inflate, out float distance, out Vector3 normal)
+        // The ray (direction normalized) against the shape; no hit when it starts inside.
+        internal virtual bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
         {
             distance = 0f;
             normal = Vector3.zero;
@@ -71,7 +52,7 @@ namespace UnityEngine
 
         internal bool IsLive
         {
-            get { return this && m_Enabled && gameObject && gameObject.activeInHierarchy; }
+            get { return this && enabled && gameObject && gameObject.activeInHierarchy; }
         }
 
         internal static bool IntersectSphere(Vector3 center, float radius, Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)

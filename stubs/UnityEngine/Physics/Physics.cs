@@ -6,13 +6,9 @@ namespace UnityEngine
 {
     public static partial class Physics
     {
-        private static readonly Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
         private static readonly HashSet<(int, int)> ignoredPairs = new HashSet<(int, int)>();
 
-        public static Vector3 gravity = defaultGravity;
         public static bool autoSyncTransforms = true;
-        public static bool queriesHitTriggers = true;
-        public static bool queriesHitBackfaces;
 
         static Physics()
         {
@@ -22,10 +18,7 @@ namespace UnityEngine
         private static void ResetState()
         {
             ignoredPairs.Clear();
-            gravity = defaultGravity;
             autoSyncTransforms = true;
-            queriesHitTriggers = true;
-            queriesHitBackfaces = false;
         }
 
         // Transforms are always in step with the colliders here: nothing to push.
@@ -35,24 +28,11 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider collider1, Collider collider2)
         {
-            IgnoreCollision(collider1, collider2, true);
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
-        {
             if (!collider1 || !collider2)
             {
                 throw new ArgumentNullException(!collider1 ? "collider1" : "collider2");
             }
-            (int, int) key = PairKey(collider1, collider2);
-            if (ignore)
-            {
-                ignoredPairs.Add(key);
-            }
-            else
-            {
-                ignoredPairs.Remove(key);
-            }
+            ignoredPairs.Add(PairKey(collider1, collider2));
         }
 
         public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
@@ -73,17 +53,12 @@ namespace UnityEngine
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            return Raycast(origin, direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        {
-            return Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+            return Cast(origin, direction, out hitInfo, maxDistance, layerMask);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
 
         internal static List<Collider> LiveColliders()
@@ -99,29 +74,9 @@ namespace UnityEngine
             return live;
         }
 
-        private static bool Passes(Collider c, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        private static bool Cast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            if ((layerMask & (1 << c.gameObject.layer)) == 0)
-            {
-                return false;
-            }
-            if (c.isTrigger)
-            {
-                if (queryTriggerInteraction == QueryTriggerInteraction.Ignore)
-                {
-                    return false;
-                }
-                if (queryTriggerInteraction == QueryTriggerInteraction.UseGlobal && !queriesHitTriggers)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
-        private static bool Cast(Vector3 origin, Vector3 direction, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        {
-            List<RaycastHit> hits = CastAll(origin, direction, radius, maxDistance, layerMask, queryTriggerInteraction);
+            List<RaycastHit> hits = CastAll(origin, direction, maxDistance, layerMask);
             if (hits.Count == 0)
             {
                 hitInfo = new RaycastHit();
@@ -131,7 +86,8 @@ namespace UnityEngine
             return true;
         }
 
-        private static List<RaycastHit> CastAll(Vector3 origin, Vector3 direction, float radius, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        // Triggers are hit too.
+        private static List<RaycastHit> CastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             float length = direction.magnitude;
@@ -142,16 +98,15 @@ namespace UnityEngine
             Vector3 dir = direction / length;
             foreach (Collider c in LiveColliders())
             {
-                if (!Passes(c, layerMask, queryTriggerInteraction))
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
                 float distance;
                 Vector3 normal;
-                if (c.IntersectRay(origin, dir, radius, out distance, out normal) && distance <= maxDistance)
+                if (c.IntersectRay(origin, dir, out distance, out normal) && distance <= maxDistance)
                 {
-                    Vector3 point = origin + dir * distance - normal * radius;
-                    hits.Add(new RaycastHit(c, point, normal, distance));
+                    hits.Add(new RaycastHit(c, origin + dir * distance, normal, distance));
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));

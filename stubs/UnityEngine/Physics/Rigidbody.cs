@@ -3,24 +3,18 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        Impulse = 1
     }
 
     public enum RigidbodyInterpolation
     {
-        None = 0,
-        Interpolate = 1,
-        Extrapolate = 2
+        None = 0
     }
 
     public enum CollisionDetectionMode
     {
         Discrete = 0,
         Continuous = 1,
-        ContinuousDynamic = 2,
         ContinuousSpeculative = 3
     }
 
@@ -33,29 +27,14 @@ namespace UnityEngine
         public RigidbodyInterpolation interpolation = RigidbodyInterpolation.None;
         public CollisionDetectionMode collisionDetectionMode = CollisionDetectionMode.Discrete;
 
+        // The callers push with ForceMode.Impulse only.
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic)
             {
                 return;
             }
-            velocity += VelocityChange(force, mode);
-        }
-
-        private Vector3 VelocityChange(Vector3 amount, ForceMode mode)
-        {
-            float m = mass > 0f ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Impulse:
-                    return amount / m;
-                case ForceMode.VelocityChange:
-                    return amount;
-                case ForceMode.Acceleration:
-                    return amount * Time.fixedDeltaTime;
-                default:
-                    return amount / m * Time.fixedDeltaTime;
-            }
+            velocity += force / (mass > 0f ? mass : 1f);
         }
     }
 }

@@ -3,11 +3,6 @@ namespace UnityEngine
 {
     public partial struct AnimatorStateInfo
     {
-        private float normalized;
-
-        public float normalizedTime
-        {
-            get { return normalized; }
-        }
+        public float normalizedTime { get; }
     }
 }

@@ -10,9 +10,6 @@ namespace StandIn
         {
             public AudioSource source;
             public AudioClip clip;
-            public bool oneShot;
-            public float time;
-            public float volume;
             public bool mute;
         }
 
@@ -28,9 +25,9 @@ namespace StandIn
             get { return played; }
         }
 
-        internal static void Record(AudioSource source, AudioClip clip, bool oneShot)
+        internal static void Record(AudioSource source, AudioClip clip)
         {
-            played.Add(new PlayedSound { source = source, clip = clip, oneShot = oneShot, time = Time.time, volume = source.volume, mute = source.mute });
+            played.Add(new PlayedSound { source = source, clip = clip, mute = source.mute });
         }
     }
 }

@@ -3,15 +3,11 @@ namespace UnityEngine
 {
     public sealed partial class AudioClip : Object
     {
-        private float seconds;
-
         private AudioClip()
         {
         }
 
-        public float length
-        {
-            get { return seconds; }
-        }
+        // No sound data: every clip is empty.
+        public float length { get; }
     }
 }

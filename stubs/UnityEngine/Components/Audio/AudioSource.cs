@@ -16,36 +16,26 @@ namespace UnityEngine
         public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
         public AudioMixerGroup outputAudioMixerGroup;
 
-        private bool playing;
-        private float playStart;
-        private float oneShotsEnd = float.MinValue;
-
+        // Nothing plays: where a sound would be is not kept.
         public float time
         {
-            set
-            {
-                if (playing) playStart = Time.time - value / Mathf.Max(Mathf.Abs(pitch), 0.0001f);
-            }
+            set { }
         }
 
         public void Play()
         {
             if (clip == null) return;
-            playing = true;
-            playStart = Time.time;
-            StandIn.Audio.Record(this, clip, false);
+            StandIn.Audio.Record(this, clip);
         }
 
         public void Stop()
         {
-            playing = false;
         }
 
         public void PlayOneShot(AudioClip clip)
         {
             if (clip == null) return;
-            oneShotsEnd = Mathf.Max(oneShotsEnd, Time.time + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.0001f));
-            StandIn.Audio.Record(this, clip, true);
+            StandIn.Audio.Record(this, clip);
         }
     }
 }

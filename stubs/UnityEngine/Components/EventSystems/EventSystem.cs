@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.EventSystems (Unity engine): EventSystem.
 namespace UnityEngine.EventSystems
 {
-    public partial class EventSystem : UIBehaviour
+    public partial class EventSystem : MonoBehaviour
     {
     }
 }

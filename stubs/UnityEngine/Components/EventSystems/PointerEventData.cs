@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine.EventSystems (Unity engine): PointerEventData.
 namespace UnityEngine.EventSystems
 {
-    public partial class PointerEventData : BaseEventData
+    public partial class PointerEventData
     {
         public PointerEventData(EventSystem eventSystem)
-            : base(eventSystem)
         {
         }
 

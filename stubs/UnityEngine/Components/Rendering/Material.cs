@@ -3,12 +3,5 @@ namespace UnityEngine
 {
     public partial class Material : Object
     {
-        public Shader shader;
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-        }
     }
 }

@@ -3,8 +3,5 @@ namespace UnityEngine
 {
     public sealed partial class Mesh : Object
     {
-        public Mesh()
-        {
-        }
     }
 }

@@ -3,16 +3,13 @@ namespace UnityEngine
 {
     public partial class ParticleSystem : Component
     {
-        private bool playing;
-
+        // Nothing is shown: whether it plays is not kept.
         public void Play()
         {
-            playing = true;
         }
 
         public void Stop()
         {
-            playing = false;
         }
     }
 }

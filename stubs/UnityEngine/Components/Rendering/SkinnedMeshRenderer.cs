@@ -8,7 +8,7 @@ namespace UnityEngine
         public Mesh sharedMesh;
         public Transform rootBone;
         public bool updateWhenOffscreen;
-        public SkinQuality quality = SkinQuality.Auto;
+        public SkinQuality quality;
 
         public Transform[] bones
         {

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public partial class Dropdown : Selectable
+    public partial class Dropdown : MonoBehaviour
     {
         [Serializable]
         public class OptionData
@@ -18,16 +18,11 @@ namespace UnityEngine.UI
             }
         }
 
-        [Serializable]
-        public class DropdownEvent : UnityEvent<int>
-        {
-        }
-
         private List<OptionData> optionList = new List<OptionData>();
         private int current;
 
         public Text captionText;
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+        public UnityEvent<int> onValueChanged { get; set; } = new UnityEvent<int>();
 
         public List<OptionData> options
         {

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.UI (Unity UI): InputField.
 namespace UnityEngine.UI
 {
-    public partial class InputField : Selectable
+    public partial class InputField : MonoBehaviour
     {
         private string currentText = "";
 

@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.UI (Unity UI): MaskableGraphic.
+// Stand-in for UnityEngine.UI (Unity UI): MaskableGraphic — the base of the UI images and texts.
 namespace UnityEngine.UI
 {
-    public abstract partial class MaskableGraphic : Graphic
+    public abstract partial class MaskableGraphic : MonoBehaviour
     {
+        public virtual Color color { get; set; } = Color.white;
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.UI (Unity UI): Slider — a value kept within minValue..maxValue.
 namespace UnityEngine.UI
 {
-    public partial class Slider : Selectable
+    public partial class Slider : MonoBehaviour
     {
         private float min;
         private float max = 1f;

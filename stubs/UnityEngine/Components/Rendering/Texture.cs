@@ -1,7 +1,0 @@
-// Stand-in for UnityEngine (Unity engine): Texture.
-namespace UnityEngine
-{
-    public partial class Texture : Object
-    {
-    }
-}
