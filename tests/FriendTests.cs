@@ -31,8 +31,14 @@ public class FriendTests : GameTest
         GetAccountInfoResult found = null;
         Social.GetUserAccountInfo("bob", r => found = r, null);
         Assert.True(Until(() => found != null, 2f));
+        Assert.Equal(bob, found.AccountInfo.PlayFabId);
+        GetPlayerProfileResult profile = null;
+        Social.GetUserProfile(found.AccountInfo.PlayFabId, r => profile = r, null);
+        Assert.True(Until(() => profile != null, 2f));
+        Assert.Equal("bob", Social.ConverProfileToUSer(profile.PlayerProfile).username);
 
-        Run(Social.SendFriendRequest, bob);
+        Assert.Null(Run(Social.SendFriendRequest, bob).Error);
+        Assert.Contains("already open", Run(Social.SendFriendRequest, bob).Error.Message);
         Assert.True(Synced(() => Social.allFriendPending.ContainsKey("bob")));
         Assert.Equal(User.StateTag.Requested, PlayFabServer.GetFriendTag(bob, Id("alice")));
 

@@ -1,4 +1,4 @@
-// Stand-in for the PlayFab client SDK (PlayFab.ClientModels): ExecuteCloudScriptRequest and ExecuteCloudScriptResult.
+// Stand-in for the PlayFab client SDK (PlayFab.ClientModels): ExecuteCloudScriptRequest, ExecuteCloudScriptResult and ScriptExecutionError.
 using System;
 
 namespace PlayFab.ClientModels
@@ -16,5 +16,14 @@ namespace PlayFab.ClientModels
     {
         /// <summary>What the function returned: a PlayFab.Json.JsonObject (ToString gives its JSON), or null.</summary>
         public object FunctionResult;
+        /// <summary>Set when the function failed (unknown name, bad input, a refusal); FunctionResult is then null.</summary>
+        public ScriptExecutionError Error;
+    }
+
+    [Serializable]
+    public partial class ScriptExecutionError
+    {
+        public string Error;
+        public string Message;
     }
 }

@@ -12,5 +12,6 @@ namespace PlayFab.ClientModels
     [Serializable]
     public partial class GetAccountInfoResult
     {
+        public UserAccountInfo AccountInfo;
     }
 }

@@ -13,5 +13,6 @@ namespace PlayFab.ClientModels
     [Serializable]
     public partial class GetPlayerProfileResult
     {
+        public PlayerProfileModel PlayerProfile;
     }
 }

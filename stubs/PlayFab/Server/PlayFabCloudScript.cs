@@ -1,7 +1,7 @@
 // Stand-in for the PlayFab title service (server side of the PlayFab client SDK): PlayFabCloudScript, the
 // cloud-script functions the game calls by name through ExecuteCloudScript, each doing its work on the stand-in
-// title's store. A function's return value becomes FunctionResult (a PlayFab.Json.JsonObject); an unknown name or
-// bad input leaves FunctionResult null.
+// title's store. A function's return value becomes FunctionResult (a PlayFab.Json.JsonObject); an unknown name,
+// bad input or a refusal sets the result's Error instead.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +39,7 @@ namespace StandIn
         private const string WeaponClass = "WEAPON";
         private const string CharacterClass = "CHARACTER";
 
-        /// <summary>Bad input or title data: ends the function with no result.</summary>
+        /// <summary>Bad input or title data, or a refusal: answered in ExecuteCloudScriptResult.Error.</summary>
         private partial class ScriptError : Exception
         {
             public ScriptError(string message) : base(message)
@@ -54,6 +54,7 @@ namespace StandIn
             Func<PlayFabAccount, JObject, JObject> function = Find(functionName);
             if (function == null)
             {
+                result.Error = new ScriptExecutionError { Error = "CloudScriptNotFound", Message = "No function named " + functionName };
                 return result;
             }
 
@@ -64,8 +65,9 @@ namespace StandIn
                 result.FunctionResult = value == null ? null : new JsonObject(value);
                 PlayFabServer.Changed();
             }
-            catch (ScriptError)
+            catch (ScriptError e)
             {
+                result.Error = new ScriptExecutionError { Error = "JavascriptException", Message = e.Message };
             }
             return result;
         }

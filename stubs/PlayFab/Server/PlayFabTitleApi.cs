@@ -94,7 +94,7 @@ namespace StandIn
             {
                 throw new PlayFabServerError(PlayFabErrorCode.AccountNotFound, "User not found");
             }
-            return new GetAccountInfoResult();
+            return new GetAccountInfoResult { AccountInfo = AccountInfoOf(account, account == self) };
         }
 
         public static GetPlayerProfileResult GetPlayerProfile(GetPlayerProfileRequest request)
@@ -104,7 +104,7 @@ namespace StandIn
             {
                 throw new PlayFabServerError(PlayFabErrorCode.AccountNotFound, "Profile not found");
             }
-            return new GetPlayerProfileResult();
+            return new GetPlayerProfileResult { PlayerProfile = ProfileOf(account) };
         }
 
         public static AddOrUpdateContactEmailResult AddOrUpdateContactEmail(AddOrUpdateContactEmailRequest request)
@@ -368,19 +368,20 @@ namespace StandIn
                 PlayFabId = account.PlayFabId,
                 InfoResultPayload = info == null ? null : new GetPlayerCombinedInfoResultPayload
                 {
-                    AccountInfo = AccountInfoOf(account)
+                    AccountInfo = AccountInfoOf(account, true)
                 }
             };
         }
 
-        private static UserAccountInfo AccountInfoOf(PlayFabAccount account)
+        /// <summary>The account's ids and names; the e-mail only for the player's own account.</summary>
+        private static UserAccountInfo AccountInfoOf(PlayFabAccount account, bool withPrivateInfo)
         {
             return new UserAccountInfo
             {
                 PlayFabId = account.PlayFabId,
                 Username = account.Username,
                 TitleInfo = new UserTitleInfo { DisplayName = account.DisplayName },
-                PrivateInfo = new UserPrivateAccountInfo { Email = account.Email }
+                PrivateInfo = withPrivateInfo ? new UserPrivateAccountInfo { Email = account.Email } : null
             };
         }
 
