@@ -128,11 +128,17 @@ public static class Host
         int dot = words[0].LastIndexOf('.');
         Type type = FindType(words[0].Substring(0, dot));
         string text = words.Length > 1 ? words[1] : "";
-        // A static field of a stand-in control is a host switch, e.g. StandIn.PlayFabServer.Offline.
+        // A static field or property of a stand-in control is a host switch, e.g. StandIn.PlayFabServer.Offline.
         FieldInfo hostSwitch = type.Namespace == "StandIn" ? type.GetField(words[0].Substring(dot + 1), BindingFlags.Public | BindingFlags.Static) : null;
         if (hostSwitch != null)
         {
             hostSwitch.SetValue(null, Convert(text, hostSwitch.FieldType));
+            return;
+        }
+        PropertyInfo hostProperty = type.Namespace == "StandIn" ? type.GetProperty(words[0].Substring(dot + 1), BindingFlags.Public | BindingFlags.Static) : null;
+        if (hostProperty != null)
+        {
+            hostProperty.SetValue(null, Convert(text, hostProperty.PropertyType));
             return;
         }
         object owner = Find(type);

@@ -181,6 +181,21 @@ public class LoginTests : GameTest
     }
 
     [Fact]
+    public void APhotonDropInTheMenuShowsRetryAndReconnectReturns()
+    {
+        ToConnection();
+        Do(Connection + "PlayAsGuest");
+        Assert.True(Until(InMenu));
+        Do("type StandIn.PhotonCloud.Offline true");
+        Assert.True(Until(() => Control != null));
+        StandIn.Engine.RunFrames(2);
+        Assert.Equal(ConnectionSceneControl.Panels.RetryPanel, Panel);
+        Do("type StandIn.PhotonCloud.Offline false", Connection + "Reconnect");
+        Assert.True(Until(InMenu));
+        Assert.True(PhotonNetwork.connected);
+    }
+
+    [Fact]
     public void RetryAfterRegisteringOffline()
     {
         ToConnection("type StandIn.PlayFabServer.Offline true");

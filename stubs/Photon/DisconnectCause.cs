@@ -1,5 +1,6 @@
 // Stand-in for Photon PUN classic: DisconnectCause.
-// The stand-in cloud never loses a connection, so it names no cause.
 public enum DisconnectCause
 {
+    ExceptionOnConnect = 1023,
+    DisconnectByClientTimeout = 1040
 }

@@ -34,6 +34,7 @@ namespace StandIn
         private static List<Room> rooms;
         private static HashSet<string> onlineUsers;
         private static bool fetchingFriends;
+        private static bool unreachable;
         private static List<Action> heldMessages;
         private static int connectionEpoch;
         private static Dictionary<int, PhotonView> views;
@@ -69,12 +70,41 @@ namespace StandIn
             rooms = new List<Room>();
             onlineUsers = new HashSet<string>();
             fetchingFriends = false;
+            unreachable = false;
             heldMessages = new List<Action>();
             views = new Dictionary<int, PhotonView>();
             lastViewSubId = new Dictionary<int, int>();
             instantiated = new HashSet<GameObject>();
             rpcMonoBehaviours = new Dictionary<PhotonView, MonoBehaviour[]>();
             SentRpcs = new List<SentRpc>();
+        }
+
+        // While set, connecting fails, and setting it drops a connection that is up.
+        public static bool Offline
+        {
+            get { return unreachable; }
+            set
+            {
+                unreachable = value;
+                if (!value || offlineMode || state == ClientState.PeerCreated || state == ClientState.Disconnecting)
+                {
+                    return;
+                }
+                bool initialConnect = state == ClientState.ConnectingToNameServer;
+                bool wasInLobby = insideLobby;
+                state = ClientState.Disconnecting;
+                connectionEpoch++;
+                Deliver(() =>
+                {
+                    DropConnection();
+                    if (wasInLobby)
+                    {
+                        SendMonoMessage("OnLeftLobby");
+                    }
+                    SendMonoMessage(initialConnect ? "OnFailedToConnectToPhoton" : "OnConnectionFail", DisconnectCause.DisconnectByClientTimeout);
+                    SendMonoMessage("OnDisconnectedFromPhoton");
+                });
+            }
         }
 
         // Another player joins a room (the current one when none is named).
@@ -264,6 +294,13 @@ namespace StandIn
             state = ClientState.ConnectingToNameServer;
             Deliver(() =>
             {
+                if (unreachable)
+                {
+                    state = ClientState.PeerCreated;
+                    SendMonoMessage("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
+                    SendMonoMessage("OnDisconnectedFromPhoton");
+                    return;
+                }
                 cloudRegion = region;
                 localPlayer.UserId = authValues != null && !string.IsNullOrEmpty(authValues.UserId) ? authValues.UserId : Guid.NewGuid().ToString();
                 state = ClientState.ConnectedToMaster;
