@@ -86,24 +86,10 @@ namespace StandIn
             set
             {
                 unreachable = value;
-                if (!value || offlineMode || state == ClientState.PeerCreated || state == ClientState.Disconnecting)
+                if (value && !offlineMode && state != ClientState.PeerCreated && state != ClientState.Disconnecting)
                 {
-                    return;
+                    CloseConnection(state == ClientState.ConnectingToNameServer ? "OnFailedToConnectToPhoton" : "OnConnectionFail");
                 }
-                bool initialConnect = state == ClientState.ConnectingToNameServer;
-                bool wasInLobby = insideLobby;
-                state = ClientState.Disconnecting;
-                connectionEpoch++;
-                Deliver(() =>
-                {
-                    DropConnection();
-                    if (wasInLobby)
-                    {
-                        SendMonoMessage("OnLeftLobby");
-                    }
-                    SendMonoMessage(initialConnect ? "OnFailedToConnectToPhoton" : "OnConnectionFail", DisconnectCause.DisconnectByClientTimeout);
-                    SendMonoMessage("OnDisconnectedFromPhoton");
-                });
             }
         }
 
@@ -335,6 +321,12 @@ namespace StandIn
             {
                 return;
             }
+            CloseConnection(null);
+        }
+
+        // The connection closes on the next frame; a failure callback, when named, comes before the disconnect.
+        private static void CloseConnection(string failureCallback)
+        {
             bool wasInLobby = insideLobby;
             state = ClientState.Disconnecting;
             connectionEpoch++;
@@ -344,6 +336,10 @@ namespace StandIn
                 if (wasInLobby)
                 {
                     SendMonoMessage("OnLeftLobby");
+                }
+                if (failureCallback != null)
+                {
+                    SendMonoMessage(failureCallback, DisconnectCause.DisconnectByClientTimeout);
                 }
                 SendMonoMessage("OnDisconnectedFromPhoton");
             });
