@@ -18,13 +18,15 @@ public class MatchHeader : MonoBehaviour
 
 
     bool start;
+    bool subscribed;
     private void Start()
     {
         NetworkSingleton<MatchNetworkManager>.GetInstance().matchEvents += updateScore;
+        subscribed = true;
     }
     void OnEnable()
     {
-        if (start)
+        if (subscribed)
             NetworkSingleton<MatchNetworkManager>.GetInstance().matchEvents += updateScore;
     }
     void OnDisable()

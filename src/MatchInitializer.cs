@@ -126,7 +126,10 @@ public class MatchInitializer : NetworkSingleton<MatchInitializer>
     {
 
         Debug.Log("Starting test game");
-        fadeComponentGo.SetActive(false);
+        if (fadeComponentGo)
+        {
+            fadeComponentGo.SetActive(false);
+        }
         Connect();
         Application.targetFrameRate = 60;
     }

@@ -1086,7 +1086,7 @@ public class MatchNetworkManager : NetworkSingleton<MatchNetworkManager> {
     }
 
     bool scoreChanged(Hashtable propertiesThatChanged) {
-        if(gameMode == RougeGameManager.GameMode.TeamDeathMatch)
+        if(gameMode == RougeGameManager.GameMode.TeamDeathMatch || gameMode == RougeGameManager.GameMode.CapturePoint)
             return propertiesThatChanged.ContainsKey("RedScore") || propertiesThatChanged.ContainsKey("BlueScore");
 
         return propertiesThatChanged.ContainsKey("topPlayerScore");
@@ -1126,7 +1126,7 @@ public class MatchNetworkManager : NetworkSingleton<MatchNetworkManager> {
                 if (PhotonNetwork.room.CustomProperties.TryGetValue("RoomState", out _state)) {
                     var _curRoomState = (MatchState)(byte)_state;
                     if (_curRoomState < MatchState.SettingUpMatch) {
-                        if (playerReady.Contains(otherPlayer.ID)) {
+                        if (playerReady != null && playerReady.Contains(otherPlayer.ID)) {
                             playerReady.Remove(otherPlayer.ID);
                         }
                     }

@@ -265,6 +265,13 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
         Hashtable GameMode = new Hashtable();
         GameMode.Add(PropertiesKeys.GameMode, (byte)gameMode);
         GameMode.Add(PropertiesKeys.SceneName, mapName);
+        // A map name that names no scene (a test room) stands for the map the player is on.
+        RougeGameManager.GameScenes scene;
+        if (!Enum.TryParse(mapName, out scene))
+        {
+            scene = (RougeGameManager.GameScenes)Enum.Parse(typeof(RougeGameManager.GameScenes), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+        GameMode.Add(PropertiesKeys.SceneID, (byte)scene);
 
         string[] lobby = new string[] { PropertiesKeys.GameMode, PropertiesKeys.SceneName };
 
@@ -360,7 +367,7 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
             matchData.mapName = MapRandom;
         }
 
-        if (PhotonNetwork.JoinRandomRoom(RoomMode, 0, MatchmakingMode.FillRoom, null, string.Empty))
+        if (PhotonNetwork.JoinRandomRoom(RoomMode, 0, MatchmakingMode.FillRoom, null, string.Empty) && gameChangeEvent != null)
         {
             gameChangeEvent(PhotonNetworkManager.CloudGameState.OnSearching.GetHashCode());
         }

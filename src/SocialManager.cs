@@ -291,6 +291,9 @@ public class SocialManager : Singleton<SocialManager>
             successMethod?.Invoke();
         }, (PlayFabError error) =>
         {
+            // A failed sync is tried again after syncRate.
+            lastSyncTime = Time.time + syncRate;
+            syncing = false;
             if (error.HttpCode == 0)
             {
                 NetworkConnector.GetInstance().LostConnection();
@@ -462,7 +465,7 @@ public class SocialManager : Singleton<SocialManager>
 
         // XP comes from the first statistic named "XP", or stays 0 when there is none.
         int xp = 0;
-        for(int i = 0; i < profile.Statistics.Count; i++)
+        for(int i = 0; profile.Statistics != null && i < profile.Statistics.Count; i++)
         {
             if(profile.Statistics[i].Name == "XP")
             {
@@ -503,7 +506,7 @@ public class SocialManager : Singleton<SocialManager>
     {
         // A sync starts only when syncing is allowed, the timer has passed and no sync is in
         // flight. On success it asks Photon for presence, and that callback resets the timer. A
-        // failed sync does nothing here.
+        // failed sync sets the timer itself (SyncFriendList).
         if (canSync && Time.time > lastSyncTime && !syncing)
         {
             syncing = true;

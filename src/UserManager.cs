@@ -493,6 +493,12 @@ public class UserManager : Singleton<UserManager>
         };
 
         PlayFabClientAPI.ExecuteCloudScript(request, result => {
+            if (result.Error != null) {
+                if (failureMethod != null) {
+                    failureMethod(new PlayFabError { HttpCode = 200, ErrorMessage = result.Error.Message });
+                }
+                return;
+            }
             StatsUpdateData statsData = JsonUtility.FromJson<StatsUpdateData>(result.FunctionResult.ToString());
 
             int diff = Mathf.Abs(statsData.Balance - (int)Cash);

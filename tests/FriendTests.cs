@@ -53,6 +53,11 @@ public class FriendTests : GameTest
         Assert.True(Synced(() => Social.allFriends.Count == 0));
         Assert.Null(PlayFabServer.GetFriendTag(bob, Id("alice")));
         Assert.Null(PlayFabServer.GetFriendTag(Id("alice"), bob));
+
+        AddFriendResult added = null;
+        NetworkConnector.GetInstance().AddFriend("bob", r => added = r, null);
+        Assert.True(Until(() => added != null, 2f));
+        Assert.True(PlayFabServer.GetAccount("alice").Friends.ContainsKey(bob));
     }
 
     [Fact]

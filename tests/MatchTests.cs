@@ -88,6 +88,9 @@ public class MatchTests : GameTest
     public void TheMatchStartsWhenEnoughPlayersAreReadyAndSpawnsThePlayer()
     {
         PickMode(0);
+        GameObject headerObject = ((MatchHeader)Host.Find(typeof(MatchHeader))).gameObject;
+        headerObject.SetActive(false);
+        headerObject.SetActive(true);
         PhotonPlayer bob = PhotonCloud.AddRemotePlayer("bob", null, Props());
         PhotonCloud.SendRpcFrom(bob, Match.myView, "RegisterPlayer", bob.ID);
         Assert.True(Sent("WaitForMatch", bob));
@@ -198,6 +201,7 @@ public class MatchTests : GameTest
         Assert.Equal(Team.None, mode.capturePointC.owner);
         Assert.True(Until(() => Match.matchState == State.MatchEnd, 60));
         Assert.Equal(Match.OwnerPlayersTeam, Match.winningTeam);
+        Assert.True(Until(() => Match.getTeamScore(Match.OwnerPlayersTeam) == (int)Room[Match.OwnerPlayersTeam == Team.Red ? "RedScore" : "BlueScore"], 2));
         Assert.DoesNotContain("Error:", Output);
     }
 
@@ -236,6 +240,22 @@ public class MatchTests : GameTest
         Do("click GameOver_GamePage.LeaveMatch");
         Assert.True(Until(() => InScene(Scene.MainMenu) && Host.Find(typeof(MainPage)) != null));
         Assert.Null(PhotonNetwork.room);
+    }
+
+    [Fact]
+    public void ARefusedStatsUploadShowsTheServersMessageAndKeepsTheMatchStats()
+    {
+        StartLoggedIn();
+        UserManager user = UserManager.GetInstance();
+        user.AddPlayerKill(0, false);
+        string weapon = WeaponManager.GetInstance().GetSelectedWeapon(true).instanceID;
+        PlayFabServer.GetAccount("alice").Inventory.RemoveAll(item => item.ItemInstanceId == weapon);
+        PlayFab.PlayFabError refused = null;
+        user.UpdatePlayerStatistics((stats, match, cash) => { }, error => refused = error);
+        Assert.True(Until(() => refused != null, 2f));
+        Assert.Equal("No weapon item " + weapon, refused.ErrorMessage);
+        Assert.Equal(1, (int)user.playerMatchStatData.killCount);
+        Assert.Equal(1000, (int)user.Cash);
     }
 
     [Fact]

@@ -116,6 +116,10 @@ public class WeaponTests : LoadoutTest
         Assert.Equal("ACR", PlayFabServer.GetUserData(id, "SelectedPrimaryWeaponID"));
         Engine.Run(1f);
         Assert.Equal("Makarych", PlayFabServer.GetUserData(id, "SelectedSecondaryWeaponID"));
+
+        bool saved = false;
+        connector.SaveUserData(new[] { UserDataType.Stats }, SaveType.Normal, () => saved = true);
+        Assert.True(Until(() => saved, 2f));
     }
 
     [Fact]

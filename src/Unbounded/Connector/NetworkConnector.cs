@@ -31,6 +31,7 @@ public class NetworkConnector : Singleton<NetworkConnector>
     private List<NetworkConnectorInitialization_States> allInitializationStates;
     private bool isInititalized;
     private List<UserDataType> keysToSave;
+    private Action saveCallbacks;
 
     public event voidEvent onRegisterStart, onLoginStart, onLoad, onLoaded;
     public event void_String_Event onLoginFail, onRegisterFail;
@@ -163,6 +164,7 @@ public class NetworkConnector : Singleton<NetworkConnector>
         else
 
         {
+            saveCallbacks += methodToCall;
             Invoke("Save", 0.5f);
         }
     }
@@ -252,7 +254,8 @@ public class NetworkConnector : Singleton<NetworkConnector>
         }
 
         CancelInvoke("Save");
-        UpdateUserData();        
+        UpdateUserData(saveCallbacks);
+        saveCallbacks = null;
     }    
 
     #region Getters-Setters
@@ -419,6 +422,10 @@ public class NetworkConnector : Singleton<NetworkConnector>
             {
                 LostConnection();
             }
+            else
+            {
+                Singleton<PageManager>.GetInstance().OpenMessageBox(error.ErrorMessage, false, true);
+            }
         });
     }
 
@@ -460,6 +467,10 @@ public class NetworkConnector : Singleton<NetworkConnector>
             if (error.HttpCode == 0)
             {
                 LostConnection();
+            }
+            else
+            {
+                Singleton<PageManager>.GetInstance().OpenMessageBox(error.ErrorMessage, false, true);
             }
         });
     }
@@ -515,7 +526,7 @@ public class NetworkConnector : Singleton<NetworkConnector>
             {
                 LostConnection();
             }
-            else if (error.HttpCode != 1185 && error.HttpCode != 1014)
+            else if ((int)error.Error != 1185 && (int)error.Error != 1014)
             {
                 Singleton<PageManager>.GetInstance().OpenMessageBox(error.ErrorMessage, false, true);
             }
@@ -565,7 +576,7 @@ public class NetworkConnector : Singleton<NetworkConnector>
     public void AddFriend(string _username, Action<AddFriendResult > successMethod, Action<PlayFabError> failureMethod)
     {        
         var request = new AddFriendRequest();
-        request.FriendUsername = _username + "asjkdbnaklsd";
+        request.FriendUsername = _username;
 
         PlayFabClientAPI.AddFriend(request, (result) =>
         {

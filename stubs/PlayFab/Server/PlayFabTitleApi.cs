@@ -385,12 +385,13 @@ namespace StandIn
             };
         }
 
-        /// <summary>A profile with id, display name and statistics (what the game's friend list asks for).</summary>
+        /// <summary>A profile with id, display name and statistics (what the game's friend list asks for); a player with no
+        /// statistics has none in the profile, as the service leaves an empty list out.</summary>
         private static PlayerProfileModel ProfileOf(PlayFabAccount account)
         {
             var profile = new PlayerProfileModel { PlayerId = account.PlayFabId };
             profile.DisplayName = account.DisplayName;
-            profile.Statistics = account.Statistics.Select(s => new StatisticModel { Name = s.Key, Value = s.Value }).ToList();
+            profile.Statistics = account.Statistics.Count == 0 ? null : account.Statistics.Select(s => new StatisticModel { Name = s.Key, Value = s.Value }).ToList();
             return profile;
         }
 

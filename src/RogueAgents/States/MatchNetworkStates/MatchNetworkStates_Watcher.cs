@@ -154,7 +154,7 @@ namespace RogueAgents.States.MatchNetworkStates
             if (PhotonNetwork.isMasterClient && matchManager.matchSetupCompleted && !shouldStartGame && Time.time >= enterTime + setupTimerate)
             {
                 shouldStartGame = true;
-                matchManager.EnterState(MatchNetworkManager.MatchState.SettingUpMatch);
+                matchManager.EnterState(MatchNetworkManager.MatchState.GameModeSetup);
             }
         }
     }
