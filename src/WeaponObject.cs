@@ -51,6 +51,7 @@ public class WeaponObject : SerializedMonoBehaviour
     PlayerController playerController;
 
     Dictionary<WeaponPartType, GameObject> parts;
+    Dictionary<WeaponPartType, string> partKeys;
 
     string weaponID;
 
@@ -456,11 +457,16 @@ public class WeaponObject : SerializedMonoBehaviour
         if (parts == null)
         {
             parts = new Dictionary<WeaponPartType, GameObject>();
+            partKeys = new Dictionary<WeaponPartType, string>();
         }
 
         if (string.IsNullOrEmpty(_weaponID)) {
             _weaponID = weaponID;
         }
+
+        if (gun != null && partKeys.TryGetValue(partToAdd, out string oldKey))
+            UpdateWeaponStat(WeaponPartViewHolderManager.GetInstance().GetWeaponStat(partToAdd, oldKey), -1);
+        partKeys[partToAdd] = key;
 
         if (key == "None")
         {
@@ -532,7 +538,7 @@ public class WeaponObject : SerializedMonoBehaviour
         }
     }
 
-    void UpdateWeaponStat(WeaponStat weaponStat)
+    void UpdateWeaponStat(WeaponStat weaponStat, int sign = 1)
     {
         if (weaponStat == null)
         {
@@ -543,22 +549,22 @@ public class WeaponObject : SerializedMonoBehaviour
             case WeaponStatList.None:
                 break;
             case WeaponStatList.Damage:
-                gun.gunData.weaponDamage += (int)weaponStat.value;
+                gun.gunData.weaponDamage += sign * (int)weaponStat.value;
                 break;
             case WeaponStatList.FireRate:
-                gun.gunData.fireRate += weaponStat.value;
+                gun.gunData.fireRate += sign * weaponStat.value;
                 break;
             case WeaponStatList.Recoil:
-                gun.gunData.kickAmount -= weaponStat.value;
+                gun.gunData.kickAmount -= sign * weaponStat.value;
                 break;
             case WeaponStatList.Range:
-                gun.gunData.range += weaponStat.value;
+                gun.gunData.range += sign * weaponStat.value;
                 break;
             case WeaponStatList.Accuracy:
-                gun.gunData.accuracy += weaponStat.value;
+                gun.gunData.accuracy += sign * weaponStat.value;
                 break;
             case WeaponStatList.Capacity:
-                gun.gunData.capacity += (int)weaponStat.value;
+                gun.gunData.capacity += sign * (int)weaponStat.value;
                 break;
             case WeaponStatList.Silencer:
                 GetComponent<AudioSource>().pitch = 1;

@@ -207,4 +207,18 @@ public class CombatTests : GameTest
         Assert.Equal(8, Object.FindObjectsOfType<GunBullet>().Length);
         Assert.DoesNotContain("Error:", Output);
     }
+
+    [Fact]
+    public void J20_AMuzzleSetUpAgainOrSwappedInTheMatchKeepsOnlyTheFittedPartsBonus()
+    {
+        StartMatch(0, "ACR", () => Do("click MainPage.OpenWeaponPage 0", "click WeaponPartListComponent.ShowParts 1", "click WeaponPartOptionComponent.Click 1",
+            "click WeaponPartOptionComponent.BuyPart_WithCash", "click PageManager.PurchaseConfirm", "wait 1", "click WeaponPartOptionComponent.SelectPart", "wait 1"));
+        WeaponObject acr = Me.GetComponent<PlayerInventory>().currentWeapon;
+        acr.LocalPartsInit("ACR");
+        Do("input Fire1 down", "input Fire1 up", "wait 1");
+        Assert.Equal(27f, Sent("ReceiveDamage").Last().Args[0]);
+        acr.AddPart(WeaponPartType.Muzzle, "Suppressor");
+        Do("input Fire1 down", "input Fire1 up", "wait 1");
+        Assert.Equal(22f, Sent("ReceiveDamage").Last().Args[0]);
+    }
 }
