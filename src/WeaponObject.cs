@@ -476,6 +476,8 @@ public class WeaponObject : SerializedMonoBehaviour
                 {
                     Destroy(parts[partToAdd]);
                     parts.Remove(partToAdd);
+                    if (partToAdd == WeaponPartType.Sight)
+                        hasScope = false;
                 }
             }
             else
