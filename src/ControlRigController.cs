@@ -178,6 +178,8 @@ public class ControlRigController : Singleton<ControlRigController>
                 return grenadeButtonGO;
             case RigElement.SlideComponent:
                 return slideComponentGO;
+            case RigElement.dodgeButtonGo:
+                return dodgeButtonGo;
         }
 
         return null;

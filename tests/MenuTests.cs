@@ -219,6 +219,22 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void TheRigRestoresTheLayoutItSavedAndHidesTheControlsAskedFor()
+    {
+        Start(Scene.DesertMap.ToString());
+        Engine.Run(1);
+        ControlRigController rig = ControlRigController.GetInstance();
+        RectTransform joystick = rig.joystickGO.GetComponent<RectTransform>();
+        joystick.anchoredPosition = new Vector2(-300, -100);
+        Do("click ControlRigController.SaveCurrentPosition");
+        joystick.anchoredPosition = new Vector2(0, 0);
+        Do("click ControlRigController.SetRigPosition");
+        Assert.Equal(new Vector2(-300, -100), joystick.anchoredPosition);
+        rig.EnableButton(false, ControlRigController.RigElement.JumpButton, ControlRigController.RigElement.dodgeButtonGo);
+        Assert.False(rig.jumpButtobGO.activeSelf || rig.dodgeButtonGo.activeSelf);
+    }
+
+    [Fact]
     public void MenuMusicPlaysAndSoundAndMusicMuteEveryRegisteredSource()
     {
         Guest();
