@@ -153,6 +153,8 @@ public class ControlRigController : Singleton<ControlRigController>
         jumpButtobGO.SetActive(enable);
         grenadeButtonGO.SetActive(enable);
 
+        dodgeButtonGo.SetActive(enable);
+
         slideComponentGO.SetActive(enable);
     }
 
