@@ -79,6 +79,19 @@ public class CharacterTests : LoadoutTest
     }
 
     [Fact]
+    public void J17_AnEmptyVariationIDShowsTheSetsFirstVariation()
+    {
+        LogIn("alice");
+        Do("click MainMenuPageManager.OpenPage CharacterPage", "click CharacterSetList.Click Bravo_2");
+        CharacterSelectionPage page = Get<CharacterSelectionPage>();
+        page.SelectCharacter("");
+        Do("wait 0.5");
+        Assert.Equal("Bravo_1", page.currentCharacterSet.ID);
+        Assert.Equal("Bravo_1(Clone)", page.characterHolder.GetChild(0).name);
+        Assert.True(page.buttons[0].activeSelf);
+    }
+
+    [Fact]
     public void J18_BuyACharacterFromAThousandPointsWithEnoughCash()
     {
         string id = LogIn("alice", id =>
