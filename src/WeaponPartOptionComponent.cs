@@ -81,7 +81,8 @@ public class WeaponPartOptionComponent : MonoBehaviour, IListComponent
 
     public void Show(WeaponPartComponent allWeaponParts)
     {
-        // If no option reports itself as selected, the first option drives the action buttons.
+        // If no option reports itself as selected, the first option drives the action buttons and
+        // the scroll.
         currentIndex = 0;
         currentPartType = allWeaponParts.partType;
         Open();
@@ -149,7 +150,7 @@ public class WeaponPartOptionComponent : MonoBehaviour, IListComponent
         // position.
         go.transform.SetParent(parent, false);
         go.GetComponent<IconButton>().Initialize(_data, this);
-        if (_data.selected)
+        if (_data.selected || _data.key == 0)
         {
             selectedTransform = go.GetComponent<RectTransform>();
         }
