@@ -30,7 +30,7 @@ public static class Stitcher
                 cloth.capsuleColliders = capsuleColliders;
             }
         }
-        return null;
+        return stitchedClothing;
     }
 
     public static void Stitch2(GameObject sourceClothing, GameObject targetAvatar, string clothName = "Base")
