@@ -84,7 +84,7 @@ public partial class LedgeNavigator : MonoBehaviour {
             myTransform.localEulerAngles = Vector3.zero;
         }
         ikTransform.position = myTransform.position + myTransform.rotation * ledgeIKOffset.position;
-        ikTransform.rotation = myTransform.rotation * Quaternion.LookRotation(myTransform.localEulerAngles + ledgeIKOffset.eulerAngles);
+        ikTransform.rotation = myTransform.rotation * Quaternion.Euler(myTransform.localEulerAngles + ledgeIKOffset.eulerAngles);
     }
 
     public void SetActive(bool active)
