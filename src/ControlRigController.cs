@@ -153,6 +153,8 @@ public class ControlRigController : Singleton<ControlRigController>
         jumpButtobGO.SetActive(enable);
         grenadeButtonGO.SetActive(enable);
 
+        dodgeButtonGo.SetActive(enable);
+
         slideComponentGO.SetActive(enable);
     }
 
@@ -178,6 +180,8 @@ public class ControlRigController : Singleton<ControlRigController>
                 return grenadeButtonGO;
             case RigElement.SlideComponent:
                 return slideComponentGO;
+            case RigElement.dodgeButtonGo:
+                return dodgeButtonGo;
         }
 
         return null;
