@@ -186,8 +186,16 @@ public class MatchTests : GameTest
         PhotonPlayer bob = Join("bob");
         PhotonCloud.SetPlayerProperties(bob, new Hashtable { { "Team", (byte)Match.OwnerPlayersTeam } });
         CapturePoint_Mode mode = (CapturePoint_Mode)Match.GetGameMode();
-        PhotonCloud.InstantiateFor(bob, "Player", mode.capturePointA.transform.position, Quaternion.identity);
+        Transform bobs = PhotonCloud.InstantiateFor(bob, "Player", mode.capturePointA.transform.position, Quaternion.identity).transform;
         Assert.True(Until(() => mode.capturePointA.owner == Match.OwnerPlayersTeam, 20));
+        Assert.Equal(0, (int)UserManager.GetInstance().playerMatchStatData.playerScore);
+        // carol, of the other team, pushes A; bob takes her place and protects it: only he is paid
+        Transform carols = PhotonCloud.InstantiateFor(Join("carol"), "Player", bobs.position, Quaternion.identity).transform;
+        bobs.position = Vector3.zero;
+        Assert.True(Until(() => mode.capturePointA.owner == Team.None, 3));
+        (bobs.position, carols.position) = (carols.position, bobs.position);
+        Assert.True(Until(() => mode.capturePointA.owner == Match.OwnerPlayersTeam, 3));
+        Assert.Equal(300 + 150, bob.CustomProperties["Score"]);
         Assert.Equal(0, (int)UserManager.GetInstance().playerMatchStatData.playerScore);
         Me.myTransform.position = mode.capturePointB.transform.position;
         Assert.True(Until(() => CapturePointUIHandler.GetInstance().mainPointOpen, 2));
