@@ -72,7 +72,8 @@ public class FreeForAll_Mode : BaseGameMode {
 
     public override void TimeEndGame() {
         var topPlayerID = (int)PhotonNetwork.room.CustomProperties["topPlayer"];
-        var tryCode = topPlayerID == -1 ? 1 : 0;
+        var topPlayerScore = (int)PhotonNetwork.room.CustomProperties["topPlayerScore"];
+        var tryCode = topPlayerID == -1 || PhotonNetwork.playerList.Any(p => p.ID != topPlayerID && Equals(p.CustomProperties["Score"], topPlayerScore)) ? 1 : 0;
         SendEvent((byte)EventCodes.GameOver, new byte[] { (byte)topPlayerID, (byte)tryCode });
     }
 

@@ -159,6 +159,20 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+    public void AFreeForAllThatRunsOutOfTimeWithTheTopScoreTiedHasNoWinner()
+    {
+        PickMode(0);
+        GameSettingsManager.GetInstance().gameModeSettings.freeForAllMatchSettings.MatchLength = 10;
+        NetworkPlayer bobs = Spawn(Join("bob"));
+        Kill(bobs, 1);
+        PhotonCloud.SendRpcFrom(bobs.owner, Me.myPhotonView, "ReceiveDamage", 500f, bobs.owner.ID, (int)HumanBodyBones.Head, Vector3.zero);
+        Assert.True(Until(() => Match.matchState == State.MatchEnd, 15));
+        Assert.Equal((100, 100), ((int)PhotonNetwork.player.CustomProperties["Score"], (int)bobs.owner.CustomProperties["Score"]));
+        Assert.Equal(-1, Match.ffa_WinnderID);
+        Assert.Contains("resultText = Defeat", Do("show GameOver_GamePage"));
+    }
+
+    [Fact]
     public void TeamDeathMatchBalancesTeamsAndEndsAtTheTeamScoreLimit()
     {
         PickMode(1);
