@@ -101,7 +101,7 @@ public class SpawnManager : Singleton<SpawnManager>
 
     public void GetSpawnPoint(RougeGameManager.GameMode gameMode, Action<int, int> methodToCall, int playerID, Unbounded.Team team = Unbounded.Team.None)
     {
-        GetRandomSpawnPoint_FFA(methodToCall, playerID, team);
+        GetRandomSpawnPoint_FFA(methodToCall, playerID, team, gameMode);
     }
 
     public void GetLocalSpawnPoint(int playerID, RougeGameManager.GameMode gameMode, Action<int, int> methodToCall)
@@ -365,7 +365,7 @@ public class SpawnManager : Singleton<SpawnManager>
     [PunRPC]
     void ReleaseReservation(int spawnEntityIndex, byte _team)
     {
-        List<SpawnEntity> _spawnEntities = GetRandomSpawnPoint((Unbounded.Team)_team);
+        List<SpawnEntity> _spawnEntities = GetSpawnEntities(NetworkSingleton<MatchNetworkManager>.GetInstance().gameMode);
         if (_spawnEntities == null || spawnEntityIndex < 0 || spawnEntityIndex >= _spawnEntities.Count)
         {
             return;

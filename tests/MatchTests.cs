@@ -224,6 +224,23 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+    public void InACapturePointMatchTheMasterReservesACapturePointSpawnForAPlayerUntilItIsReleased()
+    {
+        PickMode(2);
+        PhotonPlayer bob = Join("bob");
+        Spawn(bob);
+        Engine.RunFrames(2);
+        PhotonView spawnView = SpawnManager.GetInstance().GetComponent<PhotonView>();
+        PhotonCloud.SendRpcFrom(bob, spawnView, "SetSpawnPoint", bob.ID, (byte)TeamOf(bob));
+        Assert.True(Until(() => Sent("GetSpawnPoint", bob), 3));
+        int index = (int)PhotonCloud.SentRpcs.Last(r => r.Method == "GetSpawnPoint").Args[0];
+        SpawnEntity point = SpawnManager.GetInstance().cp_spawnHolder.GetChild(index).GetComponent<SpawnEntity>();
+        Assert.True(point.isReserved);
+        PhotonCloud.SendRpcFrom(bob, spawnView, "ReleaseReservation", index, (byte)TeamOf(bob));
+        Assert.False(point.isReserved);
+    }
+
+    [Fact]
     public void ChatLinesReachTheChatPageGlobalAndTeam()
     {
         PickMode(1);
