@@ -53,6 +53,10 @@ public class ImpactManager : NetworkSingleton<ImpactManager>
           Quaternion hitEffectRotation = Quaternion.FromToRotation(Vector3.forward, normal);
           Transform decalHolder = PoolManager.Spawn(netImpactObjects[_matID].decals[decalIndex], position, Quaternion.LookRotation(-normal)).transform;
           Transform newHitEffect = PoolManager.Spawn(netImpactObjects[_matID].hitEffects[hitEffectIndex], position, hitEffectRotation).transform;
+          if (netImpactObjects[_matID].sound.Length < 1)
+          {
+            return;
+          }
           AudioSource soundObject = newHitEffect.GetComponent<AudioSource>();
           soundObject.clip = netImpactObjects[_matID].sound[materialSoundEffectIndex];
           SoundManager.PlaySound(soundObject);
