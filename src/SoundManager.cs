@@ -176,7 +176,10 @@ public class SoundManager : Singleton<SoundManager>
         instance.buttonAudioSource.mute = !instance.soundOn;
         foreach (AudioSource source in instance.dynamicSoundSource.Values)
         {
-            source.mute = mute;
+            if (source)
+            {
+                source.mute = mute;
+            }
         }
     }
     public static void MuteMusic(bool mute)
@@ -189,7 +192,10 @@ public class SoundManager : Singleton<SoundManager>
         instance.audioSource.mute = mute;
         foreach (AudioSource source in instance.dynamicMusicSource.Values)
         {
-            source.mute = mute;
+            if (source)
+            {
+                source.mute = mute;
+            }
         }
     }
     public static bool toggleSound()
