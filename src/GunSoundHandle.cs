@@ -141,6 +141,11 @@ public class GunSoundHandle : MonoBehaviour
             InitHanlder();
         }
 
+        if (interpolator == null)
+        {
+            interpolator = new Interpolator(1, Interpolator.CurveType.Linear);
+        }
+
         if (fadeOutTime == 0)
         {
             interpolator.SetValue(0);
