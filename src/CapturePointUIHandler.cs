@@ -36,8 +36,11 @@ public class CapturePointUIHandler : Singleton<CapturePointUIHandler>, ModeDepen
     {
         capturePointMode = capturePoint_Mode;
 
+        // OnEnable may have subscribed already (SetActive runs it on an inactive handler): subscribe once
         gameObject.SetActive(true);
+        capturePointMode.InZone -= OnEnterZone;
         capturePointMode.InZone += OnEnterZone;
+        NetworkSingleton<MatchNetworkManager>.GetInstance().matchEvents -= GetMatchEvent;
         NetworkSingleton<MatchNetworkManager>.GetInstance().matchEvents += GetMatchEvent;
     }
 
