@@ -279,7 +279,7 @@ public class Gun : MonoBehaviour {
         else {
             if (weaponFireSounds.oneShotFire.Count > 0) {
                 currentFireSoundIndex = (int)(Random.Range(0, weaponFireSounds.oneShotFire.Count ));
-                weaponFireSounds.oneShotSoundhandler.PlayOneShot(fireSound);
+                weaponFireSounds.oneShotSoundhandler.PlayOneShot(weaponFireSounds.oneShotFire[currentFireSoundIndex]);
             }
             else {
                 weaponFireSounds.oneShotSoundhandler.PlayOneShot(fireSound);
