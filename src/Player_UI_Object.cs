@@ -56,6 +56,6 @@ public class Player_UI_Object : MonoBehaviour
 
     private float Inverselerp(float cur, float v0, float v1)
     {
-        return (cur + v0) / (v1 - v0);
+        return (cur - v0) / (v1 - v0);
     }
 }
