@@ -63,6 +63,7 @@ public class Chat_GamePage : Page
     {
         MatchNetworkManager.OnGlobalChat -= AddGlobalChat;
         MatchNetworkManager.OnTeamChat -= AddTeamChat;
+        MatchNetworkManager.OnPlayerDead -= OnPlayerDead;
     }
 
     public override void Initialize()
