@@ -162,6 +162,20 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+    public void AFreeForAllThatRunsOutOfTimeWithTheTopScoreTiedHasNoWinner()
+    {
+        PickMode(0);
+        GameSettingsManager.GetInstance().gameModeSettings.freeForAllMatchSettings.MatchLength = 10;
+        NetworkPlayer bobs = Spawn(Join("bob"));
+        Kill(bobs, 1);
+        PhotonCloud.SendRpcFrom(bobs.owner, Me.myPhotonView, "ReceiveDamage", 500f, bobs.owner.ID, (int)HumanBodyBones.Head, Vector3.zero);
+        Assert.True(Until(() => Match.matchState == State.MatchEnd, 15));
+        Assert.Equal((100, 100), ((int)PhotonNetwork.player.CustomProperties["Score"], (int)bobs.owner.CustomProperties["Score"]));
+        Assert.Equal(-1, Match.ffa_WinnderID);
+        Assert.Contains("resultText = Defeat", Do("show GameOver_GamePage"));
+    }
+
+    [Fact]
     public void TeamDeathMatchBalancesTeamsAndEndsAtTheTeamScoreLimit()
     {
         PickMode(1);
@@ -189,8 +203,16 @@ public class MatchTests : GameTest
         PhotonPlayer bob = Join("bob");
         PhotonCloud.SetPlayerProperties(bob, new Hashtable { { "Team", (byte)Match.OwnerPlayersTeam } });
         CapturePoint_Mode mode = (CapturePoint_Mode)Match.GetGameMode();
-        PhotonCloud.InstantiateFor(bob, "Player", mode.capturePointA.transform.position, Quaternion.identity);
+        Transform bobs = PhotonCloud.InstantiateFor(bob, "Player", mode.capturePointA.transform.position, Quaternion.identity).transform;
         Assert.True(Until(() => mode.capturePointA.owner == Match.OwnerPlayersTeam, 20));
+        Assert.Equal(0, (int)UserManager.GetInstance().playerMatchStatData.playerScore);
+        // carol, of the other team, pushes A; bob takes her place and protects it: only he is paid
+        Transform carols = PhotonCloud.InstantiateFor(Join("carol"), "Player", bobs.position, Quaternion.identity).transform;
+        bobs.position = Vector3.zero;
+        Assert.True(Until(() => mode.capturePointA.owner == Team.None, 3));
+        (bobs.position, carols.position) = (carols.position, bobs.position);
+        Assert.True(Until(() => mode.capturePointA.owner == Match.OwnerPlayersTeam, 3));
+        Assert.Equal(300 + 150, bob.CustomProperties["Score"]);
         Assert.Equal(0, (int)UserManager.GetInstance().playerMatchStatData.playerScore);
         Me.myTransform.position = mode.capturePointB.transform.position;
         Assert.True(Until(() => CapturePointUIHandler.GetInstance().mainPointOpen, 2));
@@ -203,6 +225,23 @@ public class MatchTests : GameTest
         Assert.Equal(Match.OwnerPlayersTeam, Match.winningTeam);
         Assert.True(Until(() => Match.getTeamScore(Match.OwnerPlayersTeam) == (int)Room[Match.OwnerPlayersTeam == Team.Red ? "RedScore" : "BlueScore"], 2));
         Assert.DoesNotContain("Error:", Output);
+    }
+
+    [Fact]
+    public void InACapturePointMatchTheMasterReservesACapturePointSpawnForAPlayerUntilItIsReleased()
+    {
+        PickMode(2);
+        PhotonPlayer bob = Join("bob");
+        Spawn(bob);
+        Engine.RunFrames(2);
+        PhotonView spawnView = SpawnManager.GetInstance().GetComponent<PhotonView>();
+        PhotonCloud.SendRpcFrom(bob, spawnView, "SetSpawnPoint", bob.ID, (byte)TeamOf(bob));
+        Assert.True(Until(() => Sent("GetSpawnPoint", bob), 3));
+        int index = (int)PhotonCloud.SentRpcs.Last(r => r.Method == "GetSpawnPoint").Args[0];
+        SpawnEntity point = SpawnManager.GetInstance().cp_spawnHolder.GetChild(index).GetComponent<SpawnEntity>();
+        Assert.True(point.isReserved);
+        PhotonCloud.SendRpcFrom(bob, spawnView, "ReleaseReservation", index, (byte)TeamOf(bob));
+        Assert.False(point.isReserved);
     }
 
     [Fact]
