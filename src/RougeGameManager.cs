@@ -177,14 +177,14 @@ public class RougeGameManager : Singleton<RougeGameManager>
     [Button]
     public void InitializeConnection()
     {
-        // Credentials saved under "PlayerPrefsUser" log straight in to PlayFab. Without them the
-        // game falls back to guest play.
+        // The login saved under "PlayerPrefsUser" (an id linked to the account) logs straight in to
+        // PlayFab. Without it the game falls back to guest play.
         if (loadPlayFab)
         {
             if (PlayerPrefs.HasKey("PlayerPrefsUser"))
             {
                 PlayerPrefsUser user = JsonUtility.FromJson<PlayerPrefsUser>(PlayerPrefs.GetString("PlayerPrefsUser"));
-                NetworkConnector.GetInstance().ConnectToPlayfab(user.username, user.password);
+                NetworkConnector.GetInstance().ConnectToPlayfabWithSavedID(user.username, user.savedID);
                 isGuest = false;
                 UserManager.GetInstance().SetAsGuest(false);
             }

@@ -72,7 +72,7 @@ public class PlayerStatData {
 [System.Serializable]
 public class PlayerPrefsUser {
     public string username;
-    public string password;
+    public string savedID;
 }
 
 [System.Serializable]
@@ -545,14 +545,18 @@ public class UserManager : Singleton<UserManager>
         isNewAccount = false;
     }
 
-    public void SaveUserToPlayerPrefs(string username, string password) {
+    public void SaveUserToPlayerPrefs(string username) {
 
-        PlayerPrefsUser temp = new PlayerPrefsUser {
-            username = username,
-            password = password
-        };
+        // The password is not kept: a new id linked to the account logs the next start in.
+        string savedID = Guid.NewGuid().ToString("N");
+        PlayFabClientAPI.LinkCustomID(new LinkCustomIDRequest { CustomId = savedID, ForceLink = true }, result => {
+            PlayerPrefsUser temp = new PlayerPrefsUser {
+                username = username,
+                savedID = savedID
+            };
 
-        PlayerPrefs.SetString("PlayerPrefsUser", JsonUtility.ToJson(temp));
+            PlayerPrefs.SetString("PlayerPrefsUser", JsonUtility.ToJson(temp));
+        }, error => Debug.Log(error.ErrorMessage));
 
         playfabAccount = true;
     }

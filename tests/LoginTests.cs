@@ -75,6 +75,7 @@ public class LoginTests : GameTest
         Assert.Contains("userLevelText = 2", header);
         Assert.Contains("goldAmountText = 77", header);
         Assert.Contains("\"username\":\"bobby\"", PlayerPrefs.GetString("PlayerPrefsUser"));
+        Assert.DoesNotContain("secret2", PlayerPrefs.GetString("PlayerPrefsUser"));
         Assert.Equal(id, PhotonNetwork.player.UserId);
         Assert.True(PhotonNetworkManager.GetInstance().isConnected);
         Assert.DoesNotContain("Error:", Output);

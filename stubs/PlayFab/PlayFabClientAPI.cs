@@ -30,6 +30,11 @@ namespace PlayFab
             PlayFabServer.Answer(true, () => PlayFabTitleApi.AddUsernamePassword(request), resultCallback, errorCallback);
         }
 
+        public static void LinkCustomID(LinkCustomIDRequest request, Action<LinkCustomIDResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            PlayFabServer.Answer(true, () => PlayFabTitleApi.LinkCustomID(request), resultCallback, errorCallback);
+        }
+
         public static void UnlinkCustomID(UnlinkCustomIDRequest request, Action<UnlinkCustomIDResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             PlayFabServer.Answer(true, () => PlayFabTitleApi.UnlinkCustomID(request), resultCallback, errorCallback);

@@ -4,7 +4,7 @@ namespace Unbounded.Connector
 {
     /// <summary>
     /// First login state: holds what the login is to do (device id, guest, username and password,
-    /// or a new registration), and on its first frame moves on to TryRegister or TryLogin. Entering
+    /// a remembered login, or a new registration), and on its first frame moves on to TryRegister or TryLogin. Entering
     /// it again restarts the login with the same input.
     /// </summary>
     public class Init : NetworkConnectorInitialization_States
@@ -12,6 +12,7 @@ namespace Unbounded.Connector
         public static LoginType loginType { get; private set; }
         public static string username { get; private set; }
         public static string password { get; private set; }
+        public static string savedID { get; private set; }
 
         public Init(NetworkConnector _connector) : base(_connector)
         {
@@ -35,6 +36,17 @@ namespace Unbounded.Connector
             loginType = LoginType.None;
             username = string.Empty;
             password = string.Empty;
+        }
+
+        /// <summary>
+        /// Log in with the id saved when a username login was remembered.
+        /// </summary>
+        public void InputSavedLogin(string _username, string _savedID)
+        {
+            loginType = LoginType.LoginWithSavedID;
+            username = _username;
+            password = string.Empty;
+            savedID = _savedID;
         }
 
         public void InputPlayfabLoginData(string _username, string _password, LoginType _loginType)

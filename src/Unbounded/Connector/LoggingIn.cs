@@ -5,10 +5,10 @@ using ConnectorState = NetworkConnector.ConnectorInitializationState;
 namespace Unbounded.Connector
 {
     /// <summary>
-    /// Sends the login that Init holds (username and password, or this device's id for device
-    /// login and guests) and waits for it. On success the connector learns the PlayFab id and the
-    /// account, PlayFab credentials are remembered for the next start, and the version check
-    /// follows.
+    /// Sends the login that Init holds (username and password, the remembered login's id, or this
+    /// device's id for device login and guests) and waits for it. On success the connector learns
+    /// the PlayFab id and the account, a username login is remembered for the next start, and the
+    /// version check follows.
     /// </summary>
     public class LoggingIn : NetworkConnectorInitialization_States
     {
@@ -39,7 +39,7 @@ namespace Unbounded.Connector
 
                 if (loginType == LoginType.LoginWithPlayFab)
                 {
-                    Singleton<UserManager>.GetInstance().SaveUserToPlayerPrefs(username, password);
+                    Singleton<UserManager>.GetInstance().SaveUserToPlayerPrefs(username);
                 }
 
                 connector.EnterState(ConnectorState.Validate);
@@ -67,8 +67,8 @@ namespace Unbounded.Connector
             {
                 var request = new LoginWithCustomIDRequest
                 {
-                    CustomId = PlayFabSettings.DeviceUniqueIdentifier,
-                    CreateAccount = true,
+                    CustomId = loginType == LoginType.LoginWithSavedID ? Init.savedID : PlayFabSettings.DeviceUniqueIdentifier,
+                    CreateAccount = loginType != LoginType.LoginWithSavedID,
                     InfoRequestParameters = infoRequest
                 };
                 PlayFabClientAPI.LoginWithCustomID(request, onLogin, onError);

@@ -113,6 +113,14 @@ public class NetworkConnector : Singleton<NetworkConnector>
         EnterState(ConnectorInitializationState.Init);
     }
 
+    public void ConnectToPlayfabWithSavedID(string username, string savedID)
+    {
+        isInititalized = true;
+        Init init = allInitializationStates[(int)ConnectorInitializationState.Init] as Init;
+        init.InputSavedLogin(username, savedID);
+        EnterState(ConnectorInitializationState.Init);
+    }
+
     public void RegisterNewAccount(string username, string password)
     {
         isInititalized = true;
@@ -197,6 +205,7 @@ public class NetworkConnector : Singleton<NetworkConnector>
             case LoginType.LoginWithCustomID:                    
                 Singleton<UserManager>.GetInstance().playfabAccount = new ObscuredBool(false);
                 break;
+            case LoginType.LoginWithSavedID:
             case LoginType.LoginWithPlayFab:                    
                 Singleton<UserManager>.GetInstance().playfabAccount = new ObscuredBool(true);
                 break;
@@ -514,7 +523,7 @@ public class NetworkConnector : Singleton<NetworkConnector>
 
         PlayFabClientAPI.UnlinkCustomID(request, (result) =>
         {
-            Singleton<UserManager>.GetInstance().SaveUserToPlayerPrefs(username, password);
+            Singleton<UserManager>.GetInstance().SaveUserToPlayerPrefs(username);
 
             if (successMethod != null)
             {

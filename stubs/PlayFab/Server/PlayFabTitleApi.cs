@@ -34,6 +34,10 @@ namespace StandIn
             }
 
             PlayFabAccount account = PlayFabServer.FindByCustomId(request.CustomId);
+            if (account == null && request.CreateAccount != true)
+            {
+                throw new PlayFabServerError(PlayFabErrorCode.AccountNotFound, "User not found");
+            }
             if (account == null)
             {
                 account = PlayFabServer.NewAccount();
@@ -71,6 +75,23 @@ namespace StandIn
             }
             PlayFabServer.Changed();
             return new AddUsernamePasswordResult { Username = account.Username };
+        }
+
+        public static LinkCustomIDResult LinkCustomID(LinkCustomIDRequest request)
+        {
+            PlayFabAccount account = Session();
+            PlayFabAccount holder = PlayFabServer.FindByCustomId(request.CustomId);
+            if (holder != null && holder != account && request.ForceLink != true)
+            {
+                throw new PlayFabServerError(PlayFabErrorCode.AccountAlreadyLinked, "The custom ID is linked to another account");
+            }
+            if (holder != null)
+            {
+                holder.CustomIds.Remove(request.CustomId);
+            }
+            account.CustomIds.Add(request.CustomId);
+            PlayFabServer.Changed();
+            return new LinkCustomIDResult();
         }
 
         public static UnlinkCustomIDResult UnlinkCustomID(UnlinkCustomIDRequest request)
