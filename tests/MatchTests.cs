@@ -72,6 +72,15 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+    public void MatchmakingWithNoPageListeningStillFindsAMatch()
+    {
+        StartLoggedIn();
+        PhotonNetworkManager.GetInstance().JoinMatch(1);
+        Assert.True(Until(() => Match != null && Match.matchState == State.WaitingForPlayers));
+        Assert.Equal((byte)1, Room["GameMode"]);
+    }
+
+    [Fact]
     public void ChangingTheRegionReconnectsThereAndReloadsTheRoomList()
     {
         StartLoggedIn();
