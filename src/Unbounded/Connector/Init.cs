@@ -4,8 +4,8 @@ namespace Unbounded.Connector
 {
     /// <summary>
     /// First login state: holds what the login is to do (device id, guest, username and password,
-    /// a remembered login, or a new registration), and on its first frame moves on to TryRegister or TryLogin. Entering
-    /// it again restarts the login with the same input.
+    /// a remembered login, or a new registration), and on its first frame moves on to TryRegister
+    /// or TryLogin. Entering it again restarts the login with the same input.
     /// </summary>
     public class Init : NetworkConnectorInitialization_States
     {
