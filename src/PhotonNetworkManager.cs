@@ -529,7 +529,7 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
         setPlayerProperties.Add(PropertiesKeys.playerKills, (byte)0);
         setPlayerProperties.Add(PropertiesKeys.playerDeaths, (byte)0);
         setPlayerProperties.Add(PropertiesKeys.playerScore, 0);
-        setPlayerProperties.Add(PropertiesKeys.playerHealth, (byte)150);
+        setPlayerProperties.Add(PropertiesKeys.playerHealth, (byte)PropertiesKeys.PlayerHealth);
         setPlayerProperties.Add(PropertiesKeys.playerTeam, (byte)0);
 
         Debug.Log("Connected to photon!");
@@ -597,7 +597,7 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
         setPlayerProperties.Add(PropertiesKeys.playerKills, (byte)0);
         setPlayerProperties.Add(PropertiesKeys.playerDeaths, (byte)0);
         setPlayerProperties.Add(PropertiesKeys.playerScore, 0);
-        setPlayerProperties.Add(PropertiesKeys.playerHealth, (byte)150);
+        setPlayerProperties.Add(PropertiesKeys.playerHealth, (byte)PropertiesKeys.PlayerHealth);
         setPlayerProperties.Add(PropertiesKeys.playerTeam, (byte)0);
 
         PhotonNetwork.player.SetCustomProperties(setPlayerProperties, null, false);
