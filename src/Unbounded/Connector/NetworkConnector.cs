@@ -535,7 +535,7 @@ public class NetworkConnector : Singleton<NetworkConnector>
             {
                 LostConnection();
             }
-            else if ((int)error.Error != 1185 && (int)error.Error != 1014)
+            else if (error.Error != PlayFabErrorCode.CustomIdNotLinked && (int)error.Error != 1014)
             {
                 Singleton<PageManager>.GetInstance().OpenMessageBox(error.ErrorMessage, false, true);
             }
