@@ -497,7 +497,7 @@ public class SocialManager : Singleton<SocialManager>
 
         user.playfabID = NetworkConnector.AccountInfo.PlayFabId;
         user.username = UserManager.GetInstance().username;
-        user.XP = (int)UserManager.GetInstance().XP;
+        user.XP = UserManager.GetInstance().XP;
 
         return user;
     }

@@ -399,13 +399,13 @@ public class UserManager : Singleton<UserManager>
         //https://en.wikipedia.org/wiki/Binomial_coefficient
         float result = 1;
         for (int i = 0; i < m; ++i) {
-            result *= (float)(n - i) / ((float)i + 1);
+            result *= (float)(n - i) / (i + 1);
         }
         return (int)result;
     }
 
     public virtual int XpRequiredForNextLevel() {
-        return (1000 * ((int)Level + Combinations((int)Level, 2)));
+        return (1000 * (Level + Combinations(Level, 2)));
     }
     public virtual int XpRequiredForNextLevel(int _Level) {
         return (1000 * (_Level + Combinations(_Level, 2)));
@@ -415,32 +415,32 @@ public class UserManager : Singleton<UserManager>
         level = level == -1 ? (int)Level : level;
         float neededXp = XP + addedXp - XpRequiredForNextLevel(level - 1);
         float levelXpRange = XpRequiredForNextLevel(level) - XpRequiredForNextLevel(level - 1);
-        return (float)(neededXp / levelXpRange);
+        return neededXp / levelXpRange;
     }
 
     public float GetXpPercentage(int currentXp = 0, int playerlevel = 0) {
         float neededXp = currentXp - XpRequiredForNextLevel(playerlevel - 1);
         float levelXpRange = XpRequiredForNextLevel(playerlevel) - XpRequiredForNextLevel(playerlevel - 1);
-        return (float)(neededXp / levelXpRange);
+        return neededXp / levelXpRange;
     }
 
     public float GetXpRequiredForNextWeaponLevelPercent(int xp = 0, int level = 0) {
         float neededXp = xp - XpRequiredForNextLevel(level - 1);
         float levelXpRange = XpRequiredForNextLevel(level) - XpRequiredForNextLevel(level - 1);
-        return (float)(neededXp / levelXpRange);
+        return neededXp / levelXpRange;
     }
     #endregion
     #region Player Match Data
 
     public void MatchStarted() {
 
-        this.playerMatchStatData.MatchTime = (ObscuredInt)((int)Time.time);
+        this.playerMatchStatData.MatchTime = (int)Time.time;
         this.playerMatchStatData.WinFlag = 0;
     }
 
     public void MatchEnded(bool won) {
-        this.playerMatchStatData.MatchTime = (ObscuredInt)(((int)Time.time) - this.playerMatchStatData.MatchTime);
-        this.playerMatchStatData.WinFlag = (ObscuredInt)(won ? 1 : 0);
+        this.playerMatchStatData.MatchTime = (int)Time.time - this.playerMatchStatData.MatchTime;
+        this.playerMatchStatData.WinFlag = won ? 1 : 0;
         Debug.Log("In Game Time: "+ playerMatchStatData.MatchTime + "|| Win: " + playerMatchStatData.WinFlag);
     }
 
@@ -477,7 +477,7 @@ public class UserManager : Singleton<UserManager>
     }
 
     public void UpdatePlayerStatistics(Action<StatsUpdateData, PlayerMatchStatData, int> successMethod, Action<PlayFabError> failureMethod) {
-        if (this.playerMatchStatData == null || (bool)isGuestAccount) {
+        if (this.playerMatchStatData == null || isGuestAccount) {
             return;
         }
 
@@ -501,7 +501,7 @@ public class UserManager : Singleton<UserManager>
             }
             StatsUpdateData statsData = JsonUtility.FromJson<StatsUpdateData>(result.FunctionResult.ToString());
 
-            int diff = Mathf.Abs(statsData.Balance - (int)Cash);
+            int diff = Mathf.Abs(statsData.Balance - Cash);
             successMethod(statsData, MainUtilities.DeepCopy<PlayerMatchStatData>(this.playerMatchStatData), diff);
 
             this.ClearStatData();
