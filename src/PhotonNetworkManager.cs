@@ -345,7 +345,7 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
 
         //For testing with the Test Mode, use the same map its on
         //that way do not have to worry about make a duplicate copy of the file and network object, for testing
-        if (Application.isEditor && (int)hardSet_Map >= (int)RougeGameManager.GameScenes.DesertMap)
+        if (Application.isEditor && hardSet_Map >= RougeGameManager.GameScenes.DesertMap)
         {
             matchData.mapName = hardSet_Map;
         }
@@ -624,7 +624,7 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
             gameChangeEvent(PhotonNetworkManager.CloudGameState.OnRandomJoinFail.GetHashCode());
         }
 
-        int playerMax = Singleton<GameSettingsManager>.GetInstance().getMatchMaxPlayers((RougeGameManager.GameMode)(byte)matchData.mode);
+        int playerMax = Singleton<GameSettingsManager>.GetInstance().getMatchMaxPlayers((RougeGameManager.GameMode)matchData.mode);
         Debug.Log("Map name: " + matchData.mapName);
         CreateRoom(matchData.mode, playerMax, PhotonNetwork.player.NickName.ToString() + "'s Game" + UnityEngine.Random.Range(0, 200), matchData.mapName);
     }
