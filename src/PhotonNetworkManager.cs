@@ -361,10 +361,7 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
 
             var randomer = WeightedRandomizer.From(probablityMap);
 
-            var result = randomer.TakeOne();
-
-            RougeGameManager.GameScenes MapRandom = (RougeGameManager.GameScenes)result;
-            matchData.mapName = MapRandom;
+            matchData.mapName = (RougeGameManager.GameScenes)randomer.TakeOne();
         }
 
         if (PhotonNetwork.JoinRandomRoom(RoomMode, 0, MatchmakingMode.FillRoom, null, string.Empty) && gameChangeEvent != null)
