@@ -262,16 +262,16 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
     public void CreateRoom(int gameMode, int maxPlayer, string RoomName, string mapName)
     {
         //Set game settings
-        Hashtable GameMode = new Hashtable();
-        GameMode.Add(PropertiesKeys.GameMode, (byte)gameMode);
-        GameMode.Add(PropertiesKeys.SceneName, mapName);
+        Hashtable roomProps = new Hashtable();
+        roomProps.Add(PropertiesKeys.GameMode, (byte)gameMode);
+        roomProps.Add(PropertiesKeys.SceneName, mapName);
         // A map name that names no scene (a test room) stands for the map the player is on.
         RougeGameManager.GameScenes scene;
         if (!Enum.TryParse(mapName, out scene))
         {
             scene = (RougeGameManager.GameScenes)Enum.Parse(typeof(RougeGameManager.GameScenes), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
-        GameMode.Add(PropertiesKeys.SceneID, (byte)scene);
+        roomProps.Add(PropertiesKeys.SceneID, (byte)scene);
 
         string[] lobby = new string[] { PropertiesKeys.GameMode, PropertiesKeys.SceneName };
 
@@ -279,7 +279,7 @@ public class PhotonNetworkManager : NetworkSingleton<PhotonNetworkManager>
         roomOption.MaxPlayers = (byte)maxPlayer;
         roomOption.IsVisible = true;
         roomOption.IsOpen = true;
-        roomOption.CustomRoomProperties = GameMode;
+        roomOption.CustomRoomProperties = roomProps;
         roomOption.CleanupCacheOnLeave = true;
         roomOption.CustomRoomPropertiesForLobby = lobby;
 
