@@ -389,8 +389,7 @@ public class UserManager : Singleton<UserManager>
     }
 
     public static int GetLevelForExperience(int xp) {
-        int currentLevel = Mathf.FloorToInt((1f + Mathf.Sqrt(xp / 125f + 1f)) / 2f);
-        return currentLevel;
+        return Mathf.FloorToInt((1f + Mathf.Sqrt(xp / 125f + 1f)) / 2f);
     }
 
     #region Level Progress
