@@ -211,9 +211,9 @@ public class UserManager : Singleton<UserManager>
     }
 
     private void AddResolution(int offset) {
-        var temp = Screen.resolutions;
+        var resolutions = Screen.resolutions;
         try {
-            resolutionList.Add(new Vector2(temp[temp.Length - offset].width, temp[temp.Length - offset].height));
+            resolutionList.Add(new Vector2(resolutions[resolutions.Length - offset].width, resolutions[resolutions.Length - offset].height));
 
         } catch {
             Debug.Log("Failed to add resolution");
