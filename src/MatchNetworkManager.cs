@@ -665,9 +665,9 @@ public class MatchNetworkManager : NetworkSingleton<MatchNetworkManager> {
             return;
         }
 
-        var player1KillData = gameModeModules[gameMode].RegisterKill(killPlayer, deadPlayer, headShot);
-        deadPlayer.SetCustomProperties(player1KillData.deadPlayerHash);
-        killPlayer.SetCustomProperties(player1KillData.killerHash);
+        var killData = gameModeModules[gameMode].RegisterKill(killPlayer, deadPlayer, headShot);
+        deadPlayer.SetCustomProperties(killData.deadPlayerHash);
+        killPlayer.SetCustomProperties(killData.killerHash);
 
         gameModeModules[gameMode].GameModeKillHandler(killPlayer, deadPlayer);
 
