@@ -58,7 +58,7 @@ public class PropertiesKeys
 
     #region Play Properties (player's info) - change on player's spawn
     /// <summary>
-    /// The player name who has the most kills in the game
+    /// The ID of the player who has the most kills in the game
     /// </summary>
     public const string topPlayer = "topPlayer";
     /// <summary>
@@ -66,7 +66,7 @@ public class PropertiesKeys
     /// </summary>
     public const string topPlayerScore = "topPlayerScore";
     /// <summary>
-    /// Team the player is in, host is 0, client is 1
+    /// Team the player is in, as the byte of Unbounded.Team (0 none, 1 red, 2 blue, 3 free)
     /// Changes on player's spawn
     /// </summary>
     public const string playerTeam = "Team";
