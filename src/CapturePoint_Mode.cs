@@ -279,7 +279,7 @@ public class CapturePoint_Mode : BaseGameMode
                     {
                         SendMatchEvent(EventCodes.LostPoint, pointLocation);
 
-                        Debug.Log((Team)((team == Team.Red) ? Team.Blue : Team.Red) + " lost " + pointLocation);
+                        Debug.Log(((team == Team.Red) ? Team.Blue : Team.Red) + " lost " + pointLocation);
                     }
 
                     break;
@@ -314,7 +314,7 @@ public class CapturePoint_Mode : BaseGameMode
                     {
                         SendMatchEvent(EventCodes.FailedAttack, pointLocation);
 
-                        Debug.Log((Team)((team == Team.Red) ? Team.Blue : Team.Red) + " failed at capturing " + pointLocation);
+                        Debug.Log(((team == Team.Red) ? Team.Blue : Team.Red) + " failed at capturing " + pointLocation);
                     }
 
                     break;
@@ -333,7 +333,7 @@ public class CapturePoint_Mode : BaseGameMode
                     else
                     {
                         SendMatchEvent(EventCodes.CapturingPoint, pointLocation);
-                        Debug.Log((Team)((team == Team.Red) ? Team.Blue : Team.Red) + " is capturing " + pointLocation);
+                        Debug.Log(((team == Team.Red) ? Team.Blue : Team.Red) + " is capturing " + pointLocation);
                     }
 
                     break;
@@ -843,12 +843,12 @@ public class CapturePoint_Mode : BaseGameMode
         if(capturePoint.ownerShip > 100)
         {
             cpData.owner = Unbounded.Team.Red;
-            cpData.ownerShipPercent = ((float)capturePoint.ownerShip - 100) / 100.0F;
+            cpData.ownerShipPercent = (capturePoint.ownerShip - 100) / 100.0F;
         }
         else if(capturePoint.ownerShip < 100)
         {
             cpData.owner = Unbounded.Team.Blue;
-            cpData.ownerShipPercent = ((float)100 - capturePoint.ownerShip) / 100.0F;
+            cpData.ownerShipPercent = (100 - capturePoint.ownerShip) / 100.0F;
         }
         else
         {
