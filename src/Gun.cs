@@ -278,7 +278,7 @@ public class Gun : MonoBehaviour {
         }
         else {
             if (weaponFireSounds.oneShotFire.Count > 0) {
-                currentFireSoundIndex = (int)(Random.Range(0, weaponFireSounds.oneShotFire.Count ));
+                currentFireSoundIndex = Random.Range(0, weaponFireSounds.oneShotFire.Count );
                 weaponFireSounds.oneShotSoundhandler.PlayOneShot(weaponFireSounds.oneShotFire[currentFireSoundIndex]);
             }
             else {
@@ -754,7 +754,7 @@ public class Gun : MonoBehaviour {
 
         int normalizedSize = 10000;
         sprayPatterns = new List<SprayPattern>();
-        ConsistantRandom _rand = new ConsistantRandom((int)seed);
+        ConsistantRandom _rand = new ConsistantRandom(seed);
 
 
         int _patternBackwardBias = isMine ? 50 : 2;
