@@ -39,7 +39,7 @@ public class ImpactManager : NetworkSingleton<ImpactManager>
   [PunRPC]
   public void NetSpawnBulletHitEffect(Vector3 position, Vector3 normal, byte matID)
   {
-    int _matID = (int)matID;
+    int _matID = matID;
 
     if (netImpactObjects.ContainsKey(_matID))
     {
