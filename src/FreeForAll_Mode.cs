@@ -22,14 +22,13 @@ public class FreeForAll_Mode : BaseGameMode {
         var modeSettings = Singleton<GameSettingsManager>.GetInstance().gameModeSettings.freeForAllMatchSettings;
         MatchLength = modeSettings.MatchLength;
 
-        var hash = new Hashtable() {
+        return new Hashtable() {
             { "topPlayer",      -1   },
             { "topPlayerScore", 0    },
             { "GameSetup",      true },
             { "Score",          0    },
             { "GameStart",      PhotonNetwork.time }
         };
-        return hash;
     }
 
     public override void SetupGame(float matchStartTime) {

@@ -98,8 +98,7 @@ public class GunData
     {
         if (pelletCount > 1)
         {
-            float result = ((weaponDamage + (pelletCount * 5)) + extra) / 60f * 100;
-            return result;
+            return ((weaponDamage + (pelletCount * 5)) + extra) / 60f * 100;
         }
 
         return ((weaponDamage + extra) / 60f * 100);

@@ -39,8 +39,7 @@ public class PoolManager : Singleton<PoolManager>
         }
         else
         {
-            GameObject newObject = Instantiate(spawnObject);
-            theObject = newObject;
+            theObject = Instantiate(spawnObject);
         }
 
         theObject.transform.position = position;

@@ -315,14 +315,13 @@ public class SpawnManager : Singleton<SpawnManager>
     [PunRPC]
     public void SetSpawnPoint(int playerID, byte _playersTeam)
     {
-        Unbounded.Team _palyersTeam = (Unbounded.Team)_playersTeam;
         NetworkPlayer _networkPlayer = NetworkSingleton<MatchNetworkManager>.GetInstance().GetNetworkPlayer(playerID);
         if (_networkPlayer == null)
         {
             return;
         }
 
-        GetSpawnPoint(NetworkSingleton<MatchNetworkManager>.GetInstance().gameMode, SendSpawnPoint, playerID, _palyersTeam);
+        GetSpawnPoint(NetworkSingleton<MatchNetworkManager>.GetInstance().gameMode, SendSpawnPoint, playerID, (Unbounded.Team)_playersTeam);
     }
 
     public void SendSpawnPoint(int playerID, int spawnEntityIndex)

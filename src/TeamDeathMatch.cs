@@ -20,13 +20,12 @@ public class TeamDeathMatch_Mode : BaseGameMode {
     protected override Hashtable SetupPhotonRoomProperties() {
         var modeSettings = Singleton<GameSettingsManager>.GetInstance().gameModeSettings.teamDeathMatchSettings;
         MatchLength = modeSettings.MatchLength;
-        var hash = new Hashtable() {
+        return new Hashtable() {
             { "RedScore",   (byte)0 },
             { "BlueScore",  (byte)0 },
             { "GameSetup",  true    },
             { "GameStart",  PhotonNetwork.time }
         };
-        return hash;
     }
 
     public override void SetupGame(float matchStartTime) {
