@@ -128,8 +128,6 @@ public class CapturePoint_Mode : BaseGameMode
 
     public override Team SelectTeam(int playerID)
     {
-        var player = PhotonPlayer.Find(playerID);
-
         int red = matchNetworkManager.GetPlayerInRedCount;
         int blue = matchNetworkManager.GetPlayerInBlueCount;
 

@@ -402,20 +402,16 @@ public class Gun : MonoBehaviour {
                 Vector3 sprayDir = SprayDirection();
 
                 Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0) + sprayDir);
-                Ray shootStart = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
 
                 Transform _AimTarget = null;
                 Vector3 dir = Vector3.zero;
 
                 if (Physics.Raycast(ray, out hit, (float)gunData.range, NetworkSingleton<ImpactManager>.GetInstance().bulletLayerMask)) {
                     dir = (hit.point - shootPoint.position).normalized;
-
-                    Vector3 _yawPos = shootPoint.InverseTransformPoint(ray.origin);
                 }
                 else {
                     _AimTarget = Singleton<GameCameraRig>.GetInstance().getAimTarget();
 
-                    Vector3 _yawPos = shootPoint.InverseTransformPoint(_AimTarget.position);
                     Vector3 newPoint = _AimTarget.TransformPoint(new Vector3(sprayDir.x / 10, sprayDir.y / 10, 0));
                     dir = (newPoint - shootPoint.position).normalized;
                 }

@@ -39,7 +39,6 @@ public class TeamDeathMatch_Mode : BaseGameMode {
     }
 
     public override Team SelectTeam(int playerID) {
-        var player = PhotonPlayer.Find(playerID);
         int playerInRedCount = matchNetworkManager.GetPlayerInRedCount;
         int playerInBlueCount = matchNetworkManager.GetPlayerInBlueCount;
         Team selectedTeam = Team.None;
