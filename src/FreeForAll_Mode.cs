@@ -72,8 +72,8 @@ public class FreeForAll_Mode : BaseGameMode {
     public override void TimeEndGame() {
         var topPlayerID = (int)PhotonNetwork.room.CustomProperties["topPlayer"];
         var topPlayerScore = (int)PhotonNetwork.room.CustomProperties["topPlayerScore"];
-        var tryCode = topPlayerID == -1 || PhotonNetwork.playerList.Any(p => p.ID != topPlayerID && Equals(p.CustomProperties["Score"], topPlayerScore)) ? 1 : 0;
-        SendEvent((byte)EventCodes.GameOver, new byte[] { (byte)topPlayerID, (byte)tryCode });
+        var tieCode = topPlayerID == -1 || PhotonNetwork.playerList.Any(p => p.ID != topPlayerID && Equals(p.CustomProperties["Score"], topPlayerScore)) ? 1 : 0;
+        SendEvent((byte)EventCodes.GameOver, new byte[] { (byte)topPlayerID, (byte)tieCode });
     }
 
     public override void RecieveEvent(byte eventCode, byte[] content = null) {
@@ -81,8 +81,8 @@ public class FreeForAll_Mode : BaseGameMode {
         switch (code) {
             case EventCodes.GameOver:
                 int winnerID = content[0];
-                int winnerTry = content[1];
-                if (winnerTry == 1) {
+                int winnerTie = content[1];
+                if (winnerTie == 1) {
                     var potentialWinner = PhotonPlayer.Find(winnerID);
                     if (potentialWinner != null) {
                         if ((int)potentialWinner.CustomProperties["Score"] == (int)PhotonNetwork.player.CustomProperties["Score"]) {
@@ -162,8 +162,8 @@ public class FreeForAll_Mode : BaseGameMode {
 
             var playerGamers = matchNetworkManager.getPlayerScore(Team.Free);
             if (playerGamers.Count > 1) {
-                var otherPlayerCount = (playerGamers[0] == PhotonNetwork.player) ? 1 : 0;
-                otherScore = (int)playerGamers[otherPlayerCount].CustomProperties["Score"];
+                var otherPlayerIndex = (playerGamers[0] == PhotonNetwork.player) ? 1 : 0;
+                otherScore = (int)playerGamers[otherPlayerIndex].CustomProperties["Score"];
             }
 
             ownerScore = playerScore;
