@@ -73,7 +73,7 @@ public class CapturePoint_Mode : BaseGameMode
     /// <returns></returns>
     protected override ExitGames.Client.Photon.Hashtable SetupPhotonRoomProperties()
     {
-        ExitGames.Client.Photon.Hashtable _TDM_Room_Properties = new ExitGames.Client.Photon.Hashtable() {
+        ExitGames.Client.Photon.Hashtable roomProperties = new ExitGames.Client.Photon.Hashtable() {
             { "RedScore", 0},
             { "BlueScore", 0},
             { "GameSetup", true },
@@ -89,7 +89,7 @@ public class CapturePoint_Mode : BaseGameMode
         lastPulseTime = Time.time;
         lastScoreUpdateTime = Time.time;
 
-        return _TDM_Room_Properties;
+        return roomProperties;
     }
 
     public override void SetupGame(float matchStartTime)
