@@ -381,7 +381,7 @@ public class CapturePoint_Mode : BaseGameMode
 
     public override void RoomPropertiesChanged(ExitGames.Client.Photon.Hashtable propertiesThatChanged)
     {
-        //Score have been changed, so check the winner
+        //Scores or point ownership have changed, so update our local copy of them
         if (isKeyInHash(propertiesThatChanged, new string[] { "RedScore", "BlueScore", capturePointA.CaptureName, capturePointB.CaptureName, capturePointC.CaptureName}))
             UpdateRoomScore();
     }
