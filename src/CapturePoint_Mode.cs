@@ -73,7 +73,7 @@ public class CapturePoint_Mode : BaseGameMode
     /// <returns></returns>
     protected override ExitGames.Client.Photon.Hashtable SetupPhotonRoomProperties()
     {
-        ExitGames.Client.Photon.Hashtable _TDM_Room_Properties = new ExitGames.Client.Photon.Hashtable() {
+        ExitGames.Client.Photon.Hashtable roomProperties = new ExitGames.Client.Photon.Hashtable() {
             { "RedScore", 0},
             { "BlueScore", 0},
             { "GameSetup", true },
@@ -89,7 +89,7 @@ public class CapturePoint_Mode : BaseGameMode
         lastPulseTime = Time.time;
         lastScoreUpdateTime = Time.time;
 
-        return _TDM_Room_Properties;
+        return roomProperties;
     }
 
     public override void SetupGame(float matchStartTime)
@@ -128,8 +128,6 @@ public class CapturePoint_Mode : BaseGameMode
 
     public override Team SelectTeam(int playerID)
     {
-        var player = PhotonPlayer.Find(playerID);
-
         int red = matchNetworkManager.GetPlayerInRedCount;
         int blue = matchNetworkManager.GetPlayerInBlueCount;
 
@@ -279,7 +277,7 @@ public class CapturePoint_Mode : BaseGameMode
                     {
                         SendMatchEvent(EventCodes.LostPoint, pointLocation);
 
-                        Debug.Log((Team)((team == Team.Red) ? Team.Blue : Team.Red) + " lost " + pointLocation);
+                        Debug.Log(((team == Team.Red) ? Team.Blue : Team.Red) + " lost " + pointLocation);
                     }
 
                     break;
@@ -314,7 +312,7 @@ public class CapturePoint_Mode : BaseGameMode
                     {
                         SendMatchEvent(EventCodes.FailedAttack, pointLocation);
 
-                        Debug.Log((Team)((team == Team.Red) ? Team.Blue : Team.Red) + " failed at capturing " + pointLocation);
+                        Debug.Log(((team == Team.Red) ? Team.Blue : Team.Red) + " failed at capturing " + pointLocation);
                     }
 
                     break;
@@ -333,7 +331,7 @@ public class CapturePoint_Mode : BaseGameMode
                     else
                     {
                         SendMatchEvent(EventCodes.CapturingPoint, pointLocation);
-                        Debug.Log((Team)((team == Team.Red) ? Team.Blue : Team.Red) + " is capturing " + pointLocation);
+                        Debug.Log(((team == Team.Red) ? Team.Blue : Team.Red) + " is capturing " + pointLocation);
                     }
 
                     break;
@@ -383,7 +381,7 @@ public class CapturePoint_Mode : BaseGameMode
 
     public override void RoomPropertiesChanged(ExitGames.Client.Photon.Hashtable propertiesThatChanged)
     {
-        //Score have been changed, so check the winner
+        //Scores or point ownership have changed, so update our local copy of them
         if (isKeyInHash(propertiesThatChanged, new string[] { "RedScore", "BlueScore", capturePointA.CaptureName, capturePointB.CaptureName, capturePointC.CaptureName}))
             UpdateRoomScore();
     }
@@ -843,12 +841,12 @@ public class CapturePoint_Mode : BaseGameMode
         if(capturePoint.ownerShip > 100)
         {
             cpData.owner = Unbounded.Team.Red;
-            cpData.ownerShipPercent = ((float)capturePoint.ownerShip - 100) / 100.0F;
+            cpData.ownerShipPercent = (capturePoint.ownerShip - 100) / 100.0F;
         }
         else if(capturePoint.ownerShip < 100)
         {
             cpData.owner = Unbounded.Team.Blue;
-            cpData.ownerShipPercent = ((float)100 - capturePoint.ownerShip) / 100.0F;
+            cpData.ownerShipPercent = (100 - capturePoint.ownerShip) / 100.0F;
         }
         else
         {

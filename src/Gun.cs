@@ -278,7 +278,7 @@ public class Gun : MonoBehaviour {
         }
         else {
             if (weaponFireSounds.oneShotFire.Count > 0) {
-                currentFireSoundIndex = (int)(Random.Range(0, weaponFireSounds.oneShotFire.Count ));
+                currentFireSoundIndex = Random.Range(0, weaponFireSounds.oneShotFire.Count );
                 weaponFireSounds.oneShotSoundhandler.PlayOneShot(weaponFireSounds.oneShotFire[currentFireSoundIndex]);
             }
             else {
@@ -402,20 +402,16 @@ public class Gun : MonoBehaviour {
                 Vector3 sprayDir = SprayDirection();
 
                 Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0) + sprayDir);
-                Ray shootStart = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
 
                 Transform _AimTarget = null;
                 Vector3 dir = Vector3.zero;
 
                 if (Physics.Raycast(ray, out hit, (float)gunData.range, NetworkSingleton<ImpactManager>.GetInstance().bulletLayerMask)) {
                     dir = (hit.point - shootPoint.position).normalized;
-
-                    Vector3 _yawPos = shootPoint.InverseTransformPoint(ray.origin);
                 }
                 else {
                     _AimTarget = Singleton<GameCameraRig>.GetInstance().getAimTarget();
 
-                    Vector3 _yawPos = shootPoint.InverseTransformPoint(_AimTarget.position);
                     Vector3 newPoint = _AimTarget.TransformPoint(new Vector3(sprayDir.x / 10, sprayDir.y / 10, 0));
                     dir = (newPoint - shootPoint.position).normalized;
                 }
@@ -754,7 +750,7 @@ public class Gun : MonoBehaviour {
 
         int normalizedSize = 10000;
         sprayPatterns = new List<SprayPattern>();
-        ConsistantRandom _rand = new ConsistantRandom((int)seed);
+        ConsistantRandom _rand = new ConsistantRandom(seed);
 
 
         int _patternBackwardBias = isMine ? 50 : 2;
