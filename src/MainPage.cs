@@ -159,7 +159,7 @@ public class MainPage : Page
 		{
 			if (UserManager.isGuestAccount)
 			{
-				((MainMenuPageManager) Singleton<PageManager>.GetInstance())
+				Singleton<PageManager>.GetInstance()
 					.OpenMessageBox("Cannot see User details on a guest account", false, true);
 
 				return;
@@ -205,7 +205,7 @@ public class MainPage : Page
 	{
 		if (UserManager.isGuestAccount)
 		{
-			((MainMenuPageManager) Singleton<PageManager>.GetInstance())
+			Singleton<PageManager>.GetInstance()
 				.OpenMessageBox("Cannot open MatchCrate on guest account", false, true);
 
 			return;
@@ -223,9 +223,9 @@ public class MainPage : Page
 				.ShowRewardedAd(() => { GetLoot(cachedCrateIndex); },
 					() =>
 					{
-						((MainMenuPageManager) Singleton<PageManager>.GetInstance()).CloseDialogBox();
-						((MainMenuPageManager) Singleton<PageManager>.GetInstance()).CloseMessageBox();
-						((MainMenuPageManager) Singleton<PageManager>.GetInstance())
+						Singleton<PageManager>.GetInstance().CloseDialogBox();
+						Singleton<PageManager>.GetInstance().CloseMessageBox();
+						Singleton<PageManager>.GetInstance()
 							.OpenMessageBox("Ad not available", false, true);
 					});
 		}
@@ -233,14 +233,14 @@ public class MainPage : Page
 		{
 			if (Singleton<UserManager>.GetInstance().canBuy("GO", 10))
 			{
-				((MainMenuPageManager) Singleton<PageManager>.GetInstance()).OpenMessageBox("Unlocking with gold", true, false);
+				Singleton<PageManager>.GetInstance().OpenMessageBox("Unlocking with gold", true, false);
 
 				Singleton<NetworkConnector>.GetInstance().removeVirtualCurrency(() => { GetLoot(cachedCrateIndex); }, "GO", 10);
 			}
 			else
 			{
-				((MainMenuPageManager) Singleton<PageManager>.GetInstance()).CloseMessageBox();
-				((MainMenuPageManager) Singleton<PageManager>.GetInstance())
+				Singleton<PageManager>.GetInstance().CloseMessageBox();
+				Singleton<PageManager>.GetInstance()
 					.OpenDialogBox("Not enough Gold\n Go to store", GotoStore);
 			}
 		}
@@ -258,15 +258,15 @@ public class MainPage : Page
 	{
 		lootType = Singleton<UserManager>.GetInstance().matchCrates[index] == "WINNER" ? 1 : 0;
 
-		((MainMenuPageManager) Singleton<PageManager>.GetInstance()).OpenMessageBox("Getting Crate", true, false);
+		Singleton<PageManager>.GetInstance().OpenMessageBox("Getting Crate", true, false);
 
 		Singleton<UserManager>.GetInstance().OpenMatchCrate(index, (GetLoot),
-			(PlayFabError error) => { ((MainMenuPageManager) Singleton<PageManager>.GetInstance()).OpenMessageBox(error.ErrorMessage, false, true); });
+			(PlayFabError error) => { Singleton<PageManager>.GetInstance().OpenMessageBox(error.ErrorMessage, false, true); });
 	}
 
 	private void GetLoot(LootBoxItem lootBoxItem)
 	{
-		((MainMenuPageManager) Singleton<PageManager>.GetInstance()).CloseMessageBox();
+		Singleton<PageManager>.GetInstance().CloseMessageBox();
 
 		LootPage lootPage = (LootPage) (((MainMenuPageManager) Singleton<PageManager>.GetInstance())
 			.GetPage(MainMenuPageManager.Pages.Loot_Page));

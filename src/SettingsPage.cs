@@ -31,7 +31,7 @@ public class SettingsPage : Page
 		base.Open(index);
 		Singleton<CharacterMenuViewer>.GetInstance().SetCameraPosition(false, true);
 
-		if ((bool)(Singleton<UserManager>.GetInstance().playfabAccount) && !hasInitializedAccountValues)
+		if (Singleton<UserManager>.GetInstance().playfabAccount && !hasInitializedAccountValues)
 			InitializeAccountValues();
 
 		OpenPanels(0);
@@ -53,7 +53,7 @@ public class SettingsPage : Page
 
 		if (index == 0)
 		{
-			bool playfabAccount = (bool) Singleton<UserManager>.GetInstance().playfabAccount;
+			bool playfabAccount = Singleton<UserManager>.GetInstance().playfabAccount;
 
 			accountPanels[0].SetActive(!playfabAccount);
 			accountPanels[1].SetActive(playfabAccount);

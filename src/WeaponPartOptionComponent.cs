@@ -144,7 +144,7 @@ public class WeaponPartOptionComponent : MonoBehaviour, IListComponent
 
     private void CreateButton(IconButtonData _data)
     {
-        GameObject go = Instantiate(buttonPrefab) as GameObject;
+        GameObject go = Instantiate(buttonPrefab);
         allChoiceButtons.Add(go.GetComponent<IconButton>());
         // Passing false keeps the prefab's local layout values instead of preserving its world
         // position.
