@@ -33,7 +33,7 @@ public class CharacterProgressionUI : MonoBehaviour
     IEnumerator SetProgress()
     {
         // The bar spans 0–1000 points; targetCP 500 gives a fill of 0.5 and the label shows 50.
-        float targetAmount = ((float)targetCP / 1000);
+        float targetAmount = ((float)targetCP / CharacterManager.PointsToUnlock);
         
         while (currentPointSlider.fillAmount < targetAmount)
         {
@@ -44,7 +44,7 @@ public class CharacterProgressionUI : MonoBehaviour
 
         // Snaps to the target because the last step can overshoot it.
         currentPointSlider.fillAmount = targetAmount;
-        currentPointLabel.text = ((int)(((float)targetCP/1000) * 100)).ToString();
+        currentPointLabel.text = ((int)(((float)targetCP/CharacterManager.PointsToUnlock) * 100)).ToString();
     }
 
 }

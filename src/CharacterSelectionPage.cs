@@ -287,7 +287,7 @@ public class CharacterSelectionPage : Page
         {
             // Buy appears only once the character has at least 1000 points; below that only the
             // progression shows.
-            if(_characterSet.characterPoint >= 1000)
+            if(_characterSet.characterPoint >= CharacterManager.PointsToUnlock)
             {
                 this.buttons[2].SetActive(true); //Buy
                 this.buttons[2].GetComponent<EMOpenCloseMotion>().Open();

@@ -137,7 +137,7 @@ public class LootCardComponent : MonoBehaviour
 
             int characterPoint = this.characterSet.characterPoint;
             // 1000 is also the point count at which CharacterSelectionPage offers Buy.
-            int maxPoint = 1000;
+            int maxPoint = CharacterManager.PointsToUnlock;
 
             // The slider starts at the points held before this reward and is animated up to the
             // new total.
