@@ -159,17 +159,17 @@ public class LootCardComponent : MonoBehaviour
         this.parentPage.FlipCard();
     }
 
-    IEnumerator SetValue(int targetXP, int maxPoint)
+    IEnumerator SetValue(int targetPoint, int maxPoint)
     {
-        while (this.characterPointSlider.value < targetXP)
+        while (this.characterPointSlider.value < targetPoint)
         {
             this.characterPointSlider.value += Time.time * this.moveSpeed;
             this.characterPointMinMax.text = ((int)this.characterPointSlider.value).ToString() + "/" + maxPoint.ToString();
             yield return new WaitForEndOfFrame();
         }
         // Steps can pass the target, so the final value is set exactly.
-        this.characterPointSlider.value = targetXP;
-        this.characterPointMinMax.text = targetXP.ToString() + "/" + maxPoint.ToString();
+        this.characterPointSlider.value = targetPoint;
+        this.characterPointMinMax.text = targetPoint.ToString() + "/" + maxPoint.ToString();
     }
 
 
