@@ -421,9 +421,9 @@ public class CharacterSelectionPage : Page
             this.newX = Mathf.Repeat(this.newX, 360f);
 
             Vector3 eulerAngles = new Vector3(0f, this.newX, 0f);
-            Quaternion b = Quaternion.Slerp(this.character.localRotation, Quaternion.Euler(eulerAngles), Time.deltaTime * 20f);
+            Quaternion newRotation = Quaternion.Slerp(this.character.localRotation, Quaternion.Euler(eulerAngles), Time.deltaTime * 20f);
 
-            this.character.localRotation = Quaternion.Euler(this.character.localEulerAngles.x, b.eulerAngles.y, this.character.localEulerAngles.z);
+            this.character.localRotation = Quaternion.Euler(this.character.localEulerAngles.x, newRotation.eulerAngles.y, this.character.localEulerAngles.z);
         }
     }
 
