@@ -57,16 +57,16 @@ public class WeaponObject : SerializedMonoBehaviour
 
     int lastAimDir;
 
-    public void InitializeWeaponObject(PlayerInventory pIven, PlayerController _playerController, PlayerAnimator _mController, Transform handPos, List<Transform> _holsterPosition, string _weaponID,bool _isMine)
+    public void InitializeWeaponObject(PlayerInventory _playerInventory, PlayerController _playerController, PlayerAnimator _playerAnimator, Transform handPos, List<Transform> _holsterPosition, string _weaponID,bool _isMine)
     {
         gameObject.layer = (int)ULD_CollisionLayerType.LayerCharacterWeapon;
         for (int i = 0; i < transform.childCount; i++)
         {
             transform.GetChild(i).gameObject.layer = (int)ULD_CollisionLayerType.LayerCharacterWeapon;
         }
-        playerInventory = pIven;
+        playerInventory = _playerInventory;
         handPosition = handPos;
-        playerAnimator = _mController;
+        playerAnimator = _playerAnimator;
         playerController = _playerController;
         allHolsterPosition = _holsterPosition;
 
@@ -78,7 +78,7 @@ public class WeaponObject : SerializedMonoBehaviour
         weaponID = _weaponID;
 
         GunData gData = WeaponManager.GetInstance().GetWeapon(weaponID).gunData.DeepCopy();
-        gun.InitializeWeapon(playerInventory, this, _mController.transform, gData,_isMine);
+        gun.InitializeWeapon(playerInventory, this, _playerAnimator.transform, gData,_isMine);
 
         if (_isMine) {
             Weapon _weaponData = WeaponManager.GetInstance().GetWeapon(weaponID);
