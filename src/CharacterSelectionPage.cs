@@ -287,7 +287,7 @@ public class CharacterSelectionPage : Page
         {
             // Buy appears only once the character has at least 1000 points; below that only the
             // progression shows.
-            if(_characterSet.characterPoint >= 1000)
+            if(_characterSet.characterPoint >= CharacterManager.PointsToUnlock)
             {
                 this.buttons[2].SetActive(true); //Buy
                 this.buttons[2].GetComponent<EMOpenCloseMotion>().Open();
@@ -421,9 +421,9 @@ public class CharacterSelectionPage : Page
             this.newX = Mathf.Repeat(this.newX, 360f);
 
             Vector3 eulerAngles = new Vector3(0f, this.newX, 0f);
-            Quaternion b = Quaternion.Slerp(this.character.localRotation, Quaternion.Euler(eulerAngles), Time.deltaTime * 20f);
+            Quaternion newRotation = Quaternion.Slerp(this.character.localRotation, Quaternion.Euler(eulerAngles), Time.deltaTime * 20f);
 
-            this.character.localRotation = Quaternion.Euler(this.character.localEulerAngles.x, b.eulerAngles.y, this.character.localEulerAngles.z);
+            this.character.localRotation = Quaternion.Euler(this.character.localEulerAngles.x, newRotation.eulerAngles.y, this.character.localEulerAngles.z);
         }
     }
 

@@ -137,7 +137,7 @@ public class LootCardComponent : MonoBehaviour
 
             int characterPoint = this.characterSet.characterPoint;
             // 1000 is also the point count at which CharacterSelectionPage offers Buy.
-            int maxPoint = 1000;
+            int maxPoint = CharacterManager.PointsToUnlock;
 
             // The slider starts at the points held before this reward and is animated up to the
             // new total.
@@ -159,17 +159,17 @@ public class LootCardComponent : MonoBehaviour
         this.parentPage.FlipCard();
     }
 
-    IEnumerator SetValue(int targetXP, int maxPoint)
+    IEnumerator SetValue(int targetPoint, int maxPoint)
     {
-        while (this.characterPointSlider.value < targetXP)
+        while (this.characterPointSlider.value < targetPoint)
         {
             this.characterPointSlider.value += Time.time * this.moveSpeed;
             this.characterPointMinMax.text = ((int)this.characterPointSlider.value).ToString() + "/" + maxPoint.ToString();
             yield return new WaitForEndOfFrame();
         }
         // Steps can pass the target, so the final value is set exactly.
-        this.characterPointSlider.value = targetXP;
-        this.characterPointMinMax.text = targetXP.ToString() + "/" + maxPoint.ToString();
+        this.characterPointSlider.value = targetPoint;
+        this.characterPointMinMax.text = targetPoint.ToString() + "/" + maxPoint.ToString();
     }
 
 
