@@ -450,7 +450,7 @@ public class MatchNetworkManager : NetworkSingleton<MatchNetworkManager> {
             matchProperties.Add("Kills", (byte)0);
             matchProperties.Add("Deaths", (byte)0);
             matchProperties.Add("Score", 0);
-            matchProperties.Add(PropertiesKeys.PlayerHealth, (byte)100);
+            matchProperties.Add(150, (byte)100);
             matchProperties.Add("Team", (byte)0);
             PhotonNetwork.player.SetCustomProperties(matchProperties);
 
